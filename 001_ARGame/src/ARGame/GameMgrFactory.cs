@@ -1,0 +1,24 @@
+/*
+ * Creates the game manager for the active scene. In the AirPlaneGame scene it adds
+ * ARGun.AirPlaneGameManager to a new game object of that name; any other scene gets no manager.
+ */
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+namespace ARGame
+{
+
+    public class GameMgrFactory : MonoBehaviour
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void CreatGameManager()
+        {
+            switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+            {
+                case "AirPlaneGame":
+                    new GameObject("AirPlaneGame").AddComponent<ARGun.AirPlaneGameManager>();
+                    break;
+            }
+        }
+    }
+}

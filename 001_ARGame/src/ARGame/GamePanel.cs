@@ -1,0 +1,26 @@
+/*
+ * In-game panel that, on Awake, binds its return button to open the ReturnPanel form and pause the
+ * game.
+ */
+namespace ARGame
+{
+    using UnityEngine;
+    using System.Runtime.CompilerServices;
+
+    public class GamePanel : BaseUIForm
+    {
+        // Use this for initialization
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Awake()
+        {
+            RigisterButtonObjectEvent("Btn_Return", delegate (GameObject p)
+            {
+                OpenUIForm("ReturnPanel");
+                // A time scale of zero stops time-scaled updates such as physics and movement
+                // while the return panel is open.
+                Time.timeScale = 0f;
+            });
+        }
+
+    }
+}

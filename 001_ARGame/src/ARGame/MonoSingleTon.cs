@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace ARGame
+{
+    public class MonoSingleTon<T> : MonoBehaviour where T : MonoSingleTon<T>
+    {
+        private static T m_Instance = default(T);
+
+        public static T M_Instance
+        {
+            get
+            {
+                if (m_Instance == null)
+                {
+                    Object[] array = FindObjectsOfType(typeof(T));
+                    if (array != null && array.Length == 1) {
+                        m_Instance = array[0] as T;
+                    }
+                    else if (array != null && array.Length > 1) {
+                        for (int i = 0; i < array.Length; i++){
+                            if (array[i].name == SceneManager.GetActiveScene().name) {
+                                m_Instance = array[i] as T;
+                                break;
+                            }
+                        }
+                    }
+                    if (m_Instance == null) {
+                        m_Instance = new GameObject("Singleton of " + typeof(T).ToString(),typeof(T)).AddComponent<T>();
+                        if (m_Instance == null) {
+                            Debug.LogError("Problem during the creation of " + typeof(T).ToString());
+                        }
+                        m_Instance.Init();
+                    }
+                }
+                return m_Instance;
+            }
+        }
+
+        private void Awake()
+        {
+            if (m_Instance == null) {
+                m_Instance = this as T;
+                m_Instance.Init();
+            }
+        }
+
+        public virtual void Init()
+        {
+
+        }
+
+        void OnApplicationQuit()
+        {
+            m_Instance = null;
+        }
+
+        public  void ClearTheInsance()
+        {
+            m_Instance = null;
+        }
+    }
+}

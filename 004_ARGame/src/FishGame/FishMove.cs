@@ -1,0 +1,458 @@
+using HRKit;
+using UnityEngine;
+
+namespace FishGame
+{
+    public class FishMove : MonoBehaviour
+    {
+        /// <summary>
+        /// 为 true 时才开始移动
+        /// </summary>
+        [HideInInspector]
+        public bool isFishMove = false;
+
+        // 当前的移动模式
+        private ARGame.FishMoveMode moveMode;
+        private ARGame.FishRotateMode rotateMode;
+
+        private float moveDuration;
+        private bool canChange;
+        private bool changeSuccess;
+        private bool fang;
+        private float speed;
+        private float mainCameraFocus;
+        private float futrueAngleY;
+        private float originZ;
+        private float originX;
+        private float dirDelta;
+        private float futrueAngleX;
+        private int[] bujin;
+        private float[] speeds;
+        private float accumulatedTime;
+        private float accumulatedTime2;
+        private float maxDistance;
+        private float minDistance;
+
+        private void Awake()
+        {
+            originZ     = transform.eulerAngles.z;
+            futrueAngleY = transform.eulerAngles.y;
+            originX = transform.eulerAngles.x;
+        }
+
+        private void FixedUpdate()
+        {
+            if (!ARGame.SysDefine.IsPlayingGame) return;
+
+            if (isFishMove == false) return;
+
+            if (CanChangeMoveMode())
+            {
+                lerpAngle(speed);
+                switch (moveMode)
+                {
+                    case ARGame.FishMoveMode.None:
+                        {
+                            EnterNone1();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.InclinedDown:
+                        {
+                            EnterTopDownORDown();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Target:
+                        {
+                            TargetUpdate();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Up:
+                        {
+                            lookYShangUpdate();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Oblique:
+                        {
+                            TopDownORDownUpdate();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Flee:
+                        {
+                            EnterTargetState();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Quick:
+                        {
+                            SetQuickSpeed();
+                        }
+                        break;
+                    case ARGame.FishMoveMode.Straight:
+                        {
+                            StartMove();
+                        }
+                        break;
+                }
+            }
+            else
+            {
+                RandomEnter();
+            }
+
+            // 离得太远或太近时进入逃离状态
+            if (TestTarget(UnityEngine.Camera.main.transform.position) > maxDistance
+                || TestTarget(UnityEngine.Camera.main.transform.position) < minDistance)
+            {
+                FromTargetChangeState(ARGame.FishMoveMode.Flee);
+            }
+        }
+
+
+        /// <summary>
+        /// 初始状态
+        /// </summary>
+        void EnterNone1()
+        {
+            InitNone();
+            speed = 0.3f;
+            EnterRotateMode(ARGame.FishRotateMode.None);
+        }
+
+        /// <summary>
+        /// 直线运动
+        /// </summary>
+        private void StartMove()
+        {
+            // 恢复初始俯仰角
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(originX, transform.eulerAngles.y, transform.eulerAngles.z), 3f * Time.fixedDeltaTime);
+            EnterRotateMode(ARGame.FishRotateMode.RandomRotate);
+        }
+
+        /// <summary>
+        /// 朝上游动
+        /// </summary>
+        void lookYShangUpdate()
+        {
+            transform.forward = Vector3.Slerp(transform.forward, Vector3.up, 2f * Time.fixedDeltaTime);
+        }
+
+        /// <summary>
+        /// 向下
+        /// </summary>
+        void EnterTopDownORDown()
+        {
+            generateLerpToAngles(ARGame.FishMoveMode.InclinedDown);
+            EnterRotateMode(ARGame.FishRotateMode.RandomRotate);
+        }
+
+        /// <summary>
+        /// 向上
+        /// </summary>
+        void TopDownORDownUpdate()
+        {
+            generateLerpToAngles(ARGame.FishMoveMode.Oblique);
+            EnterRotateMode(ARGame.FishRotateMode.RandomRotate);
+        }
+
+        /// <summary>
+        /// 进入速度冲刺
+        /// </summary>
+        void SetQuickSpeed()
+        {
+            speed = 5f;
+        }
+
+        /// <summary>
+        /// 进入目标状态
+        /// </summary>
+        void EnterTargetState()
+        {
+            if (accumulatedTime2 < 2f)
+            {
+                Vector3 dir = Vector3.zero;
+                accumulatedTime2 += Time.fixedDeltaTime;
+
+                // 离得太远,朝目标方向加速
+                if (TestTarget(UnityEngine.Camera.main.transform.position) > maxDistance)
+                {
+                    dir = UnityEngine.Camera.main.transform.position - this.transform.position;
+                    dir = dir.normalized;
+                    speed = 5f;
+                }
+                // 离得太近,朝反方向游开
+                else if (TestTarget(UnityEngine.Camera.main.transform.position) < minDistance)
+                {
+                    dir = this.transform.position - UnityEngine.Camera.main.transform.position;
+                    dir = dir.normalized;
+                    speed = 2f;
+                }
+
+                // 平滑转向目标方向
+                this.transform.forward = Vector3.Slerp(transform.forward, dir, 3f * Time.fixedDeltaTime);
+            }
+            else
+            {
+                accumulatedTime2 = 0f;
+                RandomEnter();
+            }
+        }
+
+        void TargetUpdate()
+        {
+        }
+
+        void InitNone()
+        {
+        }
+
+        /// <summary>
+        /// 到目标的距离
+        /// </summary>
+        float TestTarget(Vector3 target)
+        {
+            return Vector3.Distance(transform.position, target);
+        }
+
+        /// <summary>
+        /// 随机进入方式
+        /// </summary>
+        private void RandomEnter()
+        {
+            float nextState = 0f;
+
+            if (moveMode == ARGame.FishMoveMode.Up)
+            {
+                nextState = Random.Range(1, 3);
+            }
+            else if (moveMode == ARGame.FishMoveMode.InclinedDown)
+            {
+                nextState = Random.Range(3, 5);
+            }
+            else
+            {
+                nextState = Random.Range(0, 5);
+            }
+            canChange = true;
+            fang = true;
+            changeSuccess = true;
+            moveMode = (ARGame.FishMoveMode)System.Enum.Parse(typeof(ARGame.FishMoveMode), nextState.ToString());
+            speed = speeds[Random.Range(0, 4)];
+        }
+
+
+        private void FromTargetChangeState(ARGame.FishMoveMode mode)
+        {
+            moveMode = mode;
+            canChange = true;
+        }
+
+        /// <summary>
+        /// 时间到后下一段移动时间
+        /// </summary>
+        /// <returns></returns>
+        private bool CanChangeMoveMode()
+        {
+            if (moveMode == ARGame.FishMoveMode.None
+                || moveMode == ARGame.FishMoveMode.Quick
+                || moveMode == ARGame.FishMoveMode.Flee
+                || moveMode == ARGame.FishMoveMode.Target)
+            {
+                return true;
+            }
+
+            if (canChange == true)
+            {
+                moveDuration = Random.Range(2, 5);
+                canChange = false;
+            }
+
+            if (accumulatedTime <= moveDuration)
+            {
+                accumulatedTime += Time.fixedDeltaTime;
+                return true;
+            }
+
+            accumulatedTime = 0f;
+            return false;
+        }
+
+        /// <summary>
+        /// 直接获取一个面向向上或者面向下的角度
+        /// </summary>
+        void generateLerpToAngles(ARGame.FishMoveMode mode)
+        {
+            // 需要新的目标俯仰角
+            if (fang)
+            {
+                if (mode == ARGame.FishMoveMode.Oblique)
+                {
+                    futrueAngleX = Random.Range(-55f, -15f);
+                    futrueAngleX += transform.eulerAngles.x;
+                }
+                else if (mode == ARGame.FishMoveMode.InclinedDown)
+                {
+                    futrueAngleX = Random.Range(15f, 55f);
+                    futrueAngleX += transform.eulerAngles.x;
+                    if (futrueAngleX >= 60f)
+                    {
+                        futrueAngleX = 60f;
+                    }
+                }
+                else if (mode == ARGame.FishMoveMode.Up)
+                {
+                    futrueAngleX = -80f - originX;
+                }
+                fang = false;
+                return;
+            }
+
+            // 达到目的角度后主动换方向
+            if (moveMode == ARGame.FishMoveMode.Oblique)
+            {
+                LerpToAngleX(new System.Action(SelfChangePosition));
+            }
+            else
+            {
+                LerpToAngleX(null);
+            }
+        }
+
+        #region 旋转角度
+        /// <summary>
+        /// 设置旋转方式
+        /// </summary>
+        /// <param name="mode"></param>
+        void EnterRotateMode(ARGame.FishRotateMode mode)
+        {
+            switch (mode)
+            {
+                case ARGame.FishRotateMode.None:
+                    SelfChangePosition();
+                    break;
+                case ARGame.FishRotateMode.Right:
+                    RightRotating();
+                    break;
+                case ARGame.FishRotateMode.Left:
+                    LeftRotating();
+                    break;
+                case ARGame.FishRotateMode.RandomRotate:
+                    Nonentity();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 左右偏移
+        /// </summary>
+        void LeftRotating()
+        {
+            //未达到目标点
+            if (Mathf.Abs(transform.eulerAngles.y - (futrueAngleY - dirDelta)) > 2)
+            {
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, futrueAngleY - dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
+            }
+            else
+            {
+                //获取下一个目的地
+                dirDelta = bujin[Random.Range(0, 6)];
+            }
+        }
+
+
+
+        /// <summary>
+        /// 往右走
+        /// </summary>
+        void RightRotating()
+        {
+            //未达到目标点
+            if (Mathf.Abs(transform.eulerAngles.y - (futrueAngleY + dirDelta)) > 2)
+            {
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, futrueAngleY + dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
+            }
+            else
+            {
+                //获取下一个目的地
+                dirDelta = bujin[Random.Range(0, 6)];
+            }
+        }
+        /// <summary>
+        /// 随机改变水平朝向
+        /// </summary>
+        void Nonentity()
+        {
+            if (changeSuccess)
+            {
+                // 获取下一个水平角度
+                dirDelta = bujin[Random.Range(0, 5)];
+                dirDelta += transform.eulerAngles.y;
+                changeSuccess = false;
+            }
+            else
+            {
+                generateLerpToAngles();
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 主动改变方向
+        /// </summary>
+        void SelfChangePosition()
+        {
+            if (Mathf.Abs(transform.eulerAngles.x - originX) > 3)
+            {
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(originX, transform.eulerAngles.y, originZ), 2 * Time.fixedDeltaTime);
+            }
+            else
+            {
+                // 随机进入新的移动状态
+                RandomEnter();
+            }
+        }
+
+        /// <summary>
+        /// 转向目标水平角度
+        /// </summary>
+        private void generateLerpToAngles()
+        {
+            if (Mathf.Abs(transform.eulerAngles.y - dirDelta) > 5)
+            {
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
+            }
+            else
+            {
+                // 达到角度后改变状态
+                changeSuccess = true;
+            }
+        }
+
+        /// <summary>
+        /// 转向目标俯仰角,到达后执行回调
+        /// </summary>
+        private void LerpToAngleX(System.Action onReached = null)
+        {
+            if (Mathf.Abs(transform.eulerAngles.x - futrueAngleX) > 3f)
+            {
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(futrueAngleX, transform.eulerAngles.y, transform.eulerAngles.z), 3f * Time.fixedDeltaTime);
+            }
+            else if (onReached == null)
+            {
+                fang = true;
+            }
+            else
+            {
+                onReached();
+            }
+        }
+
+        /// <summary>
+        /// 往前运动 speed 多少
+        /// </summary>
+        /// <param name="speed"></param>
+        private void lerpAngle(float speed)
+        {
+            transform.Translate(transform.forward * Time.fixedDeltaTime * speed, Space.World);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FishGame
+{
+    public enum RenderingMode
+    {
+        Opaque, Cutout, Fade, Transparent
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace FishGame
+{
+    public class StartGame : MonoBehaviour
+    {
+
+        void Start()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FishScripts
+{
+    public class Class1
+    {
+
+    }
+}

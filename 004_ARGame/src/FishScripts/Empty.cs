@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace FishScripts
+{
+    public class Empty : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace FruitGameScripts
+{
+    public class Class1
+    {
+    }
+
+    public class Empty:UnityEngine.MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using HRKit.Player.Internal;
+
+namespace HRKit.Tools.Build {
+    public class PackageComment {
+        public string packageName;
+        public string packageType;
+        public string playerVersion;
+        public HRKit.Player.Internal.PlayerControllerPeripheralType[] peripheralType;
+
+        public PackageComment() {
+            packageName = "package_default_name";
+        }
+
+        public override string ToString() {
+            var sperip = "";
+            foreach (var item in peripheralType) {
+                if (item != PlayerControllerPeripheralType.NONE) {
+                    sperip += item.ToString() + "|";
+                }
+            }
+
+            var res = "";
+            res += packageName + "\n";
+            res += packageType + "\n";
+            res += playerVersion + "\n";
+            res += sperip + "\n";
+            return res;
+        }
+    }
+} // HRKit.Tools.Build

@@ -1,0 +1,160 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using UniRx;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.Playables;
+
+public class ARModeHomePage : MonoBehaviour
+{
+    #region public variable
+
+    public List<EntranceInfo> homePageInfos = new List<EntranceInfo>();
+    public bool initDataComplete
+    {
+        private set;
+        get;
+    }
+    #endregion
+
+    #region public method 
+    public void Display()
+    {
+        PlayerManager.Instance.loadingUIManager.Loading(false);
+        detailList = new List<WebUtils.MediaColumnDetail>();
+        homePageInfos.ForEach(__ => {
+            WebUtils.MediaColumnDetail item = new WebUtils.MediaColumnDetail();
+            item.creatorId = __.id;
+            item.fileId = -999999;
+            item.coverUrl = __.backgroundURL;
+            switch (PlayerManager.Instance.configManager.languageType.Value)
+            {
+                case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
+                    item.name = __.title;
+                    break;
+                case SystemLanguage.English:
+                    item.name = __.titleE;
+                    break;
+                default:
+                    item.name = __.titleE;
+                    break;
+            }
+            detailList.Add(item);
+        });
+        ARModeSceneManager.Instance.secondaryPage.Init(new ARModePageEntrance(PageType.HomePage,string.Empty, 0));
+    }
+    public void Interupt()
+    {
+        if (downloadDisposable != null)
+        {
+            downloadDisposable.Dispose();
+        }
+    }
+
+    public List<WebUtils.MediaColumnDetail> GetHomePageMedias(int pageIndex)
+    {
+        List<WebUtils.MediaColumnDetail> medias = new List<WebUtils.MediaColumnDetail>();
+        int startIndex = pageIndex * 6;
+        for (int i = startIndex; i < detailList.Count; i++)
+        {
+            medias.Add(detailList[i]);
+        }
+        return medias;
+    }
+    #endregion
+
+    #region private method
+
+    private void Awake()
+    {
+        if (PlayerManager.Instance.CanUsingNet())
+        {
+            DownloadEntranceFile();
+        }
+        else
+        {
+            LoadDefaultEntrace();
+        }
+    }
+    private void DownloadEntranceFile()
+    {
+        downloadDisposable = Observable.FromMicroCoroutine(IDownload).Subscribe();
+    }
+
+    private IEnumerator IDownload()
+    {
+        WWW www = new WWW("http://files.example/Important_Files/EntranceFile.json");
+        while (!www.isDone)
+        {
+            yield return null;
+        }
+        DeserializeJson(www.text);
+        www.Dispose();
+    }
+
+    private void DeserializeJson(string json)
+    {
+        Debug.Log("Entrance File\n" + json);
+        homePageInfos = JsonConvert.DeserializeObject<List<EntranceInfo>>(json);
+        initDataComplete = true;
+    }
+
+    private void LoadDefaultEntrace()
+    {
+        EntranceInfo infoMoban = new EntranceInfo();
+        infoMoban.id = "9";
+        infoMoban.title = "3D展示";
+        infoMoban.titleE = "3D Display";
+        infoMoban.backgroundURL = "3Dshow";
+
+        EntranceInfo infoChenqing = new EntranceInfo();
+        infoChenqing.id = "7";
+        infoChenqing.title = "美女";
+        infoChenqing.titleE = "Hot Girl";
+        infoChenqing.backgroundURL = "Beauty";
+
+        EntranceInfo infoWenhua = new EntranceInfo();
+        infoWenhua.id = "12";
+        infoWenhua.title = "教育";
+        infoWenhua.titleE = "Education";
+        infoWenhua.backgroundURL = "education";
+
+        EntranceInfo infoDiqu = new EntranceInfo();
+        infoDiqu.id = "8";
+        infoDiqu.title = "创意";
+        infoDiqu.titleE = "Creative";
+        infoDiqu.backgroundURL = "Originality";
+
+        EntranceInfo infoOther = new EntranceInfo();
+        infoOther.id = "11";
+        infoOther.title = "其他";
+        infoOther.titleE = "Other";
+        infoOther.backgroundURL = "other";
+
+        EntranceInfo infoApp = new EntranceInfo();
+        infoApp.id = "16";
+        infoApp.title = "AR应用";
+        infoApp.titleE = "AR Application";
+        infoApp.backgroundURL = "arapplications";
+        homePageInfos.Add(infoMoban);
+        homePageInfos.Add(infoChenqing);
+        homePageInfos.Add(infoWenhua);
+        homePageInfos.Add(infoDiqu);
+        homePageInfos.Add(infoOther);
+        homePageInfos.Add(infoApp);
+
+        initDataComplete = true;
+    }
+    #endregion
+
+    #region private variable
+
+    private List<WebUtils.MediaColumnDetail> detailList;
+    private IDisposable downloadDisposable;
+    #endregion
+}

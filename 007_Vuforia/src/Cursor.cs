@@ -1,0 +1,5 @@
+using UnityEngine;
+using HRKit;
+public class Cursor : BaseCursor {
+    
+}

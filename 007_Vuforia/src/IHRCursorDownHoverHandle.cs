@@ -1,0 +1,10 @@
+/*
+ * Event system handler interface for objects notified of cursor-down hover events.
+ */
+using UnityEngine.EventSystems;
+
+public interface IHRCursorDownHoverHandle : IEventSystemHandler
+{
+    void OnCursorDownHover(PointerEventData eventData);
+
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of peripheral input: a single button or a pad.
+/// </summary>
+public enum PeripheralKeyType
+{
+    Button,
+    Pad,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using HighlightingSystem;
+/// <summary>
+/// 普通模式的播放暂停按钮
+/// </summary>
+public class VideoNormalPlayPauseSingle : VideoPlayPause
+{
+}

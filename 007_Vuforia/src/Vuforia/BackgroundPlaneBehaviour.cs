@@ -1,0 +1,11 @@
+namespace Vuforia
+{
+	/// <summary>
+	/// A custom handler that implements the BackgroundPlaneAbstractBehaviour
+	/// interface.
+	/// </summary>
+    public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+    {
+
+    }
+}

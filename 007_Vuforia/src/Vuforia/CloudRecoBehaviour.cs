@@ -1,0 +1,9 @@
+namespace Vuforia
+{
+	/// <summary>
+	/// A custom handler that implements the CloudRecoAbstractBehaviour interface.
+	/// </summary>
+    public class CloudRecoBehaviour : CloudRecoAbstractBehaviour
+    {
+    }
+}

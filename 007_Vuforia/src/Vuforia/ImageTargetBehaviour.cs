@@ -1,0 +1,10 @@
+namespace Vuforia
+{
+	/// <summary>
+	/// A custom handler that implements the ImageTargetAbstractBehaviour interface.
+	/// </summary>
+    public class ImageTargetBehaviour : ImageTargetAbstractBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// Changes made to this file could be overwritten when upgrading the Vuforia version.
+    /// When implementing custom event handler behavior, consider inheriting from this class instead.
+    /// </summary>
+    public class WordBehaviour : WordAbstractBehaviour
+    {
+    }
+}
