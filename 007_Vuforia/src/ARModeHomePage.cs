@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Playables;
 
 public class ARModeHomePage : MonoBehaviour
 {

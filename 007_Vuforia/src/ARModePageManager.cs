@@ -1,7 +1,5 @@
 using AOT;
 using DG.Tweening;
-using HighlightBehaviour;
-using Spine.Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

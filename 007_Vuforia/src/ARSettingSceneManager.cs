@@ -1,6 +1,3 @@
-using HM.DOTweenExtend;
-using HRKit.Proxy;
-using HRKit.UI;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using VRTK;
 
 public abstract class BaseSceneManager : SceneInitialization
 {

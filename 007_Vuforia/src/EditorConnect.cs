@@ -201,9 +201,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         switch (editorLoadInfo.loadMediaType)
         {
             case LoadMediaType.Local:
-                AndroidJavaClass jc = new AndroidJavaClass("android.os.Environment");
-                string SDCardPath = jc.CallStatic<AndroidJavaObject>("getExternalStorageDirectory").Call<string>("getAbsolutePath");
-                return string.Format("0;{0}", SDCardPath + "/" + fileName);
+                return string.Format("0;{0}", editorLoadInfo.fileStr);
             case LoadMediaType.Net:
                 return string.Format("{0};{1}", (int)editorLoadInfo.loadMediaType, editorLoadInfo.fileStr);
             default:

@@ -2,7 +2,6 @@ using HRKit.Player.Internal;
 using System;
 using UniRx;
 using UnityEngine;
-using VRTK;
 
 /// <summary>
 /// 执行模式：旋转

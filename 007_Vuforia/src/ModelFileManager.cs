@@ -100,7 +100,7 @@ public class ModelFileManager : MonoBehaviour
         InteruptDownload();
         if (decompressionThread != null)
         {
-            decompressionThread.Abort();
+            decompressionThread.Join();
         }
         if (!string.IsNullOrEmpty(modelRootPath) && Directory.Exists(modelRootPath))
         {

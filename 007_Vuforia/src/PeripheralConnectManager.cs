@@ -75,7 +75,7 @@ public class PeripheralConnectManager : MonoBehaviour {
 		return;
 		if (!PlayerManager.Instance.GetCurrentController()) {
 			PlayerManager.Instance.InitPlatform(ScreenMode.Single, true);
-			PlayerManager.Instance.settingManager.SettingButtonActive();
+			PlayerManager.Instance.settingManager.SettingButtonActive(new string[0]);
 			PlayerManager.Instance.settingManager.ButtonsActive(true);
 			PlayerManager.Instance.settingManager.EscapeMaskActive(false);
 		}
@@ -97,7 +97,7 @@ public class PeripheralConnectManager : MonoBehaviour {
 		checking = false;
 		CurrentUIController().Close();
 
-		PlayerManager.Instance.InitPlatform(ScreenMode.Single);
+		PlayerManager.Instance.InitPlatform(ScreenMode.Single, false);
 		PlayerManager.Instance.settingManager.closeEvent -= SettingClose;
 		AndroidMessageManager.Instance.callEscapeButton -= SettingClose;
 

@@ -87,7 +87,7 @@ public class PeripheralManager : MonoBehaviour
     }
 
     public event PeripheralState peripheralStateEvent;
-    public delegate void PeripheralState(int state, string[] messages);
+    public delegate void PeripheralState(int state, params string[] messages);
 
     public void Invoke(string key, params object[] values)
     {

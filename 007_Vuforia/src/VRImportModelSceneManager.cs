@@ -193,8 +193,8 @@ public class VRImportModelSceneManager : VRImportSceneManager
 		InitModelController();
 		switchControllerTypeDisposable = PlayerManager.Instance.controllerType.Subscribe(SwitchControllerType);
 		center = PlayerManager.Instance.Position();
-		settingHightUI = Helper.GetAllChildComponent<HighlightUI>(settingUI.transform);
-		controllerHightUI = Helper.GetAllChildComponent<HighlightUI>(controlUI.transform);
+		settingHightUI = Helper.GetAllChildComponent<HighlightUI>(settingUI.transform, false);
+		controllerHightUI = Helper.GetAllChildComponent<HighlightUI>(controlUI.transform, false);
 	}
 
 	protected override void Update()

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using HighlightingSystem;
-using HM.DOTweenExtend;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.EventSystems;

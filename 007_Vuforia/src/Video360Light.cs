@@ -1,5 +1,3 @@
-using HighlightingSystem;
-using HM.DOTweenExtend;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

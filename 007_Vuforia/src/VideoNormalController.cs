@@ -1,10 +1,8 @@
 using RenderHeads.Media.AVProVideo;
 using System;
 using UnityEngine;
-using HighlightingSystem;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using HM.DOTweenExtend;
 using UniRx;
 
 

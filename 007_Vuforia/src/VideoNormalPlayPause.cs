@@ -1,5 +1,4 @@
 using UnityEngine;
-using HighlightingSystem;
 /// <summary>
 /// 普通模式的播放暂停按钮
 /// </summary>

@@ -1,5 +1,3 @@
-using HM.DOTweenExtend;
-using HighlightingSystem;
 
 public class VideoNormalRotate : VideoRotate
 {

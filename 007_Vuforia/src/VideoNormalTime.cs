@@ -1,7 +1,5 @@
 using UnityEngine;
-using HighlightingSystem;
 using UnityEngine.EventSystems;
-using HM.DOTweenExtend;
 
 public class VideoNormalTime : VideoTime
 {

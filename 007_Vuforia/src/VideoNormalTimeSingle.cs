@@ -1,4 +1,3 @@
-using HM.DOTweenExtend;
 using UnityEngine.UI;
 
 public class VideoNormalTimeSingle : VideoTime

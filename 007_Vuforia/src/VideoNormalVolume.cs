@@ -1,7 +1,5 @@
-using HighlightingSystem;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using HM.DOTweenExtend;
 
 /// <summary>
 /// 进度条音量控制器

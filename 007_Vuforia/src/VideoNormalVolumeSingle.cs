@@ -1,4 +1,3 @@
-using HM.DOTweenExtend;
 using UnityEngine;
 using UnityEngine.UI;
 

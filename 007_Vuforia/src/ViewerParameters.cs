@@ -120,8 +120,8 @@ public class ViewerParameters
         m_LensCenterToTrayDistance = viewerParameters.LensCenterToTrayDistance;
         // Parsed from ';'-separated text: "0.441;0.156" gives the two coefficients, and the field
         // of view holds four values.
-        m_DistortionCoefficients = Helper.SplitString<Vector2>(viewerParameters.DistortionCoefficients, ';');
-        m_FieldOfView = Helper.SplitString<Vector4>(viewerParameters.FieldOfView, ';');
+        m_DistortionCoefficients = (Vector2)Helper.SplitString<Vector2>(viewerParameters.DistortionCoefficients, ';');
+        m_FieldOfView = (Vector4)Helper.SplitString<Vector4>(viewerParameters.FieldOfView, ';');
         m_ContainsMagnet = viewerParameters.ContainsMagnet == 1;
     }
 

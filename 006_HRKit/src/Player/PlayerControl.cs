@@ -1,4 +1,5 @@
 using System;
+using HRKit.Player.Internal;
 using UnityEngine;
 
 namespace HRKit.Player {
