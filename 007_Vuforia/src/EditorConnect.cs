@@ -201,7 +201,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         switch (editorLoadInfo.loadMediaType)
         {
             case LoadMediaType.Local:
-                return string.Format("0;{0}", editorLoadInfo.fileStr);
+                return string.IsNullOrEmpty(editorLoadInfo.fileStr) ? string.Empty : string.Format("0;{0}", editorLoadInfo.fileStr);
             case LoadMediaType.Net:
                 return string.Format("{0};{1}", (int)editorLoadInfo.loadMediaType, editorLoadInfo.fileStr);
             default:

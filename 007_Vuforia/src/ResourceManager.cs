@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using HRKit.Tools.Build;
 using UnityEngine;
 
 /// <summary>
@@ -22,7 +23,7 @@ public class ResourceManager : MonoBehaviour
         Close();
         this.packageName = packageName;
         this.packageType = packageType;
-        var info = PlayerManager.Instance.modelFileManager.assetBundlePackageInfo;
+        var info = JsonUtility.FromJson<HRAssetbundlePackageInfo>(File.ReadAllText(Path.Combine(rootPath, HRAssetbundleConst.SOURCE_ASSETBUNDLE_INFO)));
         sceneBundle = OpenBundle(rootPath, info.sceneAssetbundleName);
         prefabBundle = OpenBundle(rootPath, info.prefabAssetbundleName);
         resourceBundle = OpenBundle(rootPath, info.resourceAssetbundleName);

@@ -20,7 +20,8 @@ namespace UnityEngine
                 var l = new List<FieldInfo>();
                 for (var k = t; k != null && !core.Contains(k); k = k.BaseType)
                     foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsLiteral) l.Add(f);
+                        // As Unity serializes: scripts' public and [SerializeField] fields; never [NonSerialized] ones.
+                        if (!f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || k.Assembly == typeof(Object).Assembly || f.IsDefined(typeof(SerializeField), true))) l.Add(f);
                 return fieldCache[t] = l.ToArray();
             }
         }
@@ -113,7 +114,7 @@ namespace UnityEngine
             }
             if (Serializable(t))
             {
-                var n = RuntimeHelpers.GetUninitializedObject(t); map[v] = n;
+                var n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t); map[v] = n;
                 foreach (var f in Fields(t)) f.SetValue(n, Value(f.GetValue(v), map));
                 return n;
             }

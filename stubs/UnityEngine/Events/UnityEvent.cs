@@ -13,7 +13,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        readonly List<Delegate> calls = new List<Delegate>();
+        [NonSerialized] readonly List<Delegate> calls = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) calls.Add(d); }
         protected void Remove(Delegate d) { calls.RemoveAll(c => c.Equals(d)); }

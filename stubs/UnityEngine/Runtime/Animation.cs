@@ -1,6 +1,5 @@
-// Part of the engine stand-in: the legacy Animation component (clips play for their length in scaled simulated time; placeholder clips last 1 s), AnimationClip, AnimationState, WrapMode and ParticleSystem.
+// Part of the engine stand-in: the legacy Animation component (clips play for their length in scaled simulated time; placeholder clips last 1 s), AnimationClip, AnimationState, WrapMode, AnimationCurve and ParticleSystem.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,9 +11,7 @@ namespace UnityEngine
     {
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
         public AnimationClip() { name = ""; }
-        internal AnimationClip(string name, float length = 1f) { this.name = name; this.length = length; }
     }
 
     [Serializable]
@@ -40,7 +37,7 @@ namespace UnityEngine
         public float normalizedTime { get => time / length; set => time = value * length; }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         List<AnimationState> states = new List<AnimationState>();
         public AnimationClip clip { get; set; }
@@ -56,8 +53,6 @@ namespace UnityEngine
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = clip, name = newName });
         }
-        public int GetClipCount() => states.Count;
-        public IEnumerator GetEnumerator() => states.GetEnumerator();
 
         public bool isPlaying => isActiveAndEnabled && states.Any(s => s.Playing(this));
         public bool IsPlaying(string name) { var s = this[name]; return s != null && isActiveAndEnabled && s.Playing(this); }
@@ -72,27 +67,50 @@ namespace UnityEngine
             s.start = Time.time;
             return true;
         }
-        public void CrossFade(string animation) => Play(animation);
         public void Stop() { foreach (var s in states) s.start = float.NaN; }
-        public void Stop(string name) { var s = this[name]; if (s != null) s.start = float.NaN; }
 
         void OnEnable() { if (playAutomatically) Play(); }
+    }
+
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    // Cubic Hermite between keys; held at the first and last key outside them (clamped wrap).
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe a = keys[i - 1], b = keys[i];
+                if (time > b.time) continue;
+                float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
     public class ParticleSystem : Component
     {
-        float start = float.NaN, pausedAt = float.NaN;
+        float start = float.NaN;
         public float duration { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying => !float.IsNaN(start) && float.IsNaN(pausedAt) && gameObject.activeInHierarchy && (loop || Time.time - start < duration);
-        public bool isPaused => !float.IsNaN(pausedAt);
+        public bool isPlaying => !float.IsNaN(start) && gameObject.activeInHierarchy && (loop || Time.time - start < duration);
 
         IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.start = p.isPaused ? p.start + Time.time - p.pausedAt : Time.time; p.pausedAt = float.NaN; } }
-        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Systems(withChildren)) p.start = p.pausedAt = float.NaN; }
-        public void Pause(bool withChildren = true) { foreach (var p in Systems(withChildren)) if (p.isPlaying) p.pausedAt = Time.time; }
-        public void Clear(bool withChildren = true) { }
+        public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.start = Time.time; }
+        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Systems(withChildren)) p.start = float.NaN; }
     }
 }

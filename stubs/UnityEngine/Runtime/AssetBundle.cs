@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public string[] GetAllAssetNames() => assets.Properties().Select(p => p.Name.ToLowerInvariant()).ToArray();
         public string[] GetAllScenePaths() => scenes.Properties().Select(p => p.Name).ToArray();
-        public bool Contains(string name) => Key(name) != null;
 
         // Full path or bare file name, with or without extension, in any case.
         string Key(string name)
@@ -56,7 +55,6 @@ namespace UnityEngine
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name, Type type) => Builder.Cast(Asset(name), type);
-        public Object[] LoadAllAssets() => assets.Properties().Select(p => Asset(p.Name)).ToArray();
 
         internal Object Asset(string name)
         {

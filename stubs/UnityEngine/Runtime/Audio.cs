@@ -4,42 +4,25 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public int frequency { get; internal set; } = 44100;
-        public int samples => (int)(length * frequency);
-        internal AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
+        internal AudioClip(string name) { this.name = name; }
     }
 
     public class AudioSource : Behaviour
     {
-        float start = float.NaN, pausedAt = float.NaN, oneShotUntil = float.NegativeInfinity;
+        float start = float.NaN, oneShotUntil = float.NegativeInfinity;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
 
-        float Rate => Mathf.Max(Mathf.Abs(pitch), 1e-6f);
-        float Elapsed => (float.IsNaN(pausedAt) ? Time.time : pausedAt) - start;
-        bool Started => !float.IsNaN(start) && clip != null && (loop || Elapsed * Rate < clip.length);
+        public bool isPlaying => isActiveAndEnabled && (Time.time < oneShotUntil || (!float.IsNaN(start) && clip != null && (loop || Time.time - start < clip.length)));
 
-        public bool isPlaying => isActiveAndEnabled && ((Started && float.IsNaN(pausedAt)) || Time.time < oneShotUntil);
-
-        public float time
+        public void Play() => start = Time.time;
+        public void Stop() { start = float.NaN; oneShotUntil = float.NegativeInfinity; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            get { if (!Started) return 0f; float t = Elapsed * Rate; return loop ? t % clip.length : t; }
-            set { start = (float.IsNaN(pausedAt) ? Time.time : pausedAt) - value / Rate; }
-        }
-
-        public void Play() { start = Time.time; pausedAt = float.NaN; }
-        public void Stop() { start = pausedAt = float.NaN; oneShotUntil = float.NegativeInfinity; }
-        public void Pause() { if (Started && float.IsNaN(pausedAt)) pausedAt = Time.time; }
-        public void UnPause() { if (!float.IsNaN(pausedAt)) { start += Time.time - pausedAt; pausedAt = float.NaN; } }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null) oneShotUntil = Mathf.Max(oneShotUntil, Time.time + clip.length / Rate);
+            if (clip != null) oneShotUntil = Mathf.Max(oneShotUntil, Time.time + clip.length);
         }
 
         void OnEnable() { if (playOnAwake) Play(); }

@@ -7,7 +7,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        float? customAspect;
         Matrix4x4? customProjection;
 
         public float fieldOfView { get; set; } = 60f;
@@ -18,7 +17,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
 
@@ -30,10 +28,7 @@ namespace UnityEngine
             get { var s = TargetSize; var r = rect; return new Rect(r.x * s.x, r.y * s.y, r.width * s.x, r.height * s.y); }
             set { var s = TargetSize; rect = new Rect(value.x / s.x, value.y / s.y, value.width / s.x, value.height / s.y); }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
-        public float aspect { get => customAspect ?? pixelRect.width / pixelRect.height; set => customAspect = value; }
-        public void ResetAspect() => customAspect = null;
+        public float aspect => pixelRect.width / pixelRect.height;
 
         public Matrix4x4 projectionMatrix
         {
@@ -46,7 +41,6 @@ namespace UnityEngine
             }
             set => customProjection = value;
         }
-        public void ResetProjectionMatrix() => customProjection = null;
 
         // View space looks down -Z, as in OpenGL; the camera's scale is ignored.
         public Matrix4x4 worldToCameraMatrix
@@ -57,6 +51,9 @@ namespace UnityEngine
                 return flip * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
             }
         }
+
+        // Nothing is drawn: a render into targetTexture leaves it as it was.
+        public void Render() { }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: the physics module (Collider, BoxCollider, SphereCollider, Rigidbody, Physics, RaycastHit); world-space boxes and spheres, triggers.
+// Part of the engine stand-in: the physics module (Collider, BoxCollider, SphereCollider, Rigidbody, Physics, RaycastHit; Physics2D with no 2D colliders); world-space boxes and spheres, triggers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,17 +23,15 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>(true);
         internal bool Live => this && on && gameObject.activeInHierarchy;
 
-        // The collider in world space: a box (centre, rotation, half extents) or a sphere (centre, radius).
+        // The collider in world space: a box (centre, rotation, half extents) or a sphere (centre, radius >= 0).
         internal abstract Vector3 WorldCenter { get; }
         internal Quaternion Rotation => transform.rotation;
-        internal abstract Vector3 HalfExtents { get; }
-        internal abstract float Radius { get; }
+        internal virtual Vector3 HalfExtents => Vector3.zero;
+        internal virtual float Radius => -1f;
 
-        internal Vector3 ClosestPoint(Vector3 p)
+        internal Vector3 BoxClosestPoint(Vector3 p)
         {
-            Vector3 c = WorldCenter;
-            if (Radius >= 0f) { var d = p - c; return d.magnitude <= Radius ? p : c + d.normalized * Radius; }
-            Vector3 h = HalfExtents, l = Quaternion.Inverse(Rotation) * (p - c);
+            Vector3 c = WorldCenter, h = HalfExtents, l = Quaternion.Inverse(Rotation) * (p - c);
             return c + Rotation * new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
         }
 
@@ -80,7 +78,7 @@ namespace UnityEngine
             if (a.Radius >= 0f || b.Radius >= 0f)
             {
                 var (s, box) = a.Radius >= 0f ? (a, b) : (b, a);
-                return (box.ClosestPoint(s.WorldCenter) - s.WorldCenter).magnitude < s.Radius;
+                return (box.BoxClosestPoint(s.WorldCenter) - s.WorldCenter).magnitude < s.Radius;
             }
             // Separating axis test of two oriented boxes.
             Vector3[] ax = { a.Rotation * Vector3.right, a.Rotation * Vector3.up, a.Rotation * Vector3.forward },
@@ -104,7 +102,6 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
         internal override Vector3 WorldCenter => transform.TransformPoint(center);
         internal override Vector3 HalfExtents { get { var s = Vector3.Scale(size, transform.lossyScale) * 0.5f; return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); } }
-        internal override float Radius => -1f;
     }
 
     public class SphereCollider : Collider
@@ -112,7 +109,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         internal override Vector3 WorldCenter => transform.TransformPoint(center);
-        internal override Vector3 HalfExtents => Vector3.one * Radius;
         internal override float Radius { get { var s = transform.lossyScale; return Mathf.Abs(radius) * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
     }
 
@@ -192,14 +188,12 @@ namespace UnityEngine
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(Time.fixedDeltaTime);
             var cs = Colliders().OrderBy(c => c.GetInstanceID()).ToArray();
+            var rbs = cs.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cs.Length; i++)
                 for (int j = i + 1; j < cs.Length; j++)
-                {
-                    Collider a = cs[i], b = cs[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && Collider.Overlap(a, b)) now.Add((a, b));
-                }
+                    if ((cs[i].isTrigger || cs[j].isTrigger) && (rbs[i] != null || rbs[j] != null) && rbs[i] != rbs[j] && Collider.Overlap(cs[i], cs[j]))
+                        now.Add((cs[i], cs[j]));
             // As in Unity 5/2017, a pair that ends because a collider was disabled, deactivated or destroyed reports no exit.
             foreach (var p in touching.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToArray()) Report(p, "OnTriggerExit");
             foreach (var p in now) Report(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
@@ -219,5 +213,17 @@ namespace UnityEngine
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) Engine.SendMessage(rb.gameObject, message, other);
         }
+    }
+
+    // 2D physics: the scenes hold no 2D colliders, so a 2D ray never hits.
+    public class Collider2D : Component { }
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; }
+        public float fraction { get; }
+    }
+    public static class Physics2D
+    {
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = Physics.DefaultRaycastLayers) => default;
     }
 }

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: rendering assets and components (Texture, Texture2D, RenderTexture, Sprite, Material, Renderer, MeshRenderer, MeshFilter, TextMesh), Rendering.BlendMode and the immediate-mode GUI calls (no-ops: nothing is drawn).
+// Part of the engine stand-in: rendering assets and components (Texture, Texture2D, RenderTexture, Sprite, Material, Mesh, Renderer, MeshRenderer, MeshFilter, TextMesh), Rendering.BlendMode and the immediate-mode GUI calls (no-ops: nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +14,9 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal byte[] imageData;
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; name = ""; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; name = ""; }
 
         // Reads the size from a PNG or JPEG header and keeps the bytes; anything else leaves the 8x8 "missing" texture, as in Unity.
         public bool LoadImage(byte[] data)
@@ -69,11 +68,8 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite { texture = texture, rect = rect, name = "" };
     }
 
     public class Material : Object
@@ -96,20 +92,13 @@ namespace UnityEngine
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         T Get<T>(string name, T fallback) => props.TryGetValue(name, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => props.ContainsKey(name);
         public void SetColor(string name, Color value) => props[name] = value;
         public Color GetColor(string name) => Get(name, name == "_Color" ? Color.white : Color.clear);
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => Get(name, default(Vector4));
+        public void SetInt(string name, int value) => props[name] = value;
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Renderer : Component
@@ -139,7 +128,35 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class MeshFilter : Component { }
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+    }
+
+    public class Mesh : Object
+    {
+        public Mesh() { name = ""; }
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+
+        // Each vertex gets the normalized sum of the (area-weighted) normals of the triangles that use it.
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[vertices.Length];
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
+                var f = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
+                n[a] += f; n[b] += f; n[c] += f;
+            }
+            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+            normals = n;
+        }
+        // Bounds are not kept: nothing reads them.
+        public void RecalculateBounds() { }
+    }
 
     public class TextMesh : Component
     {

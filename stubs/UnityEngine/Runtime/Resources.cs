@@ -7,11 +7,12 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Func<Object>> builders = new Dictionary<string, Func<Object>>();
+        static readonly Dictionary<string, Object> built = new Dictionary<string, Object>();
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
         // Host API: the asset at `path` (as given to Load, without extension). A builder runs once, at the first Load, inside Engine.BuildAsset.
-        public static void Register(string path, Object asset) { builders[path] = () => asset; loaded.Clear(); }
-        public static void Register(string path, Func<Object> builder) { builders[path] = builder; loaded.Clear(); }
+        public static void Register(string path, Object asset) => Register(path, () => asset);
+        public static void Register(string path, Func<Object> builder) { builders[path] = builder; built.Remove(path); loaded.Clear(); }
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -20,8 +21,7 @@ namespace UnityEngine
             if (loaded.TryGetValue((path, systemTypeInstance), out var o) && o) return o;
             if (builders.TryGetValue(path, out var build))
             {
-                var asset = loaded.TryGetValue((path, typeof(Object)), out var a) && a ? a : Engine.BuildAsset(build);
-                loaded[(path, typeof(Object))] = asset;
+                if (!built.TryGetValue(path, out var asset) || !asset) built[path] = asset = Engine.BuildAsset(build);
                 o = Convert(asset, systemTypeInstance);
             }
             else o = Placeholder(path.Substring(path.LastIndexOf('/') + 1), systemTypeInstance);
@@ -45,11 +45,9 @@ namespace UnityEngine
             else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(8, 8) { name = name }, new Rect(0f, 0f, 8f, 8f), new Vector2(0.5f, 0.5f));
             else if (type == typeof(AudioClip)) o = new AudioClip(name);
             else if (type == typeof(Material)) o = new Material(name);
-            else if (type == typeof(AnimationClip)) o = new AnimationClip(name);
+            else if (type == typeof(AnimationClip)) o = new AnimationClip();
             if (o != null) o.name = name;
             return o;
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

@@ -1,23 +1,13 @@
-// Part of the engine stand-in: UnityEngine.WWW and WWWForm; file:// is read from disk, http:// is fetched on a background task; either completes on the main thread in a later frame.
+// Part of the engine stand-in: UnityEngine.WWW; file:// is read from disk, http:// is fetched on a background task; either completes on the main thread in a later frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        readonly List<string> fields = new List<string>();
-        public void AddField(string fieldName, string value) => fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields));
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-    }
-
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient http = new HttpClient();
@@ -33,7 +23,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public override bool keepWaiting => !isDone;
         public int bytesDownloaded => received;
         public float progress => isDone ? 1f : total > 0 ? (float)received / total.Value : 0f;
@@ -42,7 +31,6 @@ namespace UnityEngine
         public Texture2D texture { get { var t = new Texture2D(2, 2); if (isDone) t.LoadImage(data); return t; } }
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -62,7 +50,7 @@ namespace UnityEngine
         {
             while (path.StartsWith("//")) path = path.Substring(1);
             if (path.Length > 2 && path[0] == '/' && path[2] == ':') path = path.Substring(1);
-            try { data = File.ReadAllBytes(path); received = data.Length; total = data.Length; responseHeaders["STATUS"] = "HTTP/1.1 200 OK"; }
+            try { data = File.ReadAllBytes(path); received = data.Length; total = data.Length; }
             catch (Exception) { error = "Couldn't open file " + path; }
         }
 
@@ -81,8 +69,6 @@ namespace UnityEngine
                 using (var resp = await http.SendAsync(req, HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false))
                 {
                     total = resp.Content.Headers.ContentLength;
-                    foreach (var h in resp.Headers.Concat(resp.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    responseHeaders["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     var ms = new MemoryStream();
                     var buf = new byte[16384];
                     using (var s = await resp.Content.ReadAsStreamAsync().ConfigureAwait(false))

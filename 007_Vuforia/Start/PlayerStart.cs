@@ -1,0 +1,252 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Vuforia;
+
+namespace HRPlayer.Start
+{
+    // The Editor bridge's inspector fields, from the command line.
+    public class PlayerOptions
+    {
+        public EditorConnect.EntranceType entrance = EditorConnect.EntranceType.Normal;
+        public LoadMediaType load = LoadMediaType.Local;
+        public string file = string.Empty;
+        public ScreenMode screen = ScreenMode.Single;
+        public bool ar;
+        public bool peripheral;
+        public SystemLanguage language = SystemLanguage.English;
+        public string data = Path.Combine(Path.GetTempPath(), "HRPlayer");
+
+        public static PlayerOptions Parse(string[] args)
+        {
+            var options = new PlayerOptions();
+            for (int i = 0; i < args.Length; i += 2)
+            {
+                if (i + 1 >= args.Length)
+                    throw new System.ArgumentException("missing value for " + args[i]);
+                var value = args[i + 1];
+                switch (args[i])
+                {
+                    case "--entrance": options.entrance = Enum<EditorConnect.EntranceType>(value); break;
+                    case "--load": options.load = Enum<LoadMediaType>(value); break;
+                    case "--file": options.file = value; break;
+                    case "--screen": options.screen = Enum<ScreenMode>(value); break;
+                    case "--ar": options.ar = OnOff(value); break;
+                    case "--peripheral": options.peripheral = OnOff(value); break;
+                    case "--language": options.language = Enum<SystemLanguage>(value); break;
+                    case "--data": options.data = value; break;
+                    default: throw new System.ArgumentException("unknown option " + args[i]);
+                }
+            }
+            return options;
+        }
+
+        internal static T Enum<T>(string value) where T : struct
+        {
+            T result;
+            if (!System.Enum.TryParse(value, true, out result) || !System.Enum.IsDefined(typeof(T), result))
+            {
+                var names = System.Enum.GetNames(typeof(T));
+                throw new System.ArgumentException(value + " is not " + (names.Length > 12 ? "a " + typeof(T).Name : "one of " + string.Join("|", names)));
+            }
+            return result;
+        }
+
+        static bool OnOff(string value)
+        {
+            if (value != "on" && value != "off")
+                throw new System.ArgumentException(value + " is not on|off");
+            return value == "on";
+        }
+    }
+
+    // Boots the player as Unity would (the first scene holds the player) and runs typed commands.
+    public static class PlayerStart
+    {
+        public static void Boot(string[] args)
+        {
+            var options = PlayerOptions.Parse(args);
+            Engine.Reset();
+            Application.SetDataRoot(options.data);
+            Scenes.Register();
+            Prefabs.Register();
+            SceneManager.RegisterSceneBuilder(PlayerManager.START_SCENE, () => PlayerTree.Build(options));
+            SceneManager.LoadScene(PlayerManager.START_SCENE);
+            Engine.Frame();
+        }
+
+        // Runs one typed command; false once the command is quit.
+        public static bool Execute(string line, TextWriter output)
+        {
+            var words = line.Trim().Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                return true;
+            var rest = line.Trim().Substring(words[0].Length).Trim();
+            try
+            {
+                switch (words[0])
+                {
+                    case "quit":
+                        return false;
+                    case "wait":
+                        Engine.Run(Number(rest));
+                        break;
+                    case "click":
+                        Click(Find(rest));
+                        Engine.Frame();
+                        break;
+                    case "key":
+                        var key = PlayerOptions.Enum<KeyCode>(rest);
+                        Input.SetKey(key, true);
+                        Engine.Frame();
+                        Input.SetKey(key, false);
+                        Engine.Frame();
+                        break;
+                    case "device":
+                        PlayerManager.Instance.peripheralManager.UpdateCommand(rest);
+                        break;
+                    case "gyro":
+                        Expect(words, 4);
+                        Input.SetGyro(Quaternion.Euler(Number(words[1]), Number(words[2]), Number(words[3])), Vector3.zero);
+                        break;
+                    case "touch":
+                        Expect(words, 3);
+                        Touch(new Vector2(Number(words[1]), Number(words[2])));
+                        break;
+                    case "track":
+                        Track(rest);
+                        break;
+                    case "show":
+                        if (rest.Length == 0)
+                            Roots().ForEach(root => Show(root, output));
+                        else
+                            Show(Find(rest).transform, output);
+                        break;
+                    default:
+                        throw new System.ArgumentException("unknown command " + words[0]);
+                }
+            }
+            catch (System.Exception e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            return true;
+        }
+
+        static void Expect(string[] words, int count)
+        {
+            if (words.Length != count)
+                throw new System.ArgumentException(string.Format("{0} takes {1} numbers", words[0], count - 1));
+        }
+
+        static float Number(string text)
+        {
+            float value;
+            if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                throw new System.ArgumentException("not a number: " + text);
+            return value;
+        }
+
+        // The active objects of every loaded scene (the player's among them), roots in creation order.
+        static IEnumerable<Transform> Active(Transform t)
+        {
+            yield return t;
+            foreach (Transform child in t)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    foreach (var d in Active(child))
+                        yield return d;
+                }
+            }
+        }
+
+        static List<Transform> Roots()
+        {
+            return Engine.RootObjects().Where(g => g.activeSelf).Select(g => g.transform).ToList();
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        // An active object by name or by path (from its root, or the path's end).
+        public static GameObject Find(string nameOrPath)
+        {
+            if (nameOrPath.Length == 0)
+                throw new System.ArgumentException("no object named");
+            var found = Roots().SelectMany(Active).FirstOrDefault(t => ("/" + PathOf(t)).EndsWith("/" + nameOrPath));
+            if (found == null)
+                throw new System.ArgumentException("no active object " + nameOrPath);
+            return found.gameObject;
+        }
+
+        // A pointer press as the input module sends it: down, up, then click on the press handler.
+        public static void Click(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current)
+            {
+                button = PointerEventData.InputButton.Left,
+                eligibleForClick = true,
+                clickCount = 1,
+                clickTime = Time.unscaledTime,
+                pointerEnter = target,
+                rawPointerPress = target,
+            };
+            var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler)
+                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = press;
+            ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
+            if (press != null && press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
+                ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        static void Touch(Vector2 position)
+        {
+            Input.SetTouches(new Touch { fingerId = 0, position = position, tapCount = 1, phase = TouchPhase.Began });
+            Engine.Frame();
+            Input.SetTouches(new Touch { fingerId = 0, position = position, tapCount = 1, phase = TouchPhase.Ended });
+            Engine.Frame();
+            Input.SetTouches();
+        }
+
+        // The image targets' tracker report.
+        static void Track(string state)
+        {
+            if (state != "found" && state != "lost")
+                throw new System.ArgumentException("track found|lost");
+            var targets = Object.FindObjectsOfType<TrackableBehaviour>();
+            if (targets.Length == 0)
+                throw new System.ArgumentException("no image target");
+            foreach (var target in targets)
+                target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
+        }
+
+        // One active object a line, indented by depth, with its components and texts.
+        static void Show(Transform top, TextWriter output)
+        {
+            foreach (var t in Active(top))
+            {
+                int depth = 0;
+                for (var p = t; p != top; p = p.parent)
+                    depth++;
+                var parts = new List<string> { new string(' ', depth * 2) + t.name };
+                var types = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name).ToList();
+                if (types.Count > 0)
+                    parts.Add("[" + string.Join(", ", types) + "]");
+                var text = t.GetComponent<UnityEngine.UI.Text>();
+                if (text != null)
+                    parts.Add("\"" + text.text + "\"");
+                var mesh = t.GetComponent<TextMesh>();
+                if (mesh != null)
+                    parts.Add("\"" + mesh.text + "\"");
+                output.WriteLine(string.Join(" ", parts));
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the player's start (HRPlayer.dll beside the tests) in its own process with typed commands,
+// as a person would, and returns what it printed.
+static class PlayerProcess {
+    public static string NewDataFolder() {
+        var data = Path.Combine(Path.GetTempPath(), "hrplayer-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        return data;
+    }
+
+    public static string Run(string[] args, params string[] commands) {
+        var start = new ProcessStartInfo("dotnet") {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "HRPlayer.dll"));
+        if (Array.IndexOf(args, "--data") < 0) { start.ArgumentList.Add("--data"); start.ArgumentList.Add(NewDataFolder()); }
+        foreach (var arg in args) start.ArgumentList.Add(arg);
+        using (var process = Process.Start(start)) {
+            var error = process.StandardError.ReadToEndAsync();
+            var output = process.StandardOutput.ReadToEndAsync();
+            foreach (var command in commands) process.StandardInput.WriteLine(command);
+            process.StandardInput.WriteLine("quit");
+            if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException(string.Join(" ", args)); }
+            return output.Result + error.Result;
+        }
+    }
+}
