@@ -9,7 +9,7 @@ using static HRPlayer.Start.Build;
 namespace HRPlayer.Start
 {
     // The player's scenes, each with only the objects and fields its code looks up.
-    internal static class Scenes
+    internal static partial class Scenes
     {
         // The 3D ring buttons a media scene shows.
         public static readonly FunctionButtonType[] RING = { FunctionButtonType.BACK, FunctionButtonType.CALIBRATION, FunctionButtonType.SWITCH_VIRTUAL };
