@@ -87,7 +87,7 @@ public class ARModeHomePage : MonoBehaviour
 
     private IEnumerator IDownload()
     {
-        WWW www = new WWW("http://files.example/Important_Files/EntranceFile.json");
+        WWW www = new WWW((Environment.GetEnvironmentVariable("HRPLAYER_SERVER") ?? "http://files.example") + "/Important_Files/EntranceFile.json");
         while (!www.isDone)
         {
             yield return null;

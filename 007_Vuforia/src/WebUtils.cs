@@ -361,6 +361,11 @@ public class WebUtils
     {
         get
         {
+            string server = Environment.GetEnvironmentVariable("HRPLAYER_SERVER");
+            if (server != null)
+            {
+                return server + "/ar_holographic/";
+            }
             if (PlayerManager.Instance.isTestProject)
             {
                 return "http://203.0.113.38:8082/ar_holographic/";
