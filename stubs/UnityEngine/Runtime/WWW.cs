@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -12,7 +13,8 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient();
         static readonly List<WWW> running = new List<WWW>();
-        static WWW() { Engine.OnUpdate += () => { foreach (var w in running.ToArray()) if (w.task.IsCompleted) { running.Remove(w); w.isDone = true; w.done?.Invoke(); } }; }
+        // While a fetch is on its way a frame waits for it up to its 1/60 s of real time, as a real frame would last.
+        static WWW() { Engine.OnUpdate += () => { if (running.Count > 0) Task.WaitAny(running.Select(w => w.task).ToArray(), 16); foreach (var w in running.ToArray()) if (w.task.IsCompleted) { running.Remove(w); w.isDone = true; w.done?.Invoke(); } }; }
 
         readonly Task task;
         internal Action done;
