@@ -418,13 +418,20 @@ public class ConnectManager : MonoBehaviour {
         if (mediaInfo.loadMediaType == LoadMediaType.Net)
         {
             WebUtils.MediaDetail mediaDetail = null;
+            bool answered = false;
 
             var post = PlayerManager.Instance.webDataManager.LoadMediaDetail(mediaInfo.fildID, (WebUtils.MediaDetail data) =>
             {
                 mediaDetail = data;
+                answered = true;
             });
-            while (mediaDetail == null)
+            while (!answered)
                 yield return null;
+            if (mediaDetail == null)
+            {
+                Debug.LogError("媒体不存在: " + mediaInfo.fildID);
+                yield break;
+            }
             MediaType mediaType = (MediaType)mediaDetail.type;
             mediaInfo.mediaType = mediaType;
             switch (mediaType)

@@ -495,10 +495,6 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
     IEnumerator IDownloadFile(string url, EditorFileDownload info)
     {
         Debug.LogFormat("Start Download: {0}\nURL: {1}", info.fileName, url);
-        while (File.Exists(info.filePath))
-        {
-            yield break;
-        }
         info.StartDownload();
         var www = new WWW(url);
         while (!www.isDone && string.IsNullOrEmpty(www.error))

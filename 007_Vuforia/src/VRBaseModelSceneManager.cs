@@ -76,7 +76,7 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
         www.Dispose();
 
-        StartCoroutine("IDecompressionFile");
+        LoadModel();
     }
 
     private IEnumerator IDecompressionFile()
@@ -113,7 +113,7 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
                 loadDisposable = Observable.FromCoroutine(() =>
                 {
-                    return OBJLoader.LoadOBJFile(hrPackageInformation.URL, LoadModelComplete);
+                    return OBJLoader.LoadOBJFile(hrPackageInformation.FullName, LoadModelComplete);
                 }).Subscribe();
 
                 break;
