@@ -197,6 +197,7 @@ namespace HRPlayer.Start
                 clickTime = Time.unscaledTime,
                 pointerEnter = target,
                 rawPointerPress = target,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position },
             };
             var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler)
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

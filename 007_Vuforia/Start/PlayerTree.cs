@@ -131,6 +131,7 @@ namespace HRPlayer.Start
                 button.functionButtonInfo = new FunctionButton.FunctionButtonInfo(type, button.container);
                 Highlight(button.container);
                 Clickable(button.container, button.OnClick);
+                Scenes.RingBar(button);
                 var switchVirtual = button as FunctionButtonSwitchVirtual;
                 if (switchVirtual != null)
                 {

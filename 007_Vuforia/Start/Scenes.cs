@@ -19,6 +19,7 @@ namespace HRPlayer.Start
             SceneManager.RegisterSceneBuilder(PlayerManager.MEDIA_JUMPER, MediaJumper);
             SceneManager.RegisterSceneBuilder(PlayerManager.CALIBRATION_SCENE, CalibrationScene);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDE0, VRVideo);
+            SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDE0_360, VRVideo360);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_BASE, VRModelBase);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_HRPACKAGE_MODEL, VRModelHRPackageModel);
         }

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The content server stand-in, started once on a free loopback port; HRPLAYER_SERVER points WebUtils and the player's processes at it.
+static class Catalogue {
+    public static readonly ContentServer.Server Server = Start();
+
+    static ContentServer.Server Start() {
+        var server = new ContentServer.Server(0, Path.Combine(AppContext.BaseDirectory, "catalogue"));
+        Environment.SetEnvironmentVariable("HRPLAYER_SERVER", server.Url);
+        return server;
+    }
+
+    // The player on `--load Net --file <id> [options]`.
+    public static string Play(string fileAndOptions, params string[] commands) {
+        Assert.NotNull(Server);
+        return PlayerProcess.Run(("--load Net --file " + fileAndOptions).Split(' '), commands);
+    }
+
+    public static string[] Lines(string output) {
+        return output.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+    }
+}
+
+public class WebDataTests {
+    static T Answer<T>(Func<Action<T>, IDisposable> quest) where T : class {
+        T result = null;
+        bool answered = false;
+        quest(r => { result = r; answered = true; });
+        for (int i = 0; i < 600 && !answered; i++) Engine.Frame();
+        Assert.True(answered);
+        return result;
+    }
+
+    [Fact]
+    public void WebDataComesFromTheCatalogueInPagesWithItsFileAddresses() {
+        Assert.NotNull(Catalogue.Server);
+        Engine.Reset();
+        var web = new GameObject("Managers").AddComponent<WebDataManager>();
+        var columns = Answer<List<WebUtils.MediaColumn>>(done => web.LoadColumns(done));
+        Assert.Equal(new[] { 7, 9, 13 }, columns.Select(c => c.tagId));
+        var page = Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 0, done));
+        Assert.Equal(new[] { 103, 104 }, page.Select(f => f.fileId));
+        Assert.Empty(Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 1, done)));
+        var detail = Answer<WebUtils.MediaDetail>(done => web.LoadMediaDetail(102, done));
+        Assert.Equal((1, 13, Catalogue.Server.Url + "/files/sample-360.mp4"), (detail.type, detail.tags, detail.ossUrl));
+        Assert.Null(Answer<WebUtils.MediaDetail>(done => web.LoadMediaDetail(999, done)));
+        var user = new WebUtils.WebParams(new WebUtils.WebParam("creatorId", "YOUR_USER_ID"), new WebUtils.WebParam("rows", 7), new WebUtils.WebParam("offset", 0));
+        var history = Answer<WebUtils.WebArrayJson<WebUtils.MediaColumnDetail>>(done => WebUtils.QuestArray(WebUtils.QuestArrayType.Histroy, user, done));
+        Assert.Equal(new[] { 102 }, history.array.Select(f => f.fileId));
+        var banners = Answer<WebUtils.WebArrayJson<WebUtils.Banner>>(done => WebUtils.QuestArray(WebUtils.QuestArrayType.Banner, null, done));
+        Assert.Equal(101, banners.array.Single().newsId);
+    }
+}
+
+public class NetMediaTests {
+    [Fact]
+    public void AVideoByIdPlaysInVRVideoAndAnUnknownIdIsRefused() {
+        var output = Catalogue.Play("101", "wait 3");
+        Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
+        Assert.Contains("Calibration Scene==>VR Video\n", output);
+        var unknown = Catalogue.Play("999", "wait 2");
+        Assert.Contains("媒体不存在: 999", unknown);
+        Assert.DoesNotContain("Begin load Calibration Scene", unknown);
+    }
+
+    [Fact]
+    public void A360VideoByIdShowsTheRingLightAndVolumeWhoseBarsTellTheHost() {
+        var output = Catalogue.Play("102 --screen Multiple", "wait 3",
+            "click LIGHT Button", "click Light Bar/Start", "click VOLUME Button", "click Volume Bar/End", "show Function Ring");
+        Assert.Contains("Calibration Scene==>VR Video 360", output);
+        var lines = Catalogue.Lines(output);
+        Assert.Contains("Set Light Action 0", lines);
+        Assert.Contains(lines, l => l.StartsWith("Set Volume Action 0.9999"));
+        Assert.Contains(lines, l => l.Trim() == "Light Bar [Progressbar3D, HREventTrigger]");
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void AnObjModelByIdIsDownloadedAndShownInVRModelBase() {
+        var output = Catalogue.Play("103", "wait 3", "show");
+        Assert.Contains("Calibration Scene==>VR Model Base", output);
+        Assert.Contains("下载到 ", output);
+        Assert.Contains(Catalogue.Lines(output), l => l.Trim() == "cube [MeshFilter, MeshRenderer]");
+        Assert.DoesNotContain("Exception", output);
+    }
+}
