@@ -210,6 +210,14 @@ public static class HRPackageUtils {
     }
 
     /// <summary>
+    /// 编码影片信息: the archive comment of a package made from this JSON
+    /// </summary>
+    public static string EncodePackageComment(string json)
+    {
+	    return HRAssetbundleUtils.Encode(json, secretCode, secretCode);
+    }
+
+    /// <summary>
     /// 解码影片信息
     /// </summary>
     /// <param name="packagePath"></param>

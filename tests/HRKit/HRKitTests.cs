@@ -152,7 +152,7 @@ public class HRKitTests {
 
     [Fact]
     public void PackageCommentSurvivesEncodeThenDecode() {
-        var json = "{\"packageName\":\"AirPlaneGame\",\"packageType\":\"GAME\",\"playerVersion\":\"1.2.2\",\"peripheralType\":[2]}";
+        var json = "{\"packageName\":\"AirPlaneGame\",\"packageType\":\"GAME\",\"playerVersion\":\"1.2.2\",\"peripheralType\":[1]}";
         var encoded = HRAssetbundleUtils.Encode(json, "PLACEHOLDER_SECRET", "PLACEHOLDER_SECRET");
         Assert.Matches("^[0-9A-F]+$", encoded);
         Assert.Equal(json, HRAssetbundleUtils.Decode(encoded, "PLACEHOLDER_SECRET", "PLACEHOLDER_SECRET"));
