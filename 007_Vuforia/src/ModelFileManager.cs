@@ -35,45 +35,6 @@ public class ModelFileManager : MonoBehaviour
         connectComplete = false;
         hrPackageInformation = new HRPackageInformation(PlayerManager.Instance.mediaInfo);
 
-        switch (hrPackageInformation.extension)
-        {
-            case ModelSourceExtension.HRPACKAGE:
-                switch (packageComment.packageType)
-                {
-                    case "GAME":
-                        PlayerManager.Instance.playerInfo.screenMode = ScreenMode.Multiple;
-                        PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(packageComment.peripheralType, true, deviceName =>
-                        {
-                            PeripheralConnectComplete();
-                        });
-                        break;
-                    case "MODEL":
-                        if (PlayerManager.Instance.playerInfo.screenMode == ScreenMode.Multiple && PlayerManager.Instance.configManager.GetPeripheralUseable())
-                        {
-                            PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(PlayerControllerPeripheral.AllPeripheralType(), false, deviceName =>
-                            {
-                                PeripheralConnectComplete();
-                            });
-                        }
-                        else PeripheralConnectComplete();
-                        break;
-                    default:
-                        Debug.LogErrorFormat("包类型{0}错误", packageComment.packageType);
-                        break;
-                }
-                break;
-            case ModelSourceExtension.FBX:
-            case ModelSourceExtension.OBJ:
-                if (PlayerManager.Instance.configManager.GetPeripheralUseable())
-                {
-                    PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(PlayerControllerPeripheral.AllPeripheralType(), false, deviceName =>
-                   {
-                       PeripheralConnectComplete();
-                   });
-                }
-                else PeripheralConnectComplete();
-                break;
-        }
         modelRootPath = PlayerManager.Instance.connectManager.TempPath() + hrPackageInformation.Name + "/";
         PlayerInvoke.Invoke("HR_Package_Path", modelRootPath);
         switch (hrPackageInformation.loadMediaType)
@@ -143,8 +104,52 @@ public class ModelFileManager : MonoBehaviour
         www.Dispose();
         LoadFile();
     }
+    // A Net package's comment can be read only once it is downloaded, so the check runs here.
+    private void CheckPeripheral()
+    {
+        switch (hrPackageInformation.extension)
+        {
+            case ModelSourceExtension.HRPACKAGE:
+                switch (packageComment.packageType)
+                {
+                    case "GAME":
+                        PlayerManager.Instance.playerInfo.screenMode = ScreenMode.Multiple;
+                        PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(packageComment.peripheralType, true, deviceName =>
+                        {
+                            PeripheralConnectComplete();
+                        });
+                        break;
+                    case "MODEL":
+                        if (PlayerManager.Instance.playerInfo.screenMode == ScreenMode.Multiple && PlayerManager.Instance.configManager.GetPeripheralUseable())
+                        {
+                            PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(PlayerControllerPeripheral.AllPeripheralType(), false, deviceName =>
+                            {
+                                PeripheralConnectComplete();
+                            });
+                        }
+                        else PeripheralConnectComplete();
+                        break;
+                    default:
+                        Debug.LogErrorFormat("包类型{0}错误", packageComment.packageType);
+                        break;
+                }
+                break;
+            case ModelSourceExtension.FBX:
+            case ModelSourceExtension.OBJ:
+                if (PlayerManager.Instance.configManager.GetPeripheralUseable())
+                {
+                    PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(PlayerControllerPeripheral.AllPeripheralType(), false, deviceName =>
+                   {
+                       PeripheralConnectComplete();
+                   });
+                }
+                else PeripheralConnectComplete();
+                break;
+        }
+    }
     private void LoadFile()
     {
+        CheckPeripheral();
         switch (hrPackageInformation.extension)
         {
             case ModelSourceExtension.HRPACKAGE:
