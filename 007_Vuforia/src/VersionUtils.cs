@@ -115,7 +115,7 @@ public class VersionUtils
             {
                 if (isLow && versionError != null)
                     versionError(VersionError.Source_Version_Lower);
-                if (isHigh && versionError != null)
+                else if (versionError != null)
                     versionError(VersionError.Source_Version_Higher);
             }
             else if (versionError != null)
