@@ -227,7 +227,7 @@ public class VRImportModelSceneManager : VRImportSceneManager
 		foreach (PlayerControllerType type in Enum.GetValues(typeof(PlayerControllerType)))
 		{
 			var item = ModelControllerFactory.ModelController(type);
-			if (!item.hasInitial)
+			if (item != null && !item.hasInitial)
 			{
 				var compositeDisposable = new CompositeDisposable();
 				item.modelSelect.selectTarget.Subscribe(SelectTarget).AddTo(compositeDisposable);
