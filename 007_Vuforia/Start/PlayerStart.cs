@@ -117,8 +117,15 @@ namespace HRPlayer.Start
                         Expect(words, 3);
                         Touch(new Vector2(Number(words[1]), Number(words[2])));
                         break;
+                    case "drag":
+                        Drag(words);
+                        break;
                     case "track":
                         Track(rest);
+                        break;
+                    case "where":
+                        var t = Find(rest).transform;
+                        output.WriteLine("{0} position {1} rotation {2} scale {3}", t.name, t.position, t.eulerAngles, t.localScale);
                         break;
                     case "show":
                         if (rest.Length == 0)
@@ -212,6 +219,30 @@ namespace HRPlayer.Start
             Engine.Frame();
             Input.SetTouches(new Touch { fingerId = 0, position = position, tapCount = 1, phase = TouchPhase.Ended });
             Engine.Frame();
+            Input.SetTouches();
+        }
+
+        // Fingers pressed at their points, moved by their deltas on the next frame, lifted on the one after.
+        static void Drag(string[] words)
+        {
+            if (words.Length < 5 || (words.Length - 1) % 4 != 0)
+                throw new System.ArgumentException("drag takes <x> <y> <dx> <dy> for each finger");
+            var frames = new Touch[3][];
+            for (int f = 0; f < 3; f++)
+                frames[f] = new Touch[(words.Length - 1) / 4];
+            for (int i = 0; i < frames[0].Length; i++)
+            {
+                var from = new Vector2(Number(words[4 * i + 1]), Number(words[4 * i + 2]));
+                var delta = new Vector2(Number(words[4 * i + 3]), Number(words[4 * i + 4]));
+                frames[0][i] = new Touch { fingerId = i, position = from, phase = TouchPhase.Began };
+                frames[1][i] = new Touch { fingerId = i, position = from + delta, deltaPosition = delta, phase = TouchPhase.Moved };
+                frames[2][i] = new Touch { fingerId = i, position = from + delta, phase = TouchPhase.Ended };
+            }
+            foreach (var touches in frames)
+            {
+                Input.SetTouches(touches);
+                Engine.Frame();
+            }
             Input.SetTouches();
         }
 
