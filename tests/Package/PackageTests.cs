@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+public class PackageTests {
+    // The sample MODEL package source shipped with the content server's catalogue.
+    static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
+
+    static string Root(string folder) {
+        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
+    }
+
+    // Packs a copy of a package source, its comment's playerVersion replaced when given.
+    static string Pack(string source, string name, string version = null) {
+        var folder = Path.Combine(PlayerProcess.NewDataFolder(), name);
+        Directory.CreateDirectory(folder);
+        foreach (var file in Directory.GetFiles(source))
+            File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        if (version != null) {
+            var comment = Path.Combine(folder, "PackageComment.json");
+            File.WriteAllText(comment, File.ReadAllText(comment).Replace("1.2.2", version));
+        }
+        var package = Path.Combine(Path.GetDirectoryName(folder), name + ".hrpackage");
+        HRPlayer.Start.Program.Pack(folder, package);
+        return package;
+    }
+
+    static string[] Load(string package, string data, params string[] options) {
+        var args = new List<string> { "--data", data, "--file", package };
+        args.AddRange(options);
+        return args.ToArray();
+    }
+
+    [Fact]
+    public void APackedModelPackageOpensItsModelWhichTouchTurnsAndEscapeUnpacks() {
+        var data = PlayerProcess.NewDataFolder();
+        var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp"), data), "wait 60", "show Model Container",
+            "gyro 90 0 0", "wait 0.1", "touch 960 540", "click Model Setting", "click Model Rotate", "drag 900 500 100 0", "where Arm",
+            "click Escape Button", "wait 2", "show");
+        Assert.Contains("Calibration Scene==>VR Model HRPackage Model", output);
+        Assert.Contains("  DeskLamp(Clone)\n    Base\n      Base Collider [BoxCollider]", output);
+        Assert.Contains("Arm position (0.0, 0.0, 6.0) rotation (0.0, 317.0, 0.0) scale (1.0, 1.0, 1.0)", output);
+        Assert.Contains("VR Model HRPackage Model==>Media Jumper", output);
+        Assert.DoesNotContain("Model Container", output.Substring(output.LastIndexOf("Unity Escape")));
+        Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp")));
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void APackageForAnotherPlayerVersionIsRefusedBeforeUnpacking() {
+        var data = PlayerProcess.NewDataFolder();
+        var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp", "1.3"), data), "wait 60");
+        Assert.Contains("版本错误 :Player_Version_Lower", output);
+        Assert.DoesNotContain("VR Model HRPackage Model", output);
+        Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp")));
+    }
+
+    [Fact]
+    public void VersionCheckAnswersEveryVersionOnce() {
+        var expected = new Dictionary<string, VersionError> {
+            { "1.2.1", VersionError.NONE }, { "1.2.2", VersionError.NONE }, { "1.3", VersionError.Player_Version_Lower },
+            { "1.1", VersionError.Source_Version_Lower }, { "1.2.2.0", VersionError.Source_Version_Higher }, { "1.2.1.5", VersionError.Source_Version_Higher },
+        };
+        foreach (var pair in expected) {
+            var answers = new List<VersionError>();
+            VersionUtils.VersionCheck(pair.Key, answers.Add);
+            Assert.Equal(new[] { pair.Value }, answers);
+        }
+    }
+
+    [Fact]
+    public void AGamePackagePassesThePeripheralCheckAndCalibrationIntoItsSceneAndEscapeUnloadsIt() {
+        var source = Path.Combine(PlayerProcess.NewDataFolder(), "TinyGame");
+        Directory.CreateDirectory(source);
+        File.WriteAllText(Path.Combine(source, "PackageComment.json"),
+            "{\"packageName\": \"TinyGame\", \"packageType\": \"GAME\", \"playerVersion\": \"1.2.2\", \"peripheralType\": [1]}");
+        File.WriteAllText(Path.Combine(source, "SourceAssetbundleInfo.json"),
+            "{\"mainAssetName\": \"TinyGame\", \"sceneAssetbundleName\": \"scenes.hrfile\", \"prefabAssetbundleName\": \"prefabs.hrfile\", \"resourceAssetbundleName\": \"\"}");
+        File.WriteAllText(Path.Combine(source, "scenes.hrfile"), "{\"scenes\": {\"Assets/TinyGame/TinyGame.unity\": [{\"name\": \"Tiny Ground\"}]}}");
+        File.WriteAllText(Path.Combine(source, "prefabs.hrfile"), "{\"assets\": {\"assets/tinygame/ball.prefab\": {\"name\": \"Ball\"}}}");
+        var data = PlayerProcess.NewDataFolder();
+        var output = PlayerProcess.Run(Load(Pack(source, "TinyGame"), data), "wait 60", "show Device List",
+            "click Device Item Single(Clone)", "wait 3", "show", "click Escape Button", "wait 2", "show");
+        Assert.Contains("Device Name [Text] \"SuperAR_1\"", output);
+        Assert.Contains("Calibration Scene==>TinyGame", output);
+        Assert.Contains("Tiny Ground\nImport GameManager(Clone) [VRImportGameSceneManager]", output);
+        Assert.Contains("TinyGame==>Media Jumper", output);
+        Assert.DoesNotContain("Import GameManager", output.Substring(output.LastIndexOf("Unity Escape")));
+        Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "TinyGame")));
+    }
+}
