@@ -109,6 +109,10 @@ namespace HRPlayer.Start
                     case "device":
                         PlayerManager.Instance.peripheralManager.UpdateCommand(rest);
                         break;
+                    case "peripheral":
+                        Object.FindObjectOfType<EditorConnect>().peripheralState = PlayerOptions.Enum<Peripheral.PeripheralState>(rest);
+                        Engine.Frame();
+                        break;
                     case "gyro":
                         Expect(words, 4);
                         Input.SetGyro(Quaternion.Euler(Number(words[1]), Number(words[2]), Number(words[3])), Vector3.zero);

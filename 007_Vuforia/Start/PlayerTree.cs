@@ -42,7 +42,7 @@ namespace HRPlayer.Start
             var loading = managers.AddComponent<LoadingUIManager>();
             managers.AddComponent<ModelFileManager>();
             var peripheralConnect = managers.AddComponent<PeripheralConnectManager>();
-            managers.AddComponent<PeripheralManager>();
+            managers.AddComponent<PeripheralManager>().debugInfo = options.peripheral;
             managers.AddComponent<ResourceManager>();
             var setting = managers.AddComponent<SettingManager>();
             managers.AddComponent<SwitchSceneManager>();

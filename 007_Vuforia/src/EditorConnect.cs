@@ -406,7 +406,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         stateEvent(3, null);
         SetPeripheralState(Peripheral.PeripheralState.Connecting);
         Debug.Log("Unity默认选择SuperAR");
-        stateEvent(4, "SuperAR_1", "G:\\Json Creater\\Peripheral\\SuperAR.json");
+        stateEvent(4, "SuperAR_1", Path.Combine(AppContext.BaseDirectory, "SuperAR.json"));
         SetPeripheralState(Peripheral.PeripheralState.Connected);
     }
     /// <summary>
@@ -422,7 +422,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         else if (selectPeripheralState == Peripheral.PeripheralState.Connected)
         {
             Debug.Log("Unity默认选择SuperAR");
-            stateEvent(4, "SuperAR_1", "G:\\Json Creater\\Peripheral\\SuperAR.json");
+            stateEvent(4, "SuperAR_1", Path.Combine(AppContext.BaseDirectory, "SuperAR.json"));
             SetPeripheralState(Peripheral.PeripheralState.Connected);
         }
     }
@@ -469,7 +469,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
                     stateEvent(5, "SuperAR");
                     break;
                 case Peripheral.PeripheralState.Reconnected:
-                    stateEvent(6, "SuperAR", "G:\\Json Creater\\Peripheral\\SuperAR.json");
+                    stateEvent(6, "SuperAR_1", Path.Combine(AppContext.BaseDirectory, "SuperAR.json"));
                     break;
                 default:
                     break;

@@ -1,0 +1,68 @@
+using System.IO;
+using Xunit;
+
+// The Bluetooth pad through the start: a head-mounted video asks for a pad first; EditorConnect plays the host.
+public class PeripheralTests {
+    static string Run(params string[] commands) {
+        var video = Path.Combine(PlayerProcess.NewDataFolder(), "clip.mp4");
+        File.WriteAllText(video, "video");
+        var connect = new[] { "wait 2", "show Peripheral UI", "click Device Item Single(Clone)", "wait 3" };
+        var all = new string[connect.Length + commands.Length];
+        connect.CopyTo(all, 0);
+        commands.CopyTo(all, connect.Length);
+        return PlayerProcess.Run(new[] { "--peripheral", "on", "--screen", "Multiple", "--file", video }, all);
+    }
+
+    static int Count(string text, string part) {
+        return text.Split(part).Length - 1;
+    }
+
+    [Fact]
+    public void TheDeviceListScansAndAClickConnectsThenTheSceneIsEntered() {
+        var output = Run("show Peripheral UI");
+        Assert.Contains("Device Item Single(Clone) [Image, PeripheralUIDeviceItem, ClickCall]", output);
+        Assert.Contains("Device Name [Text] \"SuperAR_1\"", output);
+        Assert.Contains("Tip [Text] \"Select a device\"", output);
+        Assert.True(output.IndexOf("选择蓝牙: SuperAR_1") < output.IndexOf("Begin load VR Video"));
+        Assert.Contains("Calibration Scene==>VR Video", output);
+        Assert.Equal(1, Count(output, "Device List"));
+    }
+
+    [Fact]
+    public void ConnectingLoadsTheShippedConfigAndBindsButtonsAndPad() {
+        var output = Run("device SuperAR_643200", "device SuperAR_640032", "device SuperAR_646464");
+        Assert.DoesNotContain("外设配置文件路径错误", output);
+        Assert.Contains("添加设备\"SuperAR\"", output);
+        Assert.Contains("key: \"2\" 命令: \"0300\" State: \"Down\"", output);
+        Assert.Contains("key: \"2\" 命令: \"0301\" State: \"Up\"", output);
+        Assert.Contains("Range: \"640000=>646464\"", output);
+        Assert.Contains("设置==>蓝牙手柄开", output);
+        Assert.Contains("Direction Type 1\nDirection (-1.0, 0.0)", output);
+        Assert.Contains("Direction Type 4\nDirection (0.0, -1.0)", output);
+        Assert.Contains("Direction (1.0, 1.0)", output);
+    }
+
+    [Fact]
+    public void DeviceMessagesReachTheKeysAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
+        var output = Run("device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0201", "device SuperAR_0999",
+            "device SuperAR_0300", "device SuperAR_0301", "wait 2");
+        Assert.Contains("Key1 0\nKey1 1\nKey2 1\n", output);
+        Assert.Contains("Error: Actions不包含命令\"0999\"", output);
+        Assert.DoesNotContain("未查询到匹配按钮", output);
+        Assert.Contains("Key3 1\nEscape Scene: VR Video", output);
+        Assert.Contains("获取蓝牙状态", output);
+        Assert.Equal(1, Count(output, "Unity默认扫描结果"));
+    }
+
+    [Fact]
+    public void DisconnectDropsThePadAndReconnectBindsItAgain() {
+        var output = Run("peripheral Disconnect", "device SuperAR_0101", "peripheral Reconnected", "device SuperAR_0101");
+        Assert.Contains("Disconncect SuperAR\n移除设备\"SuperAR\"\n设置==>蓝牙手柄关", output);
+        Assert.Contains("Error: Actions不包含命令\"0101\"", output);
+        Assert.Contains("外设状态: Reconnected", output);
+        Assert.Equal(2, Count(output, "选择蓝牙: SuperAR_1"));
+        Assert.Equal(2, Count(output, "设置==>蓝牙手柄开"));
+        Assert.Contains("Key1 1", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+}
