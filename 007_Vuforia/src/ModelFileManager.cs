@@ -34,13 +34,6 @@ public class ModelFileManager : MonoBehaviour
         decompressComplete = false;
         connectComplete = false;
         hrPackageInformation = new HRPackageInformation(PlayerManager.Instance.mediaInfo);
-        if (hrPackageInformation.loadMediaType == LoadMediaType.Net && hrPackageInformation.extension == ModelSourceExtension.HRPACKAGE)
-        {
-            // A package's type is in its comment: download it first, then load it as a local file (IDownloadFile).
-            File.Delete(hrPackageInformation.FullName);
-            downloadFileDisposable = Observable.FromMicroCoroutine(IDownloadFile).Subscribe();
-            return;
-        }
 
         modelRootPath = PlayerManager.Instance.connectManager.TempPath() + hrPackageInformation.Name + "/";
         PlayerInvoke.Invoke("HR_Package_Path", modelRootPath);
@@ -109,13 +102,6 @@ public class ModelFileManager : MonoBehaviour
         File.WriteAllBytes(hrPackageInformation.FullName, www.bytes);
         Debug.Log("下载到\n " + hrPackageInformation.FullName);
         www.Dispose();
-        if (hrPackageInformation.extension == ModelSourceExtension.HRPACKAGE)
-        {
-            PlayerManager.Instance.mediaInfo.loadMediaType = LoadMediaType.Local;
-            PlayerManager.Instance.mediaInfo.url = hrPackageInformation.FullName;
-            LoadModel();
-            yield break;
-        }
         LoadFile();
     }
     // A Net package's comment can be read only once it is downloaded, so the check runs here.
