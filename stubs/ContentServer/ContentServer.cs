@@ -1,6 +1,7 @@
 // Stand-in for the maker's content server: on 127.0.0.1 it answers the seven POST endpoints of 007 WebUtils from
 // catalogue.json (parameters in `content=`, DES-encoded as WebUtils sends them), and serves the media files the
-// catalogue lists and Important_Files/EntranceFile.json. Listed .hrpackage files are packed from their source folders.
+// catalogue lists and Important_Files/EntranceFile.json. A file with a packageSource is packed from that package source
+// folder (HRPlayer pack) when the server starts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,20 +34,19 @@ namespace ContentServer
             catalogue = JObject.Parse(File.ReadAllText(Path.Combine(folder, "catalogue.json")));
             files["/Important_Files/EntranceFile.json"] = Path.Combine(folder, "Important_Files", "EntranceFile.json");
             var packed = Path.Combine(Path.GetTempPath(), "hrplayer-content-" + Guid.NewGuid().ToString("N"));
-            foreach (var name in catalogue["files"].Select(f => (string)f["ossUrl"]).Where(n => !string.IsNullOrEmpty(n) && !n.Contains("://")))
+            foreach (var file in catalogue["files"].Where(f => !((string)f["ossUrl"] ?? "://").Contains("://")))
             {
+                var name = (string)file["ossUrl"];
                 files["/files/" + name] = Path.Combine(folder, name);
-                var source = Path.Combine(folder, Path.GetFileNameWithoutExtension(name));
-                if (name.EndsWith(".hrpackage") && Directory.Exists(source))
+                if (file["packageSource"] != null)
                 {
                     try
                     {
-                        Directory.CreateDirectory(packed);
-                        HRPlayer.Start.Program.Pack(source, files["/files/" + name] = Path.Combine(packed, name));
+                        HRPlayer.Start.Program.Pack(Path.Combine(folder, (string)file["packageSource"]), files["/files/" + name] = Path.Combine(packed, name));
                     }
                     catch (Exception e)
                     {
-                        Console.Error.WriteLine("cannot pack " + source + ": " + e.Message);
+                        Console.Error.WriteLine("cannot pack " + name + ": " + e.Message);
                     }
                 }
             }
@@ -155,6 +155,7 @@ namespace ContentServer
             foreach (JObject file in catalogue["files"])
             {
                 var copy = (JObject)file.DeepClone();
+                copy.Remove("packageSource");
                 var name = (string)copy["ossUrl"];
                 if (!string.IsNullOrEmpty(name) && !name.Contains("://"))
                     copy["ossUrl"] = Url + "/files/" + Uri.EscapeDataString(name);
@@ -167,9 +168,16 @@ namespace ContentServer
             listener.Close();
         }
 
+        // The catalogue folder beside this program's source: stubs/ContentServer/catalogue above the given folder.
+        public static string Catalogue(string folder)
+        {
+            var catalogue = Path.Combine(folder, "stubs", "ContentServer", "catalogue");
+            return Directory.Exists(catalogue) ? catalogue : Catalogue(Path.GetDirectoryName(folder));
+        }
+
         public static void Main(string[] args)
         {
-            var folder = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "catalogue");
+            var folder = args.Length > 1 ? args[1] : Catalogue(AppContext.BaseDirectory);
             var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 0, folder);
             Console.WriteLine("Content server on " + server.Url + "; point the player at it: HRPLAYER_SERVER=" + server.Url);
             Thread.Sleep(Timeout.Infinite);

@@ -10,7 +10,7 @@ static class Catalogue {
     public static readonly ContentServer.Server Server = Start();
 
     static ContentServer.Server Start() {
-        var server = new ContentServer.Server(0, Path.Combine(AppContext.BaseDirectory, "catalogue"));
+        var server = new ContentServer.Server(0, ContentServer.Server.Catalogue(AppContext.BaseDirectory));
         Environment.SetEnvironmentVariable("HRPLAYER_SERVER", server.Url);
         return server;
     }
@@ -86,6 +86,15 @@ public class NetMediaTests {
         Assert.Contains("Calibration Scene==>VR Model Base", output);
         Assert.Contains("下载到 ", output);
         Assert.Contains(Catalogue.Lines(output), l => l.Trim() == "cube [MeshFilter, MeshRenderer]");
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void APackageByIdIsDownloadedAndOpensItsModel() {
+        var output = Catalogue.Play("104", "wait 60", "show Model Container");
+        Assert.Contains("Download/Models/DeskLamp.hrpackage", output);
+        Assert.Contains("Calibration Scene==>VR Model HRPackage Model", output);
+        Assert.Contains("Model Container\n  DeskLamp(Clone)", output);
         Assert.DoesNotContain("Exception", output);
     }
 }
