@@ -358,6 +358,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
                 EditorFileDownload file = new EditorFileDownload();
                 file.fileId = fileId;
                 file.fileName = detail.name;
+                file.fileVersion = detail.versionAndroid;
                 string URL = string.Empty;
                 URL = detail.ossUrl;
                 string URLFileName = URL.Substring(URL.LastIndexOf('/') + 1);
@@ -506,6 +507,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         {
             File.WriteAllBytes(info.filePath, www.bytes);
             fileInformations[info.fileId].packagePath = info.filePath;
+            fileInformations[info.fileId].fileVersion = info.fileVersion;
             SaveFileInformation();
             info.Complete();
         }
@@ -612,6 +614,10 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         /// 保存路径
         /// </summary>
         public string filePath;
+        /// <summary>
+        /// 文件版本
+        /// </summary>
+        public int fileVersion;
         private float m_progress;
         /// <summary>
         /// 下载进度
