@@ -2,7 +2,6 @@
  * Lose screen that, on Awake, binds Btn_Return to ReturnToStart and Btn_Restart to RestartGame
  * through RigisterButtonObjectEvent.
  */
-using HRKit.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

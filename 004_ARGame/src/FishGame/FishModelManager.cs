@@ -31,7 +31,7 @@ namespace FishGame
         void InitFishNodePts()
         {
             FuncResponeSave responeSave = MethodDistribution.UseFuncMethod("获取所有点");
-            fishNodesPts = responeSave.value as List<Transform>;
+            fishNodesPts = responeSave.respone as List<Transform>;
         }
 
         /// <summary>

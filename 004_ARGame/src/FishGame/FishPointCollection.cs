@@ -2,7 +2,6 @@ using MethodCenter;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static CheckSymbol.XCheckSymbol;
 namespace FishGame
 {
     public class FishPointCollection : BaseMehod

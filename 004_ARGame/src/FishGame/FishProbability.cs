@@ -1,5 +1,4 @@
 using UnityEngine;
-using static CheckSymbol.XCheckSymbol;
 using ARGame;
 using System;
 

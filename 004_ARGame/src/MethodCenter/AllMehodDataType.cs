@@ -13,7 +13,7 @@ namespace MethodCenter
     /// <summary>
     /// 所有方法的参数表
     /// </summary>
-    public class AllMehodRequestList
+    public partial class AllMehodRequestList
     {
         //小鱼给玩法的参数表
         public object[] paramsList;

@@ -9,12 +9,12 @@ namespace MethodCenter
 	/// <summary>
 	/// Define this <see cref="AllMehodRequestList" />.
 	/// </summary>
-	public class AllMehodRequestList
+	public partial class AllMehodRequestList
 	{
 		/// <summary>
-		/// The indexer reads Length without a check, so this must be set before any read.
+		/// The paramsList that callers set (AllMehodDataType.cs), read by the indexer.
 		/// </summary>
-		internal object[] datas;
+		internal object[] datas => paramsList;
 
 		/// <summary>
 		/// Gets the <see cref="object"/>.

@@ -1,6 +1,6 @@
 /*
  * Tags methods with ActionMethodAttribute and gives MonoBehaviours a base that keeps the entries
- * MethodDistribution.RefreshActionMethod returns for them. OnDestroy walks those entries and
+ * MethodDistribution.SetActionAndFunc returns for them. OnDestroy walks those entries and
  * removes each one from MethodDistribution by its name, choosing Remove or RemoveFunc by the
  * delegate's type. UseMehod is static and forwards a name and its arguments to
  * MethodDistribution.UseActionMethod, so a caller needs no instance.
@@ -45,7 +45,7 @@ namespace MethodCenter
         /// Stays null until BindObjectWithAllMethod runs; subclasses must call it, as UIManager
         /// does in Awake, for OnDestroy to remove anything.
         /// </summary>
-        private List<Detham> _funcs;
+        private List<MenthodDisEvent> _funcs;
 
         /// <summary>
         /// The OnDestroy.
@@ -62,13 +62,13 @@ namespace MethodCenter
 			{
 				// Entries whose delegate is neither an Action nor a Func taking
 				// AllMehodRequestList are passed over.
-				if (item.f is System.Action<AllMehodRequestList>)
+				if (item.action is System.Action<AllMehodRequestList>)
 				{
-					MethodDistribution.Remove(item.name, item.f as System.Action<AllMehodRequestList>);
+					MethodDistribution.Remove(item.key, item.action as System.Action<AllMehodRequestList>);
 				}
-				else if (item.f is System.Func<AllMehodRequestList, object>)
+				else if (item.action is System.Func<AllMehodRequestList, object>)
 				{
-					MethodDistribution.RemoveFunc(item.name, item.f as System.Func<AllMehodRequestList, object>);
+					MethodDistribution.RemoveFunc(item.key, item.action as System.Func<AllMehodRequestList, object>);
 				}
 			}
 		}
@@ -79,7 +79,7 @@ namespace MethodCenter
 		protected void BindObjectWithAllMethod()
 		{
 			// OnDestroy depends on this stored list to undo the binding.
-			_funcs = MethodDistribution.RefreshActionMethod(this);
+			_funcs = MethodDistribution.SetActionAndFunc(this);
 		}
 
 		/// <summary>

@@ -100,15 +100,15 @@ namespace MethodCenter
                     if (attr != null)
                     {
                         Action<AllMehodRequestList> tmp = (Action<AllMehodRequestList>)Delegate.CreateDelegate(typeof(Action<AllMehodRequestList>), script, v, true);
-                        if (string.IsNullOrEmpty(attr.mame))
+                        if (string.IsNullOrEmpty(attr.name))
                         {
                             metods.Add(new MenthodDisEvent() { action = tmp, key = v.Name });
                             AddAction(v.Name, tmp);
                         }
                         else
                         {
-                            metods.Add(new MenthodDisEvent() { action = tmp, key = attr.mame });
-                            AddAction(attr.mame, tmp);
+                            metods.Add(new MenthodDisEvent() { action = tmp, key = attr.name });
+                            AddAction(attr.name, tmp);
                         }
                     }
                 }
