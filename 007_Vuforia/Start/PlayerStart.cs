@@ -227,7 +227,7 @@ namespace HRPlayer.Start
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
         }
 
-        // One active object a line, indented by depth, with its components and texts.
+        // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.
         static void Show(Transform top, TextWriter output)
         {
             foreach (var t in Active(top))
@@ -245,6 +245,12 @@ namespace HRPlayer.Start
                 var mesh = t.GetComponent<TextMesh>();
                 if (mesh != null)
                     parts.Add("\"" + mesh.text + "\"");
+                var image = t.GetComponent<UnityEngine.UI.Image>();
+                if (image != null && image.sprite != null)
+                    parts.Add("<" + (image.sprite.texture != null ? image.sprite.texture.name : image.sprite.name) + ">");
+                var audio = t.GetComponent<AudioSource>();
+                if (audio != null && audio.isPlaying)
+                    parts.Add("(playing)");
                 output.WriteLine(string.Join(" ", parts));
             }
         }
