@@ -1,16 +1,35 @@
 using System.IO;
 using Xunit;
 
-// The Bluetooth pad through the start: a head-mounted video asks for a pad first; EditorConnect plays the host.
+// The Bluetooth pad through the start: a head-mounted video or a game asks for a pad first; EditorConnect plays the host.
 public class PeripheralTests {
-    static string Run(params string[] commands) {
-        var video = Path.Combine(PlayerProcess.NewDataFolder(), "clip.mp4");
-        File.WriteAllText(video, "video");
-        var connect = new[] { "wait 2", "show Peripheral UI", "click Device Item Single(Clone)", "wait 3" };
+    static string Play(string file, params string[] commands) {
+        var connect = new[] { "wait 2", "show Peripheral UI", "click Device Item Single(Clone)", "wait 4" };
         var all = new string[connect.Length + commands.Length];
         connect.CopyTo(all, 0);
         commands.CopyTo(all, connect.Length);
-        return PlayerProcess.Run(new[] { "--peripheral", "on", "--screen", "Multiple", "--file", video }, all);
+        return PlayerProcess.Run(new[] { "--peripheral", "on", "--screen", "Multiple", "--file", file }, all);
+    }
+
+    static string Run(params string[] commands) {
+        var video = Path.Combine(PlayerProcess.NewDataFolder(), "clip.mp4");
+        File.WriteAllText(video, "video");
+        return Play(video, commands);
+    }
+
+    // A GAME package that needs the SuperAR pad: one empty scene, played under VRImportGameSceneManager.
+    static string GamePackage() {
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "PackageComment.json"),
+            "{\"packageName\": \"PadGame\", \"packageType\": \"GAME\", \"playerVersion\": \"1.2.2\", \"peripheralType\": [2]}");
+        File.WriteAllText(Path.Combine(folder, "SourceAssetbundleInfo.json"), "{\"mainAssetName\": \"PadGame\", \"sceneAssetbundleName\": \"scenes\"," +
+            " \"prefabAssetbundleName\": \"prefabs\", \"resourceAssetbundleName\": \"resources\"}");
+        File.WriteAllText(Path.Combine(folder, "scenes"), "{\"scenes\": {\"Assets/PadGame.unity\": [{\"name\": \"Ground\"}]}}");
+        File.WriteAllText(Path.Combine(folder, "prefabs"), "{}");
+        File.WriteAllText(Path.Combine(folder, "resources"), "{}");
+        var file = Path.Combine(PlayerProcess.NewDataFolder(), "PadGame.hrpackage");
+        HRPlayer.Start.Program.Pack(folder, file);
+        return file;
     }
 
     static int Count(string text, string part) {
@@ -43,26 +62,33 @@ public class PeripheralTests {
     }
 
     [Fact]
-    public void DeviceMessagesReachTheKeysAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
-        var output = Run("device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0201", "device SuperAR_0999",
-            "device SuperAR_0300", "device SuperAR_0301", "wait 2");
+    public void DeviceMessagesReachTheKeysAndTheGameAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
+        var output = Play(GamePackage(), "show Import GameManager(Clone)", "device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0201",
+            "device SuperAR_0999", "device SuperAR_0300", "device SuperAR_0301", "wait 2");
+        Assert.Contains("Calibration Scene==>PadGame", output);
+        Assert.Contains("Import GameManager(Clone) [VRImportGameSceneManager]", output);
         Assert.Contains("Key1 0\nKey1 1\nKey2 1\n", output);
         Assert.Contains("Error: Actions不包含命令\"0999\"", output);
         Assert.DoesNotContain("未查询到匹配按钮", output);
-        Assert.Contains("Key3 1\nEscape Scene: VR Video", output);
+        var inGame = output.Substring(0, output.IndexOf("Escape Scene: PadGame"));
+        Assert.Contains("Key3 1", inGame);
+        Assert.DoesNotContain("Exception", inGame);
+        Assert.DoesNotContain("KEYHR_", inGame);
         Assert.Contains("获取蓝牙状态", output);
         Assert.Equal(1, Count(output, "Unity默认扫描结果"));
     }
 
     [Fact]
-    public void DisconnectDropsThePadAndReconnectBindsItAgain() {
-        var output = Run("peripheral Disconnect", "device SuperAR_0101", "peripheral Reconnected", "device SuperAR_0101");
+    public void DisconnectDropsThePadAndShowsTheArSwitchAndReconnectBindsItAgain() {
+        var output = Play(GamePackage(), "peripheral Disconnect", "device SuperAR_0101", "show SWITCH_VIRTUAL", "peripheral Reconnected",
+            "device SuperAR_0101", "show SWITCH_VIRTUAL");
         Assert.Contains("Disconncect SuperAR\n移除设备\"SuperAR\"\n设置==>蓝牙手柄关", output);
         Assert.Contains("Error: Actions不包含命令\"0101\"", output);
         Assert.Contains("外设状态: Reconnected", output);
         Assert.Equal(2, Count(output, "选择蓝牙: SuperAR_1"));
         Assert.Equal(2, Count(output, "设置==>蓝牙手柄开"));
         Assert.Contains("Key1 1", output);
+        Assert.Equal(1, Count(output, "SWITCH_VIRTUAL Icon"));
         Assert.DoesNotContain("Exception", output);
     }
 }
