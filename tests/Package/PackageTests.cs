@@ -5,7 +5,7 @@ using Xunit;
 
 public class PackageTests {
     // The sample MODEL package source shipped with the content server's catalogue.
-    static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
+    internal static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
 
     static string Root(string folder) {
         return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));

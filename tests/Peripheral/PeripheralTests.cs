@@ -17,11 +17,11 @@ public class PeripheralTests {
         return Play(video, commands);
     }
 
-    // A GAME package that needs the SuperAR pad: one empty scene, played under VRImportGameSceneManager.
+    // A GAME package that needs the SuperAR pad: one empty scene, played under VRImportGameSceneManager, which hands the pad to PlayerControl.
     static string GamePackage() {
         var folder = PlayerProcess.NewDataFolder();
         File.WriteAllText(Path.Combine(folder, "PackageComment.json"),
-            "{\"packageName\": \"PadGame\", \"packageType\": \"GAME\", \"playerVersion\": \"1.2.2\", \"peripheralType\": [2]}");
+            "{\"packageName\": \"PadGame\", \"packageType\": \"GAME\", \"playerVersion\": \"1.2.2\", \"peripheralType\": [1]}");
         File.WriteAllText(Path.Combine(folder, "SourceAssetbundleInfo.json"), "{\"mainAssetName\": \"PadGame\", \"sceneAssetbundleName\": \"scenes\"," +
             " \"prefabAssetbundleName\": \"prefabs\", \"resourceAssetbundleName\": \"resources\"}");
         File.WriteAllText(Path.Combine(folder, "scenes"), "{\"scenes\": {\"Assets/PadGame.unity\": [{\"name\": \"Ground\"}]}}");
@@ -62,26 +62,30 @@ public class PeripheralTests {
     }
 
     [Fact]
-    public void DeviceMessagesReachTheKeysAndTheGameAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
-        var output = Play(GamePackage(), "show Import GameManager(Clone)", "device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0201",
-            "device SuperAR_0999", "device SuperAR_0300", "device SuperAR_0301", "wait 2");
-        Assert.Contains("Calibration Scene==>PadGame", output);
-        Assert.Contains("Import GameManager(Clone) [VRImportGameSceneManager]", output);
-        Assert.Contains("Key1 0\nKey1 1\nKey2 1\n", output);
+    public void DeviceMessagesDriveTheModelControllersAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
+        var model = Path.Combine(PlayerProcess.NewDataFolder(), "DeskLamp.hrpackage");
+        HRPlayer.Start.Program.Pack(PackageTests.Sample, model);
+        var output = Play(model, "wait 6", "gyro 90 0 0", "wait 0.1", "device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0999",
+            "wait 0.1", "show Model UI", "click Model Setting", "click Model Rotate", "pad 64 32", "wait 0.5", "where Arm",
+            "device SuperAR_0201", "wait 0.5", "where Arm", "device SuperAR_0300", "device SuperAR_0301", "wait 2");
+        Assert.Contains("Key1 0\nKey1 1\n", output);
         Assert.Contains("Error: Actions不包含命令\"0999\"", output);
+        Assert.Contains("  Model Control UI\n    Model Move", output);
+        Assert.Contains("Direction Type 2\nDirection (1.0, 0.0)", output);
+        Assert.Equal(2, Count(output, "Arm position (0.0, 0.0, 6.0) rotation (0.0, 270.0, 0.0)"));
+        Assert.Contains("Key2 1", output);
         Assert.DoesNotContain("未查询到匹配按钮", output);
-        var inGame = output.Substring(0, output.IndexOf("Escape Scene: PadGame"));
-        Assert.Contains("Key3 1", inGame);
-        Assert.DoesNotContain("Exception", inGame);
-        Assert.DoesNotContain("KEYHR_", inGame);
+        Assert.Contains("Key3 1\nEscape Scene: VR Model HRPackage Model", output);
         Assert.Contains("获取蓝牙状态", output);
         Assert.Equal(1, Count(output, "Unity默认扫描结果"));
     }
 
     [Fact]
-    public void DisconnectDropsThePadAndShowsTheArSwitchAndReconnectBindsItAgain() {
-        var output = Play(GamePackage(), "peripheral Disconnect", "device SuperAR_0101", "show SWITCH_VIRTUAL", "peripheral Reconnected",
-            "device SuperAR_0101", "show SWITCH_VIRTUAL");
+    public void InAGameDisconnectDropsThePadAndShowsTheArSwitchAndReconnectBindsItAgain() {
+        var output = Play(GamePackage(), "show Import GameManager(Clone)", "peripheral Disconnect", "device SuperAR_0101", "show SWITCH_VIRTUAL",
+            "peripheral Reconnected", "device SuperAR_0100", "device SuperAR_0101", "device SuperAR_646432", "show SWITCH_VIRTUAL");
+        Assert.Contains("Calibration Scene==>PadGame", output);
+        Assert.Contains("Import GameManager(Clone) [VRImportGameSceneManager]", output);
         Assert.Contains("Disconncect SuperAR\n移除设备\"SuperAR\"\n设置==>蓝牙手柄关", output);
         Assert.Contains("Error: Actions不包含命令\"0101\"", output);
         Assert.Contains("外设状态: Reconnected", output);
@@ -89,6 +93,8 @@ public class PeripheralTests {
         Assert.Equal(2, Count(output, "设置==>蓝牙手柄开"));
         Assert.Contains("Key1 1", output);
         Assert.Equal(1, Count(output, "SWITCH_VIRTUAL Icon"));
+        Assert.Contains("Direction (0.0, 1.0)", output);
+        Assert.DoesNotContain("KEYHR_", output);
         Assert.DoesNotContain("Exception", output);
     }
 }
