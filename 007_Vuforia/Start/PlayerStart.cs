@@ -18,6 +18,7 @@ namespace HRPlayer.Start
         public ScreenMode screen = ScreenMode.Single;
         public bool ar;
         public bool peripheral;
+        public bool net = true;
         public SystemLanguage language = SystemLanguage.English;
         public string data = Path.Combine(Path.GetTempPath(), "HRPlayer");
 
@@ -37,6 +38,7 @@ namespace HRPlayer.Start
                     case "--screen": options.screen = Enum<ScreenMode>(value); break;
                     case "--ar": options.ar = OnOff(value); break;
                     case "--peripheral": options.peripheral = OnOff(value); break;
+                    case "--net": options.net = OnOff(value); break;
                     case "--language": options.language = Enum<SystemLanguage>(value); break;
                     case "--data": options.data = value; break;
                     default: throw new System.ArgumentException("unknown option " + args[i]);

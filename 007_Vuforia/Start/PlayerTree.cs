@@ -27,6 +27,7 @@ namespace HRPlayer.Start
             editorConnect.entranceType = options.entrance;
             editorConnect.editorLoadInfo = new EditorConnect.EditorLoadInfo { loadMediaType = options.load, fileStr = options.file };
             editorConnect.editorModeInformation = new PlayerInfo { screenMode = options.screen };
+            editorConnect.netUseabled = options.net;
             editorConnect.localFilePaths = new[] { PathData.downloadVideoRootPath, PathData.downloadModelRootPath };
             var editorConfig = managers.AddComponent<EditorConfig>();
             editorConfig.useAR = options.ar;

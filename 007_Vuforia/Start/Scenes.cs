@@ -22,6 +22,8 @@ namespace HRPlayer.Start
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDE0_360, VRVideo360);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_BASE, VRModelBase);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_HRPACKAGE_MODEL, VRModelHRPackageModel);
+            SceneManager.RegisterSceneBuilder(PlayerManager.AR_SETTING, ARSetting);
+            SceneManager.RegisterSceneBuilder(PlayerManager.AR_MODE, ARMode);
         }
 
         // Between media: empty (no BaseSceneManager).

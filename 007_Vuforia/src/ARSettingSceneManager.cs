@@ -94,7 +94,7 @@ public class ARSettingSceneManager : BaseSceneManager
             }
             //展示
             dispaleLabel.text = (value + offset).ToString("f0");
-            headController.SetInterLensDistance((eyesDistance.Value + offset) / 1000);
+            headController.SetInterLensDistance((eyesDistance.Value + offset) / 1000 / 2);
         });
 
         leftButton.onFillProgress.Subscribe(__ =>

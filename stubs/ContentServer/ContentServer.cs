@@ -38,6 +38,8 @@ namespace ContentServer
             {
                 var name = (string)file["ossUrl"];
                 files["/files/" + name] = Path.Combine(folder, name);
+                if (file["coverUrl"] != null)
+                    files["/files/" + (string)file["coverUrl"]] = Path.Combine(folder, (string)file["coverUrl"]);
                 if (file["packageSource"] != null)
                 {
                     try
@@ -159,6 +161,8 @@ namespace ContentServer
                 var name = (string)copy["ossUrl"];
                 if (!string.IsNullOrEmpty(name) && !name.Contains("://"))
                     copy["ossUrl"] = Url + "/files/" + Uri.EscapeDataString(name);
+                if (copy["coverUrl"] != null)
+                    copy["coverUrl"] = Url + "/files/" + Uri.EscapeDataString((string)copy["coverUrl"]);
                 yield return copy;
             }
         }
