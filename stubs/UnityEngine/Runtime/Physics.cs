@@ -159,7 +159,8 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static Physics() { Engine.PhysicsStep += Simulate; }
+        // Physics steps from the start, as in Unity, not only once a script has called Physics.
+        [System.Runtime.CompilerServices.ModuleInitializer] internal static void Hook() => Engine.PhysicsStep += Simulate;
 
         static Collider[] Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToArray();
 
