@@ -42,7 +42,7 @@ public class WebDataTests {
         Engine.Reset();
         var web = new GameObject("Managers").AddComponent<WebDataManager>();
         var columns = Answer<List<WebUtils.MediaColumn>>(done => web.LoadColumns(done));
-        Assert.Equal(new[] { 7, 9, 13 }, columns.Select(c => c.tagId));
+        Assert.Equal(new[] { 7, 9, 13, 16 }, columns.Select(c => c.tagId));
         var page = Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 0, done));
         Assert.Equal(new[] { 103, 104 }, page.Select(f => f.fileId));
         Assert.Empty(Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 1, done)));
