@@ -178,7 +178,7 @@ namespace ContentServer
         public static void Main(string[] args)
         {
             var folder = args.Length > 1 ? args[1] : Catalogue(AppContext.BaseDirectory);
-            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 0, folder);
+            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 8080, folder);
             Console.WriteLine("Content server on " + server.Url + "; point the player at it: HRPLAYER_SERVER=" + server.Url);
             Thread.Sleep(Timeout.Infinite);
         }
