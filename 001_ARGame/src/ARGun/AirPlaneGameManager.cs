@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using HRKit;
 using HRKit.Player;
-using HRKit.Tool;
 using ARGame;
 
 namespace ARGun
