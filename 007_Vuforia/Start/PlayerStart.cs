@@ -122,7 +122,10 @@ namespace HRPlayer.Start
                         break;
                     case "show":
                         if (rest.Length == 0)
+                        {
                             Roots().ForEach(root => Show(root, output));
+                            GUI.drawn.ForEach(d => output.WriteLine("OnGUI " + (d.image == null ? "null" : d.image.name) + " " + d.position));
+                        }
                         else
                             Show(Find(rest).transform, output);
                         break;

@@ -42,6 +42,8 @@ namespace UnityEngine
             Raise(OnUpdate);
             ForAll("LateUpdate");
             Raise(LateFrame);
+            GUI.drawn.Clear();
+            ForAll("OnGUI");
             Coroutines.Run(Coroutines.EndOfFrame);
             foreach (var d in destroyQueue.ToArray())
                 if (d.due <= Time.t + 1e-6) { destroyQueue.Remove(d); DestroyNow(d.obj); }

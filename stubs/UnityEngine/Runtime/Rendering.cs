@@ -1,4 +1,4 @@
-// Part of the engine stand-in: rendering assets and components (Texture, Texture2D, RenderTexture, Sprite, Material, Mesh, Renderer, MeshRenderer, MeshFilter, TextMesh), Rendering.BlendMode and the immediate-mode GUI calls (no-ops: nothing is drawn).
+// Part of the engine stand-in: rendering assets and components (Texture, Texture2D, RenderTexture, Sprite, Material, Mesh, Renderer, MeshRenderer, MeshFilter, TextMesh), Rendering.BlendMode and the immediate-mode GUI calls (DrawTexture keeps what the frame's OnGUI pass drew; the rest draw nothing).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -168,7 +168,9 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void DrawTexture(Rect position, Texture image) { }
+        // What the last OnGUI pass drew, for the host to read (not Unity API).
+        public static readonly List<(Rect position, Texture image)> drawn = new List<(Rect, Texture)>();
+        public static void DrawTexture(Rect position, Texture image) { drawn.Add((position, image)); }
     }
 
     public static class GUIUtility
