@@ -58,6 +58,7 @@ namespace ARGame
                 tempGo.transform.position = tf.position;
                 tempGo.transform.rotation = tf.rotation;
                 tempGo.SetActive(true);
+                ModelManager.Instance.AddAirPlaneInRadar(tempGo);
             }
             else {
                 PlayerUtils.LoadPrefab(path, delegate (UnityEngine.Object objs)
