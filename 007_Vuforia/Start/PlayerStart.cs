@@ -70,6 +70,9 @@ namespace HRPlayer.Start
         public static void Boot(string[] args)
         {
             var options = PlayerOptions.Parse(args);
+            // The content server is on this machine: no run calls the fixed addresses that WebUtils names.
+            if (System.Environment.GetEnvironmentVariable("HRPLAYER_SERVER") == null)
+                System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
             Scenes.Register();
@@ -112,6 +115,12 @@ namespace HRPlayer.Start
                     case "peripheral":
                         Object.FindObjectOfType<EditorConnect>().peripheralState = PlayerOptions.Enum<Peripheral.PeripheralState>(rest);
                         Engine.Frame();
+                        break;
+                    case "pad":
+                        Expect(words, 3);
+                        var bridge = Object.FindObjectOfType<EditorConnect>();
+                        bridge.x = (int)Number(words[1]);
+                        bridge.y = (int)Number(words[2]);
                         break;
                     case "gyro":
                         Expect(words, 4);
@@ -211,6 +220,7 @@ namespace HRPlayer.Start
                 clickTime = Time.unscaledTime,
                 pointerEnter = target,
                 rawPointerPress = target,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position },
             };
             var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler)
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
@@ -265,7 +275,7 @@ namespace HRPlayer.Start
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
         }
 
-        // One active object a line, indented by depth, with its components and texts.
+        // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.
         static void Show(Transform top, TextWriter output)
         {
             foreach (var t in Active(top))
@@ -283,6 +293,12 @@ namespace HRPlayer.Start
                 var mesh = t.GetComponent<TextMesh>();
                 if (mesh != null)
                     parts.Add("\"" + mesh.text + "\"");
+                var image = t.GetComponent<UnityEngine.UI.Image>();
+                if (image != null && image.sprite != null)
+                    parts.Add("<" + (image.sprite.texture != null ? image.sprite.texture.name : image.sprite.name) + ">");
+                var audio = t.GetComponent<AudioSource>();
+                if (audio != null && audio.isPlaying)
+                    parts.Add("(playing)");
                 output.WriteLine(string.Join(" ", parts));
             }
         }
