@@ -52,7 +52,8 @@ public class AirPlaneGameMenuTests {
         Assert.DoesNotContain("GamePanel [GamePanel]", output);
         Assert.DoesNotContain("GameView [", output);
         Assert.Contains("Shot(Clone) [Factory, AudioSource, ShowTargetFrame]", output);
-        Assert.Contains("加载成功", output); // logged once the reticle is set and the Shot prefab loaded
+        Assert.Contains("Reticle Point [Image] <zx>", output);
+        Assert.Contains("UIManager [UIManager, AudioSource] (playing)", output);
         Assert.DoesNotContain("不存在", output);
     }
 
