@@ -22,7 +22,9 @@ namespace UnityEngine
     {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
+        // A condition often waits on a worker thread (an unzip, a download): simulated frames outrun real time,
+        // so each frame that still waits gives that thread a millisecond of it.
+        public override bool keepWaiting { get { if (predicate()) return false; System.Threading.Thread.Sleep(1); return true; } }
     }
     public sealed class WaitWhile : CustomYieldInstruction
     {
