@@ -49,7 +49,7 @@ namespace HRPlayer.Start
             managers.AddComponent<WebDataManager>();
 
             Add<AndroidMessageManager>("Android Message Manager", root);
-            Add<EventSystem>("Event System", root);
+            Add<EventSystem>("Event System", root).gameObject.AddComponent<HRInputModule>();
             Obj("Extension Don Destroy Container", root);
 
             // RotateCamera: ClearExtension destroys the camera rotater's children except "...(Destroy Except)".
@@ -95,6 +95,7 @@ namespace HRPlayer.Start
             controller.container = Obj(name + " View", controller.transform, false);
             controller.cameraContainer = Obj(name + " Cameras", controller.container.transform).transform;
             controller.mainCamera = eyes.Select(eye => Camera(eye, controller.cameraContainer, "MainCamera")).ToList();
+            controller.mainCamera[0].gameObject.AddComponent<HRPhysicsRaycast>();
             controller.uiCamera = new List<Camera> { Camera("UI Camera", controller.cameraContainer, "UI Camera") };
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using HRMirror.Player.UI;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static HRPlayer.Start.Build;
@@ -105,56 +106,96 @@ namespace HRPlayer.Start
             return bar;
         }
 
-        // The 3D controls below the video (Multiple).
+        // The 3D controls below the video (Multiple), in a row in front of it: hidden until the gaze enters
+        // their strip, each button and bar a collider the gaze ray hits.
         static VideoNormalController VideoControls(GameObject videoTarget)
         {
             var controls = Add<VideoNormalController>("Video Controls", null);
             var bar = controls.transform;
+            bar.position = new Vector3(0, 0, 9);
             controls.controller = controls.gameObject;
             controls.videoTarget = videoTarget;
             controls.offset = 0.5f;
+            Collider(controls.gameObject, new Vector3(0, 0, 0.5f), new Vector3(12, 1.5f, 0.1f));
+            var strip = Clickable(controls.gameObject, _ => { });
+            strip.onEnter.AddListener(_ => controls.EnterVisible());
+            strip.onExit.AddListener(_ => controls.ExitVisible());
 
-            var playPause = Add<VideoNormalPlayPause>("Play Pause", bar);
+            var playPause = Add<VideoNormalPlayPause>("Play Pause", bar, false);
+            playPause.transform.localPosition = new Vector3(-5, 0, 0);
             playPause.container = playPause.gameObject;
             playPause.playIcon = Obj("Play Icon", playPause.transform);
             playPause.pauseIcon = Obj("Pause Icon", playPause.transform);
             playPause.playHighlight = Highlight(playPause.playIcon);
             playPause.pauseHighlight = Highlight(playPause.pauseIcon);
-            Clickable(playPause.gameObject, playPause.ToggolePlayPause);
+            Collider(playPause.gameObject, Vector3.zero, new Vector3(0.8f, 0.8f, 0.1f));
+            var playPauseClick = Clickable(playPause.gameObject, playPause.ToggolePlayPause);
+            playPauseClick.onEnter.AddListener(_ => playPause.Enter());
+            playPauseClick.onExit.AddListener(_ => playPause.Exit());
             controls.playPuaseButton = playPause;
 
-            var light = Add<VideoNormalLight>("Light", bar);
+            var light = Add<VideoNormalLight>("Light", bar, false);
+            light.transform.localPosition = new Vector3(3, 0, 0);
             light.container = light.gameObject;
             light.highlight = Highlight(light.gameObject);
             light.progressbarContainer = Obj("Light Level", light.transform, false);
-            light.progressbar = Progressbar("Light Bar", light.progressbarContainer.transform);
+            light.progressbar = LevelBar("Light Bar", light.progressbarContainer.transform, light.OnClick, light.OnHover, light.EnterSet, light.ExitSet);
+            Collider(light.gameObject, Vector3.zero, new Vector3(0.8f, 0.8f, 0.1f));
             Clickable(light.gameObject, light.ToggleEnabled);
-            Clickable(light.progressbar.gameObject, light.OnClick);
             controls.lightButton = light;
 
-            var volume = Add<VideoNormalVolume>("Volume", bar);
+            var volume = Add<VideoNormalVolume>("Volume", bar, false);
+            volume.transform.localPosition = new Vector3(4, 0, 0);
             volume.container = volume.gameObject;
             volume.highlight = Highlight(volume.gameObject);
             volume.progressbarContainer = Obj("Volume Level", volume.transform, false);
-            volume.progressbar = Progressbar("Volume Bar", volume.progressbarContainer.transform);
+            volume.progressbar = LevelBar("Volume Bar", volume.progressbarContainer.transform, volume.OnClick, volume.OnHover, volume.EnterSet, volume.ExitSet);
+            Collider(volume.gameObject, Vector3.zero, new Vector3(0.8f, 0.8f, 0.1f));
             Clickable(volume.gameObject, volume.ToggleEnabled);
-            Clickable(volume.progressbar.gameObject, volume.OnClick);
             controls.volumeButton = volume;
 
-            var time = Add<VideoNormalTime>("Time", bar);
+            var time = Add<VideoNormalTime>("Time", bar, false);
             time.container = time.gameObject;
             time.currentTimeMesh = Add<TextMesh>("Current Time", time.transform);
             time.allTimeMesh = Add<TextMesh>("Duration", time.transform);
             time.progressbar = Progressbar("Time Bar", time.transform);
-            Clickable(Add<BoxCollider>("Collider", time.progressbar.transform).gameObject, time.OnClick);
+            time.progressbar.transform.localPosition = new Vector3(-4, 0, 0);
+            time.progressbar.endpoint2.localPosition = new Vector3(6, 0, 0);
+            var seek = Obj("Collider", time.progressbar.transform);
+            Collider(seek, new Vector3(3, 0, 0), new Vector3(6, 0.4f, 0.1f));
+            Clickable(seek, time.OnClick);
             controls.time = time;
 
-            var rotate = Add<VideoNormalRotate>("Rotate", bar);
+            var rotate = Add<VideoNormalRotate>("Rotate", bar, false);
+            rotate.transform.localPosition = new Vector3(5, 0, 0);
             rotate.container = rotate.gameObject;
             rotate.highlight = Highlight(rotate.gameObject);
+            Collider(rotate.gameObject, Vector3.zero, new Vector3(0.8f, 0.8f, 0.1f));
             Clickable(rotate.gameObject, rotate.ToggleRotate);
             controls.rotateButton = rotate;
             return controls;
+        }
+
+        // A light or volume level: a bar standing above its button that the gaze sets by hovering while pressed, or by a click.
+        static Progressbar3D LevelBar(string name, Transform parent, UnityEngine.Events.UnityAction<PointerEventData> click,
+            UnityEngine.Events.UnityAction<PointerEventData> hover, UnityEngine.Events.UnityAction enter, UnityEngine.Events.UnityAction exit)
+        {
+            var level = Progressbar(name, parent);
+            level.transform.localPosition = new Vector3(0, 0.6f, 0);
+            level.endpoint2.localPosition = new Vector3(0, 2, 0);
+            Collider(level.gameObject, new Vector3(0, 1, 0), new Vector3(0.4f, 2, 0.1f));
+            var trigger = Clickable(level.gameObject, click);
+            trigger.onHover.AddListener(hover);
+            trigger.onEnter.AddListener(_ => enter());
+            trigger.onExit.AddListener(_ => exit());
+            return level;
+        }
+
+        static void Collider(GameObject go, Vector3 center, Vector3 size)
+        {
+            var box = go.AddComponent<BoxCollider>();
+            box.center = center;
+            box.size = size;
         }
 
         // The screen controls (Single).

@@ -267,9 +267,10 @@ public class VideoUtils : MonoBehaviour
 
     private string FormatTime(float time)
     {
-        // Example: 3725.6 s gives 1 hour, then 2 minutes from the remaining 125.6 s, then 5.6
-        // rounded to 6, producing "1:02:06". Under an hour the hour part is left out, as in
+        // Example: 3725.6 s is rounded to 3726 s, which gives 1 hour, then 2 minutes from the
+        // remaining 126 s, then 6, producing "1:02:06". Under an hour the hour part is left out, as in
         // "02:06".
+        time = Mathf.Round(time);
         var sencods = 0f;
         var hours = Mathf.FloorToInt(time / 3600);
         sencods += hours * 60 * 60;

@@ -1,0 +1,37 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The player's jobs on local media, each through the start with typed commands.
+public class MediaTests {
+    static string[] Args(string file, params string[] more) {
+        var args = new System.Collections.Generic.List<string> { "--load", "Local", "--file", file };
+        args.AddRange(more);
+        return args.ToArray();
+    }
+
+    // In Multiple mode the head (gyro) aims: level ahead is "gyro 90 0 0"; the controls sit 30 degrees below the video.
+    [Fact]
+    public void VideoPlaysAndItsControlsWorkOnBothScreens() {
+        var video = SampleMedia.Video(PlayerProcess.NewDataFolder(), 119700);
+
+        var single = PlayerProcess.Run(Args(video), "wait 3", "touch 960 540", "show Video Screen Controls", "wait 2",
+            "show Video Screen Controls", "touch 960 540", "click Play Pause", "wait 2", "show Video Screen Controls");
+        Assert.Matches("Current Time \\[Text\\] \"00:02\"[^$]*Duration \\[Text\\] \"02:00\"", single);
+        Assert.Matches("Video Screen Controls \\[[^\\]]*\\]\\s*Video Screen Controls", single);   // hidden after their delay
+        Assert.Matches("Play Icon[^$]*\"00:04\"", single);                                      // paused, so shown and still
+
+        var multiple = PlayerProcess.Run(Args(video, "--screen", "Multiple"), "gyro 90 0 0", "wait 3",
+            "gyro 59.65 0 0", "wait 0.2", "key Mouse0", "show Time",                        // the middle of the time bar: seek to 2/3
+            "gyro 51.09 43.49 50.64", "wait 0.1", "key Mouse0", "wait 1", "show Time",      // pause
+            "gyro 56.03 -29.65 -34.47", "wait 0.1", "key Mouse0", "gyro 62.23 -39.26 -42.73", "wait 0.1", "key Mouse0",  // light, its bar
+            "gyro 53.68 -37.2 -43.29", "wait 0.1", "key Mouse0", "gyro 56.97 -43.13 -48.17", "wait 0.1", "key Mouse0",   // volume, its bar
+            "gyro 51.09 -43.49 -50.64", "wait 0.1", "key Mouse0", "show Function Ring",     // rotate: unlocks, the ring shows
+            "gyro 90 0 0", "wait 2", "show Video Controls");
+        Assert.Equal(2, Regex.Matches(multiple, "Current Time \\[TextMesh\\] \"01:20\"\\s*Duration \\[TextMesh\\] \"02:00\"").Count);
+        Assert.Contains("Set Light Action 0.51", multiple);
+        Assert.Contains("Set Volume Action 0.21", multiple);
+        Assert.Contains("SWITCH_VIRTUAL Button", multiple);
+        Assert.Matches("Video Controls \\[[^\\]]*\\]\\s*$", multiple);
+        Assert.DoesNotContain("Exception", single + multiple);
+    }
+}
