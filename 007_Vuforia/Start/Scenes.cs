@@ -53,6 +53,7 @@ namespace HRPlayer.Start
         {
             var manager = SceneRoot<VRBaseModelSceneManager>("VR Model Manager", RING, FunctionButton2DType.CALIBRATION, FunctionButton2DType.SWITCH_SCREEN);
             manager.modelContainer = Obj("Model Container", null);
+            manager.modelContainer.transform.position = new Vector3(0, 0, 5);
             manager.lightObj = Obj("Model Light", null).transform;
         }
 

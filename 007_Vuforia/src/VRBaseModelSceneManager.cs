@@ -127,6 +127,7 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
     private void LoadModelComplete(GameObject obj)
     {
+        obj.transform.SetParent(modelContainer.transform, false);
         PlayerManager.Instance.MainAssetLoadComplete();
     }
 

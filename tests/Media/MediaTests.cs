@@ -34,4 +34,15 @@ public class MediaTests {
         Assert.Matches("Video Controls \\[[^\\]]*\\]\\s*$", multiple);
         Assert.DoesNotContain("Exception", single + multiple);
     }
+
+    [Fact]
+    public void ObjModelLoadsUnderTheModelContainerAndEndsTheLoading() {
+        var model = SampleMedia.Model(PlayerProcess.NewDataFolder());
+        var output = PlayerProcess.Run(Args(model), "wait 3", "show Model Container", "show Loading Icon", "show Default Cursor");
+        Assert.Contains("Calibration Scene==>VR Model Base", output);
+        Assert.Matches("Model Container\\s+square \\[MeshFilter, MeshRenderer\\]", output);
+        Assert.Contains("error: no active object Loading Icon", output);
+        Assert.DoesNotContain("error: no active object Default Cursor", output);
+        Assert.DoesNotContain("Exception", output);
+    }
 }
