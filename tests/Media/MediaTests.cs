@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -44,5 +45,35 @@ public class MediaTests {
         Assert.Contains("error: no active object Loading Icon", output);
         Assert.DoesNotContain("error: no active object Default Cursor", output);
         Assert.DoesNotContain("Exception", output);
+    }
+
+    // The first entry shows the logo; CALIBRATION turns the view to the head's heading; BACK leaves, and the next entry has no logo.
+    [Fact]
+    public void EveryEntryPassesTheCalibrationSceneAndCalibrationRecentresTheView() {
+        var video = SampleMedia.Video(PlayerProcess.NewDataFolder(), 119700);
+        var output = PlayerProcess.Run(Args(video, "--screen", "Multiple"), "gyro 90 0 0", "wait 0.8", "show Calibration", "wait 2.2",
+            "gyro 41.56 -48.07 -59.21", "wait 0.2", "show Video Controls",            // 40 degrees right, 30 down: beside the controls
+            "click Setting Button", "click Function Bar Buttons/CALIBRATION", "wait 0.2", "show Video Controls",  // now on them
+            "gyro 18.55 -61.27 -80.11", "wait 0.1", "key Mouse0", "click BACK Button", "wait 0.5", "show Calibration");
+        Assert.Matches("Media Jumper==>Calibration Scene[^$]*Calibration \\[CalibrationSceneController\\]\\s+Logo[^$]*Calibration Scene==>VR Video", output);
+        Assert.Matches("Video Controls \\[[^\\]]*\\]\\s+Video Controls \\[[^\\]]*\\]\\s+Play Pause", output);
+        Assert.Matches("VR Video==>Media Jumper[^$]*Media Jumper==>Calibration Scene[^$]*Calibration \\[CalibrationSceneController\\](?!\\s+Logo)", output);
+    }
+
+    [Fact]
+    public void SettingsSwitchTheArControllerAndTheScreenMode() {
+        var video = SampleMedia.Video(PlayerProcess.NewDataFolder(), 119700);
+        var output = PlayerProcess.Run(Args(video, "--screen", "Multiple"), "gyro 90 0 0", "wait 3", "show Function Ring",
+            "gyro 51.09 -43.49 -50.64", "wait 0.1", "key Mouse0", "show Function Ring",   // rotate on: the ring shows
+            "click SWITCH_VIRTUAL Button", "wait 1.5", "show Controllers", "click SWITCH_VIRTUAL Button", "wait 0.5", "show Controllers",
+            "click Setting Button", "show Function Bar", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5", "show Controllers",
+            "show Function Ring", "click Setting Button", "click Setting Button", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5",
+            "show Controllers");
+        var shown = Regex.Matches(output, "(\\w+) Controller View|(\\w+) Button \\[HighlightUI|Buttons\\s+CALIBRATION[^$]*?SWITCH_SCREEN \\[")
+            .Select(m => m.Value.Split(new[] { ' ', '\n' })[0]).ToArray();
+        Assert.Equal(new[] { "BACK", "CALIBRATION", "SWITCH_VIRTUAL", "AR", "Head", "Buttons", "Single", "Head" }, shown);
+        Assert.Contains("Set AR Useabled True", output);
+        Assert.Contains("设置Single==>开", output);
+        Assert.Contains("设置Multiple==>开", output);
     }
 }
