@@ -48,7 +48,7 @@ namespace HRPlayer.Start
             managers.AddComponent<SwitchSceneManager>();
             managers.AddComponent<WebDataManager>();
 
-            Add<AndroidMessageManager>("Android Message Manager", root);
+            Add<AndroidMessageManager>("Android Message Manager", root).gameObject.AddComponent<HostBackKey>();
             Add<EventSystem>("Event System", root).gameObject.AddComponent<HRInputModule>();
             Obj("Extension Don Destroy Container", root);
 

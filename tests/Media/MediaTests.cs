@@ -76,4 +76,19 @@ public class MediaTests {
         Assert.Contains("设置Single==>开", output);
         Assert.Contains("设置Multiple==>开", output);
     }
+
+    // The setting panel's escape button and the host's back message (Escape key) leave for Media Jumper, close the media, tell the host.
+    [Fact]
+    public void EscapeLeavesTheSceneClosesTheMediaAndCallsTheHost() {
+        var data = PlayerProcess.NewDataFolder();
+        var video = PlayerProcess.Run(Args(SampleMedia.Video(data, 119700)), "wait 3", "touch 5 5", "click Escape Button", "wait 1", "show");
+        var model = PlayerProcess.Run(Args(SampleMedia.Model(data), "--data", data), "wait 3", "key Escape", "wait 1");
+        foreach (var output in new[] { video, model }) {
+            Assert.Matches("Escape Scene: VR [^$]*==>Media Jumper[^$]*Unity Escape\\s+Escape\\s", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+        Assert.DoesNotContain("Video Screen", video);
+        Assert.Contains("Android Escape Fire", model);
+        Assert.Empty(System.IO.Directory.GetDirectories(System.IO.Path.Combine(data, "persistent", "Download", "Models"), "square_*"));
+    }
 }
