@@ -73,6 +73,7 @@ namespace HRPlayer.Start
             eyesAim.reticlePoint = Image("Reticle Point", aim).gameObject;
 
             loading.loadingICONContainer = Obj("Loading Icon", root, false);
+            Text("Loading Text", loading.loadingICONContainer.transform).gameObject.AddComponent<LocalizationLoad>().key = "加载场景中";
             setting.functionButtonController = BuildFunctionRing(root);
 
             var screenUI = Add<Canvas>("Screen UI", root).transform;

@@ -899,13 +899,14 @@ public class Helper
         // Only Vector2 and Vector4 are supported, and the result is boxed, so callers must cast
         // it. Missing pieces throw IndexOutOfRangeException, while extra pieces are ignored.
         string[] stringArray = str.Split(splitChar);
+        var culture = System.Globalization.CultureInfo.InvariantCulture;
         if (typeof(T) == typeof(Vector2))
         {
-            return new Vector2(float.Parse(stringArray[0]), float.Parse(stringArray[1]));
+            return new Vector2(float.Parse(stringArray[0], culture), float.Parse(stringArray[1], culture));
         }
         if (typeof(T) == typeof(Vector4))
         {
-            return new Vector4(float.Parse(stringArray[0]), float.Parse(stringArray[1]), float.Parse(stringArray[2]), float.Parse(stringArray[3]));
+            return new Vector4(float.Parse(stringArray[0], culture), float.Parse(stringArray[1], culture), float.Parse(stringArray[2], culture), float.Parse(stringArray[3], culture));
         }
         // Any other T logs an error and returns null, so callers should check the result before
         // unboxing.

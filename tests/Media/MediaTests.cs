@@ -91,4 +91,21 @@ public class MediaTests {
         Assert.Contains("Android Escape Fire", model);
         Assert.Empty(System.IO.Directory.GetDirectories(System.IO.Path.Combine(data, "persistent", "Download", "Models"), "square_*"));
     }
+
+    // The loading icon, its text in the chosen language, and the viewer parameters file (written once, then kept).
+    [Fact]
+    public void LoadingIconFollowsTheLanguageAndTheViewerFileIsWrittenOnce() {
+        var data = PlayerProcess.NewDataFolder();
+        var model = SampleMedia.Model(data);
+        var file = System.IO.Path.Combine(data, "persistent", "Parameters.json");
+        string[] commands = { "wait 0.8", "show Loading Icon", "wait 2.2", "show Loading Icon" };
+        var chinese = PlayerProcess.Run(Args(model, "--data", data, "--language", "Chinese"), commands);
+        Assert.Contains("\"Name\": \"默认眼镜\"", System.IO.File.ReadAllText(file));
+        System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("默认眼镜", "Test Viewer"));
+        var english = PlayerProcess.Run(Args(model, "--data", data, "--language", "English"), commands);
+        Assert.Contains("\"Name\": \"Test Viewer\"", System.IO.File.ReadAllText(file));
+        Assert.Matches("Loading Icon\\s+Loading Text \\[Text, LocalizationLoad\\] \"加载场景中\"[^$]*error: no active object Loading Icon", chinese);
+        Assert.Matches("Loading Icon\\s+Loading Text \\[Text, LocalizationLoad\\] \"Loading scene\"[^$]*error: no active object Loading Icon", english);
+        Assert.DoesNotContain("Exception", chinese + english);
+    }
 }
