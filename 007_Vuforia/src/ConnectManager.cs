@@ -452,7 +452,7 @@ public class ConnectManager : MonoBehaviour {
         else if(mediaInfo.loadMediaType == LoadMediaType.Local)
         {
             System.IO.FileInfo fileInfo = new System.IO.FileInfo(mediaInfo.url);
-            if(fileInfo.Extension == ".hrpackage" || fileInfo.Extension == ".obj" || fileInfo.Extension == ".fbx")
+            if(fileInfo.Extension.ToLower() == ".hrpackage" || fileInfo.Extension.ToLower() == ".obj" || fileInfo.Extension.ToLower() == ".fbx")
             {
                 mediaInfo.mediaType = MediaType.Model;
             }

@@ -38,7 +38,8 @@ public class MediaTests {
 
     [Fact]
     public void ObjModelLoadsUnderTheModelContainerAndEndsTheLoading() {
-        var model = SampleMedia.Model(PlayerProcess.NewDataFolder());
+        var model = System.IO.Path.ChangeExtension(SampleMedia.Model(PlayerProcess.NewDataFolder()), ".OBJ");   // the extension in any case
+        System.IO.File.Move(System.IO.Path.ChangeExtension(model, ".obj"), model);
         var output = PlayerProcess.Run(Args(model), "wait 3", "show Model Container", "show Loading Icon", "show Default Cursor");
         Assert.Contains("Calibration Scene==>VR Model Base", output);
         Assert.Matches("Model Container\\s+square \\[MeshFilter, MeshRenderer\\]", output);
