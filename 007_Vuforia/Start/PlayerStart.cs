@@ -109,6 +109,16 @@ namespace HRPlayer.Start
                     case "device":
                         PlayerManager.Instance.peripheralManager.UpdateCommand(rest);
                         break;
+                    case "peripheral":
+                        Object.FindObjectOfType<EditorConnect>().peripheralState = PlayerOptions.Enum<Peripheral.PeripheralState>(rest);
+                        Engine.Frame();
+                        break;
+                    case "pad":
+                        Expect(words, 3);
+                        var bridge = Object.FindObjectOfType<EditorConnect>();
+                        bridge.x = (int)Number(words[1]);
+                        bridge.y = (int)Number(words[2]);
+                        break;
                     case "gyro":
                         Expect(words, 4);
                         Input.SetGyro(Quaternion.Euler(Number(words[1]), Number(words[2]), Number(words[3])), Vector3.zero);
@@ -117,8 +127,15 @@ namespace HRPlayer.Start
                         Expect(words, 3);
                         Touch(new Vector2(Number(words[1]), Number(words[2])));
                         break;
+                    case "drag":
+                        Drag(words);
+                        break;
                     case "track":
                         Track(rest);
+                        break;
+                    case "where":
+                        var t = Find(rest).transform;
+                        output.WriteLine("{0} position {1} rotation {2} scale {3}", t.name, t.position, t.eulerAngles, t.localScale);
                         break;
                     case "show":
                         if (rest.Length == 0)
@@ -215,6 +232,30 @@ namespace HRPlayer.Start
             Input.SetTouches();
         }
 
+        // Fingers pressed at their points, moved by their deltas on the next frame, lifted on the one after.
+        static void Drag(string[] words)
+        {
+            if (words.Length < 5 || (words.Length - 1) % 4 != 0)
+                throw new System.ArgumentException("drag takes <x> <y> <dx> <dy> for each finger");
+            var frames = new Touch[3][];
+            for (int f = 0; f < 3; f++)
+                frames[f] = new Touch[(words.Length - 1) / 4];
+            for (int i = 0; i < frames[0].Length; i++)
+            {
+                var from = new Vector2(Number(words[4 * i + 1]), Number(words[4 * i + 2]));
+                var delta = new Vector2(Number(words[4 * i + 3]), Number(words[4 * i + 4]));
+                frames[0][i] = new Touch { fingerId = i, position = from, phase = TouchPhase.Began };
+                frames[1][i] = new Touch { fingerId = i, position = from + delta, deltaPosition = delta, phase = TouchPhase.Moved };
+                frames[2][i] = new Touch { fingerId = i, position = from + delta, phase = TouchPhase.Ended };
+            }
+            foreach (var touches in frames)
+            {
+                Input.SetTouches(touches);
+                Engine.Frame();
+            }
+            Input.SetTouches();
+        }
+
         // The image targets' tracker report.
         static void Track(string state)
         {
@@ -227,7 +268,7 @@ namespace HRPlayer.Start
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
         }
 
-        // One active object a line, indented by depth, with its components and texts.
+        // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.
         static void Show(Transform top, TextWriter output)
         {
             foreach (var t in Active(top))
@@ -245,6 +286,12 @@ namespace HRPlayer.Start
                 var mesh = t.GetComponent<TextMesh>();
                 if (mesh != null)
                     parts.Add("\"" + mesh.text + "\"");
+                var image = t.GetComponent<UnityEngine.UI.Image>();
+                if (image != null && image.sprite != null)
+                    parts.Add("<" + (image.sprite.texture != null ? image.sprite.texture.name : image.sprite.name) + ">");
+                var audio = t.GetComponent<AudioSource>();
+                if (audio != null && audio.isPlaying)
+                    parts.Add("(playing)");
                 output.WriteLine(string.Join(" ", parts));
             }
         }
