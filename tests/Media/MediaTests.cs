@@ -109,4 +109,23 @@ public class MediaTests {
         Assert.Matches("Loading Icon\\s+Loading Text \\[Text, LocalizationLoad\\] \"Loading scene\"[^$]*error: no active object Loading Icon", english);
         Assert.DoesNotContain("Exception", chinese + english);
     }
+
+    // The gaze module in Multiple mode on the sample MODEL package: the head's ray moves the cursor to the part it meets,
+    // the eyes-aim dwell (Float mode) fills on it and selects it; turning the head to another part selects that one.
+    [Fact]
+    public void GazeMovesTheCursorAndItsDwellSelectsTheModelPartLookedAt() {
+        var data = PlayerProcess.NewDataFolder();
+        var package = System.IO.Path.Combine(data, "DeskLamp.hrpackage");
+        HRPlayer.Start.Program.Pack(PackageTests.Sample, package);
+        var output = PlayerProcess.Run(Args(package, "--data", data, "--screen", "Multiple"), "gyro 120 0 0", "wait 60", "show Eyes Aim",
+            "gyro 90 0 0", "wait 0.5", "show Eyes Aim", "where Cursor Pointer", "wait 1.2", "show Model UI", "where Model UI",   // the arm ahead
+            "gyro 76.74 -135 -134.23", "wait 2", "where Cursor Pointer", "where Model UI");                                       // the shade
+        Assert.Matches("Eyes Aim\\s+Reticle Point[^$]*Eyes Aim\\s+Reticle Circle", output);
+        Assert.Contains("Cursor Pointer position (0.0, 0.0, 5.8)", output);
+        Assert.Matches("Model Control UI\\s+Model Move", output);
+        Assert.Contains("Model UI position (0.0, 0.0, 10.0)", output);
+        Assert.Contains("Cursor Pointer position (0.9, 0.9, 5.4)", output);
+        Assert.Contains("Model UI position (1.6, 1.6, 9.7)", output);
+        Assert.DoesNotContain("Exception", output);
+    }
 }
