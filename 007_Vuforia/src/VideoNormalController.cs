@@ -127,7 +127,7 @@ public class VideoNormalController : MonoBehaviour
         mediapDisposable = VideoUtils.Instance.mediaPlayEvent.Subscribe(__ =>
         {
             //加载完成
-            if (__ == MediaPlayerEvent.EventType.MetaDataReady)
+            if (__ == MediaPlayerEvent.EventType.MetaDataReady || !videoInit && VideoUtils.Instance.mediaPlayer.Control.HasMetaData())
             {
                 //设置位置
                 SetControllerPlace();

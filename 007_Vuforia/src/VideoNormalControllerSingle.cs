@@ -66,7 +66,7 @@ public class VideoNormalControllerSingle : MonoBehaviour
         mediapDisposable = VideoUtils.Instance.mediaPlayEvent.Subscribe(__ =>
         {
             //加载完成
-            if (__ == MediaPlayerEvent.EventType.MetaDataReady)
+            if (__ == MediaPlayerEvent.EventType.MetaDataReady || !initOver && VideoUtils.Instance.mediaPlayer.Control.HasMetaData())
             {
                 //设置时间
                 time.SetAllTime(VideoUtils.Instance.FormatDurationTime());

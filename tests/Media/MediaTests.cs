@@ -68,11 +68,12 @@ public class MediaTests {
             "gyro 51.09 -43.49 -50.64", "wait 0.1", "key Mouse0", "show Function Ring",   // rotate on: the ring shows
             "click SWITCH_VIRTUAL Button", "wait 1.5", "show Controllers", "click SWITCH_VIRTUAL Button", "wait 0.5", "show Controllers",
             "click Setting Button", "show Function Bar", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5", "show Controllers",
-            "show Function Ring", "click Setting Button", "click Setting Button", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5",
+            "show Function Ring", "show Video Screen Controls", "click Setting Button", "click Setting Button", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5",
             "show Controllers");
         var shown = Regex.Matches(output, "(\\w+) Controller View|(\\w+) Button \\[HighlightUI|Buttons\\s+CALIBRATION[^$]*?SWITCH_SCREEN \\[")
             .Select(m => m.Value.Split(new[] { ' ', '\n' })[0]).ToArray();
         Assert.Equal(new[] { "BACK", "CALIBRATION", "SWITCH_VIRTUAL", "AR", "Head", "Buttons", "Single", "Head" }, shown);
+        Assert.Contains("Duration [Text] \"02:00\"", output);                  // the screen controls, first shown now, know the video
         Assert.Contains("Set AR Useabled True", output);
         Assert.Contains("设置Single==>开", output);
         Assert.Contains("设置Multiple==>开", output);
