@@ -132,6 +132,7 @@ namespace HRPlayer.Start
                 button.container = Obj(name + " Button", holder.transform, false);
                 button.functionButtonInfo = new FunctionButton.FunctionButtonInfo(type, button.container);
                 Highlight(button.container);
+                button.container.AddComponent<BoxCollider>();
                 Clickable(button.container, button.OnClick);
                 var switchVirtual = button as FunctionButtonSwitchVirtual;
                 if (switchVirtual != null)
