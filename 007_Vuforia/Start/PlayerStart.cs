@@ -70,6 +70,9 @@ namespace HRPlayer.Start
         public static void Boot(string[] args)
         {
             var options = PlayerOptions.Parse(args);
+            // The content server is on this machine: no run calls the fixed addresses that WebUtils names.
+            if (System.Environment.GetEnvironmentVariable("HRPLAYER_SERVER") == null)
+                System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
             Scenes.Register();
@@ -214,6 +217,7 @@ namespace HRPlayer.Start
                 clickTime = Time.unscaledTime,
                 pointerEnter = target,
                 rawPointerPress = target,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position },
             };
             var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler)
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

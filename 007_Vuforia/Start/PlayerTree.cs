@@ -134,6 +134,7 @@ namespace HRPlayer.Start
                 Highlight(button.container);
                 button.container.AddComponent<BoxCollider>();
                 Clickable(button.container, button.OnClick);
+                Scenes.RingBar(button);
                 var switchVirtual = button as FunctionButtonSwitchVirtual;
                 if (switchVirtual != null)
                 {
