@@ -123,6 +123,7 @@ namespace HRPlayer.Start
         static FunctionButtonController BuildFunctionRing(Transform root)
         {
             var ring = Add<FunctionButtonController>("Function Ring", root);
+            ring.transform.localPosition = new Vector3(0, 2, 0);   // above the gaze, clear of what lies ahead
             ring.containerPivot = Obj("Ring Pivot", ring.transform).transform;
             foreach (FunctionButtonType type in System.Enum.GetValues(typeof(FunctionButtonType)))
             {
@@ -133,6 +134,7 @@ namespace HRPlayer.Start
                 button.functionButtonInfo = new FunctionButton.FunctionButtonInfo(type, button.container);
                 Highlight(button.container);
                 button.container.AddComponent<BoxCollider>();
+                button.container.layer = 5;   // UI: the model selectors skip it
                 Clickable(button.container, button.OnClick);
                 Scenes.RingBar(button);
                 var switchVirtual = button as FunctionButtonSwitchVirtual;

@@ -66,7 +66,7 @@ public class MediaTests {
         var video = SampleMedia.Video(PlayerProcess.NewDataFolder(), 119700);
         var output = PlayerProcess.Run(Args(video, "--screen", "Multiple"), "gyro 90 0 0", "wait 3", "show Function Ring",
             "gyro 51.09 -43.49 -50.64", "wait 0.1", "key Mouse0", "show Function Ring",   // rotate on: the ring shows
-            "gyro 55.12 -90 -90", "wait 0.2", "key Mouse0", "wait 1.5", "show Controllers",  // the gaze on the ring's SWITCH_VIRTUAL
+            "gyro 47.27 -131.01 -122.57", "wait 0.2", "key Mouse0", "wait 1.5", "show Controllers",  // the gaze on the ring's SWITCH_VIRTUAL
             "click SWITCH_VIRTUAL Button", "wait 0.5", "show Controllers",
             "click Setting Button", "show Function Bar", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5", "show Controllers",
             "show Function Ring", "show Video Screen Controls", "click Setting Button", "click Setting Button", "click Function Bar Buttons/SWITCH_SCREEN", "wait 0.5",
