@@ -48,8 +48,8 @@ namespace HRPlayer.Start
             managers.AddComponent<SwitchSceneManager>();
             managers.AddComponent<WebDataManager>();
 
-            Add<AndroidMessageManager>("Android Message Manager", root);
-            Add<EventSystem>("Event System", root);
+            Add<AndroidMessageManager>("Android Message Manager", root).gameObject.AddComponent<HostBackKey>();
+            Add<EventSystem>("Event System", root).gameObject.AddComponent<HRInputModule>();
             Obj("Extension Don Destroy Container", root);
 
             // RotateCamera: ClearExtension destroys the camera rotater's children except "...(Destroy Except)".
@@ -73,6 +73,7 @@ namespace HRPlayer.Start
             eyesAim.reticlePoint = Image("Reticle Point", aim).gameObject;
 
             loading.loadingICONContainer = Obj("Loading Icon", root, false);
+            Text("Loading Text", loading.loadingICONContainer.transform).gameObject.AddComponent<LocalizationLoad>().key = "加载场景中";
             setting.functionButtonController = BuildFunctionRing(root);
 
             var screenUI = Add<Canvas>("Screen UI", root).transform;
@@ -95,6 +96,7 @@ namespace HRPlayer.Start
             controller.container = Obj(name + " View", controller.transform, false);
             controller.cameraContainer = Obj(name + " Cameras", controller.container.transform).transform;
             controller.mainCamera = eyes.Select(eye => Camera(eye, controller.cameraContainer, "MainCamera")).ToList();
+            controller.mainCamera[0].gameObject.AddComponent<HRPhysicsRaycast>();
             controller.uiCamera = new List<Camera> { Camera("UI Camera", controller.cameraContainer, "UI Camera") };
         }
 
@@ -121,6 +123,7 @@ namespace HRPlayer.Start
         static FunctionButtonController BuildFunctionRing(Transform root)
         {
             var ring = Add<FunctionButtonController>("Function Ring", root);
+            ring.transform.localPosition = new Vector3(0, 2, 0);   // above the gaze, clear of what lies ahead
             ring.containerPivot = Obj("Ring Pivot", ring.transform).transform;
             foreach (FunctionButtonType type in System.Enum.GetValues(typeof(FunctionButtonType)))
             {
@@ -130,6 +133,8 @@ namespace HRPlayer.Start
                 button.container = Obj(name + " Button", holder.transform, false);
                 button.functionButtonInfo = new FunctionButton.FunctionButtonInfo(type, button.container);
                 Highlight(button.container);
+                button.container.AddComponent<BoxCollider>();
+                button.container.layer = 5;   // UI: the model selectors skip it
                 Clickable(button.container, button.OnClick);
                 Scenes.RingBar(button);
                 var switchVirtual = button as FunctionButtonSwitchVirtual;
