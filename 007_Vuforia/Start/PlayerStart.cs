@@ -72,6 +72,9 @@ namespace HRPlayer.Start
         public static void Boot(string[] args)
         {
             var options = PlayerOptions.Parse(args);
+            // The content server is on this machine: no run calls the fixed addresses that WebUtils names.
+            if (System.Environment.GetEnvironmentVariable("HRPLAYER_SERVER") == null)
+                System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
             Scenes.Register();
@@ -141,7 +144,10 @@ namespace HRPlayer.Start
                         break;
                     case "show":
                         if (rest.Length == 0)
+                        {
                             Roots().ForEach(root => Show(root, output));
+                            GUI.drawn.ForEach(d => output.WriteLine("OnGUI " + (d.image == null ? "null" : d.image.name) + " " + d.position));
+                        }
                         else
                             Show(Find(rest).transform, output);
                         break;
