@@ -64,6 +64,8 @@ namespace HRPlayer.Start
             Controller<SinglePlayerController>("Single Controller", controllers, PlayerControllerType.Camera, "Main Camera");
             Controller<MultipleHeadPlayerController>("Head Controller", controllers, PlayerControllerType.Gyroscope, "Left Eye Camera", "Right Eye Camera");
             Controller<MultipleVirtualPlayerController>("AR Controller", controllers, PlayerControllerType.Eyes, "Left Eye Camera", "Right Eye Camera");
+            // Vuforia's AR camera: its component factory is set when the Eyes controller first shows its view.
+            controllers.Find("AR Controller/AR Controller View").gameObject.AddComponent<Vuforia.ComponentFactoryStarterBehaviour>();
 
             BuildCursor(cursorManager, root);
 

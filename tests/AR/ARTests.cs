@@ -38,3 +38,18 @@ public class ARModeTests {
         Assert.Contains("Cover_103.png", File.ReadAllText(Directory.GetFiles(data, "CoverPictureMap.json", SearchOption.AllDirectories).Single()));
     }
 }
+
+public class ARTrackingTests {
+    // AR on, Multiple: the Eyes controller starts Vuforia (its component factory set, nothing thrown); the image target
+    // found moves the AR cursor onto it, lost moves it back.
+    [Fact]
+    public void TrackingMovesTheCursorOfTheEyesController() {
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--net", "off", "--data", PlayerProcess.NewDataFolder() },
+            "wait 3", "show Controllers", "where Cursor Pointer", "track found", "wait 1", "where Cursor Pointer", "track lost", "wait 1", "where Cursor Pointer");
+        Assert.Contains("Setting BehaviourComponentFactory", output);
+        Assert.Contains("AR Controller View [ComponentFactoryStarterBehaviour]", output);
+        Assert.DoesNotContain("Exception", output);
+        var moves = output.Split('\n').Where(l => l.StartsWith("Cursor Pointer position")).Select(l => l.Split(" rotation")[0]).ToList();
+        Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 0.0)", "Cursor Pointer position (0.0, -10.0, 0.0)" }, moves);
+    }
+}
