@@ -92,7 +92,7 @@ public class ARModeHomePage : MonoBehaviour
         {
             yield return null;
         }
-        DeserializeJson(www.text);
+        if (string.IsNullOrEmpty(www.error)) DeserializeJson(www.text); else LoadDefaultEntrace();
         www.Dispose();
     }
 
