@@ -9,15 +9,18 @@ namespace HRPlayer.Start
         static void ARSetting()
         {
             var manager = SceneRoot<ARSettingSceneManager>("AR Setting Manager", new FunctionButtonType[0]);
-            manager.leftButton = FillButton("Left Button", manager.transform);
-            manager.rightButton = FillButton("Right Button", manager.transform);
+            manager.leftButton = FillButton("Left Button", manager.transform, -2);
+            manager.rightButton = FillButton("Right Button", manager.transform, 2);
             manager.dispaleLabel = Text("Eye Distance", manager.transform);
             Clickable(Image("Enter AR", manager.transform).gameObject, manager.EnterAR);
         }
 
-        static SupperButton FillButton(string name, Transform parent)
+        // Level ahead of the gaze, left or right of the middle.
+        static SupperButton FillButton(string name, Transform parent, float x)
         {
             var button = Image(name, parent).gameObject.AddComponent<SupperButton>();
+            button.transform.localPosition = new Vector3(x, 0, 10);
+            Collider(button.gameObject, Vector3.zero, new Vector3(1, 1, 0.1f));
             button.fillTime = 1;
             button.repeatButton = true;
             return button;

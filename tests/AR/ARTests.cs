@@ -3,15 +3,16 @@ using System.Linq;
 using Xunit;
 
 public class ARSettingTests {
-    // AR Setting: the label shows the saved eye distance (60 mm); Enter AR saves it to the viewer parameters file and loads AR Mode.
-    // (Dwelling on the fill buttons needs the gaze input module: not tested here.)
+    // AR Setting: the label shows the saved eye distance (60 mm); the gaze dwelling on the right fill button raises it (about
+    // 1 mm a second), on the left one lowers it; Enter AR saves it to the viewer parameters file and loads AR Mode.
     [Fact]
-    public void EnterARSavesTheEyeDistanceAndLoadsARMode() {
+    public void DwellSetsTheEyeDistanceAndEnterARSavesIt() {
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(new[] { "--entrance", "ARSetting", "--screen", "Multiple", "--net", "off", "--data", data },
-            "wait 3", "show AR Setting Manager", "click Enter AR", "wait 4", "show AR Mode Manager");
-        Assert.Contains("Eye Distance [Text] \"60\"", output);
-        Assert.Contains("\"InterLensDistance\": 0.06", File.ReadAllText(Directory.GetFiles(data, "Parameters.json", SearchOption.AllDirectories).Single()));
+            "gyro 90 0 0", "wait 3", "show AR Setting Manager", "gyro 78.69 -90 -90", "wait 3.1", "gyro 90 0 0", "show Eye Distance",
+            "gyro 78.69 90 90", "wait 2.1", "gyro 90 0 0", "show Eye Distance", "click Enter AR", "wait 4", "show AR Mode Manager");
+        Assert.Matches("Eye Distance \\[Text\\] \"60\"[^$]*Eye Distance \\[Text\\] \"63\"[^$]*Eye Distance \\[Text\\] \"61\"", output);
+        Assert.Contains("\"InterLensDistance\": 0.061", File.ReadAllText(Directory.GetFiles(data, "Parameters.json", SearchOption.AllDirectories).Single()));
         Assert.Contains("Title [Text] \"3D Display\"", output.Substring(output.IndexOf("AR Mode Manager")));
     }
 }
