@@ -113,6 +113,12 @@ namespace HRPlayer.Start
                         Object.FindObjectOfType<EditorConnect>().peripheralState = PlayerOptions.Enum<Peripheral.PeripheralState>(rest);
                         Engine.Frame();
                         break;
+                    case "pad":
+                        Expect(words, 3);
+                        var editor = Object.FindObjectOfType<EditorConnect>();
+                        editor.x = (int)Number(words[1]);
+                        editor.y = (int)Number(words[2]);
+                        break;
                     case "gyro":
                         Expect(words, 4);
                         Input.SetGyro(Quaternion.Euler(Number(words[1]), Number(words[2]), Number(words[3])), Vector3.zero);

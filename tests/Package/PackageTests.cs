@@ -48,6 +48,16 @@ public class PackageTests {
     }
 
     [Fact]
+    public void ThePadSelectsWithItsFireKeyAndTurnsThePartWithItsStick() {
+        var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp"), PlayerProcess.NewDataFolder(), "--screen", "Multiple", "--peripheral", "on"),
+            "wait 60", "click Device Item Single(Clone)", "wait 3", "gyro 90 0 0", "wait 0.5", "device SuperAR_0100", "device SuperAR_0101",
+            "wait 0.1", "show Model UI", "click Model Setting", "click Model Rotate", "pad 64 32", "wait 0.1", "pad 32 32", "wait 0.1", "where Arm");
+        Assert.Contains("蓝牙手柄开关 开\nCalibration Scene==>VR Model HRPackage Model", output);
+        Assert.Contains("Model UI\n  Model Control UI\n", output);
+        Assert.Contains("Arm position (0.0, 0.0, 6.0) rotation (0.0, 342.0, 0.0) scale (1.0, 1.0, 1.0)", output);
+    }
+
+    [Fact]
     public void APackageForAnotherPlayerVersionIsRefusedBeforeUnpacking() {
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp", "1.3"), data), "wait 60");
