@@ -115,9 +115,9 @@ namespace HRPlayer.Start
                         break;
                     case "pad":
                         Expect(words, 3);
-                        var editor = Object.FindObjectOfType<EditorConnect>();
-                        editor.x = (int)Number(words[1]);
-                        editor.y = (int)Number(words[2]);
+                        var bridge = Object.FindObjectOfType<EditorConnect>();
+                        bridge.x = (int)Number(words[1]);
+                        bridge.y = (int)Number(words[2]);
                         break;
                     case "gyro":
                         Expect(words, 4);

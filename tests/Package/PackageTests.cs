@@ -5,7 +5,7 @@ using Xunit;
 
 public class PackageTests {
     // The sample MODEL package source shipped with the content server's catalogue.
-    static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
+    internal static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
 
     static string Root(string folder) {
         return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
@@ -45,16 +45,6 @@ public class PackageTests {
         Assert.DoesNotContain("Model Container", output.Substring(output.LastIndexOf("Unity Escape")));
         Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp")));
         Assert.DoesNotContain("Exception", output);
-    }
-
-    [Fact]
-    public void ThePadSelectsWithItsFireKeyAndTurnsThePartWithItsStick() {
-        var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp"), PlayerProcess.NewDataFolder(), "--screen", "Multiple", "--peripheral", "on"),
-            "wait 60", "click Device Item Single(Clone)", "wait 3", "gyro 90 0 0", "wait 0.5", "device SuperAR_0100", "device SuperAR_0101",
-            "wait 0.1", "show Model UI", "click Model Setting", "click Model Rotate", "pad 64 32", "wait 0.1", "pad 32 32", "wait 0.1", "where Arm");
-        Assert.Contains("蓝牙手柄开关 开\nCalibration Scene==>VR Model HRPackage Model", output);
-        Assert.Contains("Model UI\n  Model Control UI\n", output);
-        Assert.Contains("Arm position (0.0, 0.0, 6.0) rotation (0.0, 342.0, 0.0) scale (1.0, 1.0, 1.0)", output);
     }
 
     [Fact]
