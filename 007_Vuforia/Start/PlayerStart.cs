@@ -70,6 +70,9 @@ namespace HRPlayer.Start
         public static void Boot(string[] args)
         {
             var options = PlayerOptions.Parse(args);
+            // The content server is on this machine: no run calls the fixed addresses that WebUtils names.
+            if (System.Environment.GetEnvironmentVariable("HRPLAYER_SERVER") == null)
+                System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
             Scenes.Register();
@@ -214,6 +217,7 @@ namespace HRPlayer.Start
                 clickTime = Time.unscaledTime,
                 pointerEnter = target,
                 rawPointerPress = target,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position },
             };
             var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler)
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
@@ -268,7 +272,7 @@ namespace HRPlayer.Start
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
         }
 
-        // One active object a line, indented by depth, with its components and texts.
+        // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.
         static void Show(Transform top, TextWriter output)
         {
             foreach (var t in Active(top))
@@ -286,6 +290,12 @@ namespace HRPlayer.Start
                 var mesh = t.GetComponent<TextMesh>();
                 if (mesh != null)
                     parts.Add("\"" + mesh.text + "\"");
+                var image = t.GetComponent<UnityEngine.UI.Image>();
+                if (image != null && image.sprite != null)
+                    parts.Add("<" + (image.sprite.texture != null ? image.sprite.texture.name : image.sprite.name) + ">");
+                var audio = t.GetComponent<AudioSource>();
+                if (audio != null && audio.isPlaying)
+                    parts.Add("(playing)");
                 output.WriteLine(string.Join(" ", parts));
             }
         }
