@@ -48,6 +48,18 @@ public class PackageTests {
     }
 
     [Fact]
+    public void TheGazeSelectsByDwellAndZoomsByTiltThenTheTrackedCursorSelectsByItsPress() {
+        var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp"), PlayerProcess.NewDataFolder(), "--screen", "Multiple", "--ar", "on"),
+            "wait 60", "gyro 80.5 0 0", "wait 2", "show Base", "where Model UI", "click Model Setting", "click Model Zoom", "gyro 70 0 0", "wait 0.1",
+            "where Base", "wait 3", "click Model Setting Back", "gyro 90 0 0", "track found", "wait 0.2", "where Model UI", "key Mouse0", "where Model UI");
+        Assert.Contains("Base Collider [BoxCollider, SupperButton]", output);
+        Assert.Contains("Base position (0.0, -1.0, 6.0) rotation (0.0, 0.0, 0.0) scale (2.4, 2.4, 2.4)", output);
+        var toBase = "Model UI position (0.0, -1.6, 9.9)";
+        Assert.Equal(2, output.Split(toBase).Length - 1);
+        Assert.True(output.LastIndexOf(toBase) < output.IndexOf("Model UI position (0.0, 0.0, 10.0)"));
+    }
+
+    [Fact]
     public void APackageForAnotherPlayerVersionIsRefusedBeforeUnpacking() {
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(Load(Pack(Sample, "DeskLamp", "1.3"), data), "wait 60");
