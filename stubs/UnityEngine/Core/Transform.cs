@@ -68,7 +68,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public Vector3 localPosition { get => lp; set { lp = value; Changed(); } }
-        public Quaternion localRotation { get => lr; set { lr = value; Changed(); } }
+        public Quaternion localRotation { get => lr; set { lr = Quaternion.Normalize(value); Changed(); } }
         public Vector3 localScale { get => ls; set { ls = value; Changed(); } }
         public Vector3 position
         {
@@ -78,7 +78,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => par == null ? lr : par.rotation * lr;
-            set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; Changed(); }
+            set { lr = Quaternion.Normalize(par == null ? value : Quaternion.Inverse(par.rotation) * value); Changed(); }
         }
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
