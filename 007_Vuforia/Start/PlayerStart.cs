@@ -113,6 +113,12 @@ namespace HRPlayer.Start
                         Object.FindObjectOfType<EditorConnect>().peripheralState = PlayerOptions.Enum<Peripheral.PeripheralState>(rest);
                         Engine.Frame();
                         break;
+                    case "pad":
+                        Expect(words, 3);
+                        var bridge = Object.FindObjectOfType<EditorConnect>();
+                        bridge.x = (int)Number(words[1]);
+                        bridge.y = (int)Number(words[2]);
+                        break;
                     case "gyro":
                         Expect(words, 4);
                         Input.SetGyro(Quaternion.Euler(Number(words[1]), Number(words[2]), Number(words[3])), Vector3.zero);
@@ -262,7 +268,7 @@ namespace HRPlayer.Start
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
         }
 
-        // One active object a line, indented by depth, with its components and texts.
+        // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.
         static void Show(Transform top, TextWriter output)
         {
             foreach (var t in Active(top))
@@ -280,6 +286,12 @@ namespace HRPlayer.Start
                 var mesh = t.GetComponent<TextMesh>();
                 if (mesh != null)
                     parts.Add("\"" + mesh.text + "\"");
+                var image = t.GetComponent<UnityEngine.UI.Image>();
+                if (image != null && image.sprite != null)
+                    parts.Add("<" + (image.sprite.texture != null ? image.sprite.texture.name : image.sprite.name) + ">");
+                var audio = t.GetComponent<AudioSource>();
+                if (audio != null && audio.isPlaying)
+                    parts.Add("(playing)");
                 output.WriteLine(string.Join(" ", parts));
             }
         }
