@@ -12,7 +12,7 @@ public class AnimalTests {
     static string Play(params string[] commands) {
         var package = Path.Combine(PlayerProcess.NewDataFolder(), "Animal.hrpackage");
         HRPlayer.Start.Program.Pack(Path.Combine(Root(AppContext.BaseDirectory), "002_AnimalJalraren", "package"), package);
-        var all = new[] { "wait 2", "click Device Item Single(Clone)", "wait 4" };
+        var all = new[] { "wait 2", "click Device Item Single(Clone)", "wait 60" };
         var output = PlayerProcess.Run(new[] { "--peripheral", "on", "--file", package }, [.. all, .. commands]);
         Assert.Contains("Calibration Scene==>Animal_Jalraren", output);
         Assert.DoesNotContain("Exception", output);

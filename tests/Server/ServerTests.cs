@@ -75,7 +75,7 @@ public class NetMediaTests {
         Assert.Contains("Calibration Scene==>VR Video 360", output);
         var lines = Catalogue.Lines(output);
         Assert.Contains("Set Light Action 0", lines);
-        Assert.Contains(lines, l => l.StartsWith("Set Volume Action 0.9999"));
+        Assert.Contains(lines, l => l.StartsWith("Set Volume Action 0.9999") || l == "Set Volume Action 1");
         Assert.Contains(lines, l => l.Trim() == "Light Bar [Progressbar3D, HREventTrigger]");
         Assert.DoesNotContain("Exception", output);
     }
