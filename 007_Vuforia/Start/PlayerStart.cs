@@ -18,6 +18,7 @@ namespace HRPlayer.Start
         public ScreenMode screen = ScreenMode.Single;
         public bool ar;
         public bool peripheral;
+        public bool net = true;
         public SystemLanguage language = SystemLanguage.English;
         public string data = Path.Combine(Path.GetTempPath(), "HRPlayer");
 
@@ -37,6 +38,7 @@ namespace HRPlayer.Start
                     case "--screen": options.screen = Enum<ScreenMode>(value); break;
                     case "--ar": options.ar = OnOff(value); break;
                     case "--peripheral": options.peripheral = OnOff(value); break;
+                    case "--net": options.net = OnOff(value); break;
                     case "--language": options.language = Enum<SystemLanguage>(value); break;
                     case "--data": options.data = value; break;
                     default: throw new System.ArgumentException("unknown option " + args[i]);
@@ -70,6 +72,9 @@ namespace HRPlayer.Start
         public static void Boot(string[] args)
         {
             var options = PlayerOptions.Parse(args);
+            // The content server is on this machine: no run calls the fixed addresses that WebUtils names.
+            if (System.Environment.GetEnvironmentVariable("HRPLAYER_SERVER") == null)
+                System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
             Scenes.Register();
@@ -139,7 +144,10 @@ namespace HRPlayer.Start
                         break;
                     case "show":
                         if (rest.Length == 0)
+                        {
                             Roots().ForEach(root => Show(root, output));
+                            GUI.drawn.ForEach(d => output.WriteLine("OnGUI " + (d.image == null ? "null" : d.image.name) + " " + d.position));
+                        }
                         else
                             Show(Find(rest).transform, output);
                         break;

@@ -38,6 +38,8 @@ namespace ContentServer
             {
                 var name = (string)file["ossUrl"];
                 files["/files/" + name] = Path.Combine(folder, name);
+                if (file["coverUrl"] != null)
+                    files["/files/" + (string)file["coverUrl"]] = Path.Combine(folder, (string)file["coverUrl"]);
                 if (file["packageSource"] != null)
                 {
                     try
@@ -159,6 +161,8 @@ namespace ContentServer
                 var name = (string)copy["ossUrl"];
                 if (!string.IsNullOrEmpty(name) && !name.Contains("://"))
                     copy["ossUrl"] = Url + "/files/" + Uri.EscapeDataString(name);
+                if (copy["coverUrl"] != null)
+                    copy["coverUrl"] = Url + "/files/" + Uri.EscapeDataString((string)copy["coverUrl"]);
                 yield return copy;
             }
         }
@@ -178,7 +182,7 @@ namespace ContentServer
         public static void Main(string[] args)
         {
             var folder = args.Length > 1 ? args[1] : Catalogue(AppContext.BaseDirectory);
-            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 0, folder);
+            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 8080, folder);
             Console.WriteLine("Content server on " + server.Url + "; point the player at it: HRPLAYER_SERVER=" + server.Url);
             Thread.Sleep(Timeout.Infinite);
         }
