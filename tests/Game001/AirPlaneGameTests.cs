@@ -17,7 +17,7 @@ static class AirPlaneGame {
 
     // Commands are strings or arrays of them (Fire).
     public static string Play(params object[] commands) {
-        var all = new[] { "wait 1", "click Device Item Single(Clone)", "wait 10", "gyro 90 0 0" }
+        var all = new[] { "wait 1", "click Device Item Single(Clone)", "wait 30", "gyro 90 0 0" }
             .Concat(commands.SelectMany(c => c as string[] ?? new[] { (string)c })).ToArray();
         var output = PlayerProcess.Run(new[] { "--load", "Local", "--file", package.Value, "--peripheral", "on" }, all);
         Assert.DoesNotContain("Exception", output);

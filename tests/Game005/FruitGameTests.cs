@@ -13,7 +13,7 @@ public class FruitGameTests {
     static string Play(params string[] commands) {
         var package = Path.Combine(PlayerProcess.NewDataFolder(), "Fruit.hrpackage");
         HRPlayer.Start.Program.Pack(Path.Combine(Root(AppContext.BaseDirectory), "005_ARGame", "package"), package);
-        var connect = new[] { "wait 2", "click Device Item Single(Clone)", "wait 3" };
+        var connect = new[] { "wait 2", "click Device Item Single(Clone)", "wait 30" };
         return PlayerProcess.Run(new[] { "--peripheral", "on", "--load", "Local", "--file", package }, connect.Concat(commands).ToArray());
     }
 
