@@ -133,7 +133,7 @@ namespace DragonProject_Jalraren
             // cursor becomes disabled, handled below.
             if (PlayerData.cursorData.cursorClick && isLeaserBulet_Player && !isUILayer && isCursorClick && isShootLaserBullet == false)
             {
-                if (leaserCount_Player >= 0)
+                if (leaserCount_Player > 0)
                 {
                     PlayerLaserDown();
                     isCursorClick = false;
@@ -142,7 +142,7 @@ namespace DragonProject_Jalraren
             }
             if (PlayerData.cursorData.cursorClick == false && isShootLaserBullet == true)
             {
-                if (leaserCount_Player >= 0)
+                if (leaserCount_Player > 0)
                 {
                     PlayerLaserUp();
                     isShootLaserBullet = false;
@@ -150,7 +150,7 @@ namespace DragonProject_Jalraren
             }
             if (PlayerData.cursorData.cursorEnabled == false && isShootLaserBullet == true)
             {
-                if (leaserCount_Player >= 0)
+                if (leaserCount_Player > 0)
                 {
                     PlayerLaserUp();
                     isShootLaserBullet = false;
@@ -199,9 +199,8 @@ namespace DragonProject_Jalraren
                     Laser_Beam_Red_Player.gameObject.SetActive(false);
                     audio_Laser.Stop();
                 }
-                // In laser shot mode, a release fires without checking leaserCount_Player, unlike
-                // the mouse path.
-                if (isLeaserBulet_Player)
+                // In laser shot mode, a release fires while a shot is left, as on the mouse path.
+                if (isLeaserBulet_Player && leaserCount_Player > 0)
                 {
                     PlayerLaserUp();
                 }
@@ -237,8 +236,8 @@ namespace DragonProject_Jalraren
             if (obj == 0)
             {
                 // Parity trace: from 0, a press takes the LeaserBtn branch and leaves 1. At 1, the
-                // ShootBulletBtn branch runs and resets to 0, and the increment below leaves 1
-                // again. Both branches also need the button active and at least one laser shot
+                // ShootBulletBtn branch runs and the increment below leaves 2, so the presses
+                // alternate. Both branches also need the button active and at least one laser shot
                 // left.
                 if (leaserCount_Player>0&&UIManager.Instance.LeaserBtn_Player.gameObject.activeSelf && BluetoothClickCount % 2 == 0)
                 {
@@ -247,7 +246,6 @@ namespace DragonProject_Jalraren
                 if (leaserCount_Player > 0 && UIManager.Instance.ShootBulletBtn_Player.gameObject.activeSelf && BluetoothClickCount % 2 == 1)
                 {
                     UIManager.Instance.ShootBulletBtnClick();
-                    BluetoothClickCount = 0;
                 }
                 if (leaserCount_Player>0)
                 {

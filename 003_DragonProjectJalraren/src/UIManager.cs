@@ -237,7 +237,7 @@ namespace DragonProject_Jalraren
                     LeaserBtn_Player.SetActive(false);
                     ShootBulletBtn_Player.SetActive(false);
                     PlayerManager_Scr.isLeaserBulet_Player = false;
-                    PlayerManager_Scr.Laser_Beam_Red_Player.SetActive(true);
+                    PlayerManager_Scr.Laser_Beam_Red_Player.SetActive(false);
                     PlayerManager_Scr.Laser_RightFirePoint_Player.SetActive(false);
                     PlayerManager_Scr.isUILayer = false;
                 }
