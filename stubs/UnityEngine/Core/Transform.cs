@@ -16,6 +16,8 @@ namespace UnityEngine
         internal Transform() { }
         public bool hasChanged { get => changed; set => changed = value; }
         void Changed() { changed = true; foreach (var k in kids) k.Changed(); }
+        // As in Unity, a transform takes the zero quaternion (new Quaternion(0,0,0,0)) as no rotation.
+        static Quaternion Safe(Quaternion q) => q.x == 0f && q.y == 0f && q.z == 0f && q.w == 0f ? Quaternion.identity : q;
 
         public Transform parent { get => par; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -68,7 +70,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public Vector3 localPosition { get => lp; set { lp = value; Changed(); } }
-        public Quaternion localRotation { get => lr; set { lr = value; Changed(); } }
+        public Quaternion localRotation { get => lr; set { lr = Safe(value); Changed(); } }
         public Vector3 localScale { get => ls; set { ls = value; Changed(); } }
         public Vector3 position
         {
@@ -78,7 +80,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => par == null ? lr : par.rotation * lr;
-            set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; Changed(); }
+            set { lr = par == null ? Safe(value) : Quaternion.Inverse(par.rotation) * Safe(value); Changed(); }
         }
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }

@@ -117,7 +117,7 @@ namespace UnityEngine
                     claimed.Add(comp);
                     todo.Add((comp, c));
                 }
-                foreach (JObject k in d["children"] as JArray ?? new JArray()) Create(k, t);
+                foreach (JObject k in d["children"] as JArray ?? new JArray()) Create(k, go.transform);
                 if (d["active"] != null) go.SetActive((bool)d["active"]);
                 return go;
             }

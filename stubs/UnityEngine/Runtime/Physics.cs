@@ -118,6 +118,8 @@ namespace UnityEngine
         bool sleeping;
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
+        // Physics hooks its fixed step into the engine when first touched; a rigidbody needs that step.
+        static Rigidbody() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Physics).TypeHandle); }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
