@@ -26,6 +26,8 @@ public class HRKitBinding {
 
     public static void AdaptationWorldSpace()
     {
+        // Before a scene is entered no controller is set up; VRImportSceneManager.Start adapts again.
+        if (!PlayerManager.Instance.entranceScene.Value) return;
         // Every adapted canvas is re-initialised, not just a new one, so all of them point at the
         // current controller's camera.
         ExtensionUI().ForEach(__ =>
