@@ -235,10 +235,10 @@ namespace DragonProject_Jalraren
         {
             if (obj == 0)
             {
-                // Parity trace: from 0, a press takes the LeaserBtn branch and leaves 1. At 1, the
-                // ShootBulletBtn branch runs and the increment below leaves 2, so the presses
-                // alternate. Both branches also need the button active and at least one laser shot
-                // left.
+                // The parity starts from the weapon mode, so a press the button ignored, a restart or
+                // the laser button fading out leaves no press lost. Both branches also need the
+                // button active and at least one laser shot left.
+                BluetoothClickCount = isLeaserBulet_Player ? 1 : 0;
                 if (leaserCount_Player>0&&UIManager.Instance.LeaserBtn_Player.gameObject.activeSelf && BluetoothClickCount % 2 == 0)
                 {
                     UIManager.Instance.LeaserBtnClick();
@@ -246,6 +246,7 @@ namespace DragonProject_Jalraren
                 if (leaserCount_Player > 0 && UIManager.Instance.ShootBulletBtn_Player.gameObject.activeSelf && BluetoothClickCount % 2 == 1)
                 {
                     UIManager.Instance.ShootBulletBtnClick();
+                    BluetoothClickCount = 0;
                 }
                 if (leaserCount_Player>0)
                 {
