@@ -118,8 +118,6 @@ namespace UnityEngine
         bool sleeping;
         public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
-        // Physics hooks its fixed step into the engine when first touched; a rigidbody needs that step.
-        static Rigidbody() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Physics).TypeHandle); }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
@@ -161,7 +159,8 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static Physics() { Engine.PhysicsStep += Simulate; }
+        // Physics steps from the start, as in Unity, not only once a script has called Physics.
+        [System.Runtime.CompilerServices.ModuleInitializer] internal static void Hook() => Engine.PhysicsStep += Simulate;
 
         static Collider[] Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToArray();
 
