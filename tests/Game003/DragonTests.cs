@@ -49,9 +49,10 @@ public class DragonTests {
     [Fact]
     public void TheDragonPatrolsBreathesFireballsThatKillThePlayerAtTheFourthHitAndKey1Restarts() {
         var output = Play(0, "wait 15", "where dragon_skin_EXCEPT", "wait 4", "where dragon_skin_EXCEPT",
-            "wait 9", "show", "wait 16", "show PlayerDeadImage",
+            "wait 9", "show", "where dragon_skin_EXCEPT", "wait 16", "show PlayerDeadImage",
             "wait 9", "show PlayerDeadImage", Down, Up, "show PlayerDeadImage");
-        InOrder(output, "dragon_skin_EXCEPT position (0.5, 0.0, 10.0)", "dragon_skin_EXCEPT position (-");
+        // At waypoint 0, flying on to waypoint 1, then hovering at waypoint 2 turned to the player at the origin.
+        InOrder(output, "dragon_skin_EXCEPT position (0.5, 0.0, 10.0)", "dragon_skin_EXCEPT position (-", "dragon_skin_EXCEPT position (-0.5, 0.0, 10.1) rotation (0.0, 177.1, 0.0)");
         Assert.Contains("Explosion_Dragon(Clone) [ParticleSystem]\nFireBall_Dragon(Clone) [Rigidbody, SphereCollider, DragonBullet]", output);
         InOrder(output, "FireBall_Dragon(Clone)", Hidden("PlayerDeadImage"), "PlayerDeadImage [Image]\n  RestartButton [Image, Button, UILayerController]", Hidden("PlayerDeadImage"));
     }
