@@ -98,6 +98,9 @@ namespace HRPlayer.Start
                     case "wait":
                         Engine.Run(Number(rest));
                         break;
+                    case "until":
+                        Until(rest);
+                        break;
                     case "click":
                         Click(Find(rest));
                         Engine.Frame();
@@ -258,6 +261,31 @@ namespace HRPlayer.Start
                 Engine.Frame();
             }
             Input.SetTouches();
+        }
+
+        // Frames until the player logs a line holding the text: a worker thread (a package's unzip) ends in real time,
+        // so each frame also lets 1 ms pass; at most 10 simulated minutes.
+        static void Until(string text)
+        {
+            if (text.Length == 0)
+                throw new System.ArgumentException("until takes a text");
+            bool seen = false;
+            Application.LogCallback log = (message, stack, type) => seen |= message.Contains(text);
+            Application.logMessageReceived += log;
+            try
+            {
+                for (int frames = 0; !seen; frames++)
+                {
+                    if (frames == 36000)
+                        throw new System.ArgumentException("not logged: " + text);
+                    System.Threading.Thread.Sleep(1);
+                    Engine.Frame();
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
         }
 
         // The image targets' tracker report.

@@ -4,8 +4,8 @@ using System.Linq;
 using Xunit;
 
 // The dragon fight (003) played from its package with the SuperAR pad (Key1 0100/0101, Key2 0200/0201), head level.
-// Timeline from the first command: scene at ~1.6 s; hints at 2, 7, 12, gone at 17; flight 16.6-24.7; fireballs hit
-// at ~28, 30, 32; flight 40.7-48.8; hits at ~52, 54, 56.
+// Timeline from the first command (the scene is entered at 1.57 s): hints at 2, 7, 12, gone at 17; flight 16.6-24.7;
+// fireballs hit at ~28, 30, 32; flight 40.7-48.8; hits at ~52, 54, 56.
 public class DragonTests {
     static readonly string Source = Path.Combine(Root(AppContext.BaseDirectory), "003_DragonProjectJalraren", "package");
     const string Down = "device SuperAR_0100", Up = "device SuperAR_0101", Key2 = "device SuperAR_0200", Key2Up = "device SuperAR_0201";
@@ -25,9 +25,8 @@ public class DragonTests {
             File.WriteAllText(bundle, File.ReadAllText(bundle).Replace("DragonHp, DragonDLL\"", "DragonHp, DragonDLL\", \"dragonHp_Dragon\": " + dragonHp));
         var package = folder + ".hrpackage";
         HRPlayer.Start.Program.Pack(folder, package);
-        var start = new[] { "gyro 90 0 0", "wait 1", "click Device Item Single(Clone)" };
+        var start = new[] { "gyro 90 0 0", "wait 1", "click Device Item Single(Clone)", "until Calibration Scene==>DragonProject_Jalraren" };
         var output = PlayerProcess.Run(new[] { "--file", package, "--peripheral", "on" }, start.Concat(commands).ToArray());
-        Assert.Contains("Calibration Scene==>DragonProject_Jalraren", output);
         Assert.DoesNotContain("Exception", output);
         return output;
     }
@@ -48,7 +47,7 @@ public class DragonTests {
 
     [Fact]
     public void TheDragonPatrolsBreathesFireballsThatKillThePlayerAtTheFourthHitAndKey1Restarts() {
-        var output = Play(0, "wait 15", "where dragon_skin_EXCEPT", "wait 4", "where dragon_skin_EXCEPT",
+        var output = Play(0, "wait 14.5", "where dragon_skin_EXCEPT", "wait 4", "where dragon_skin_EXCEPT",
             "wait 9", "show", "where dragon_skin_EXCEPT", "wait 16", "show PlayerDeadImage",
             "wait 9", "show PlayerDeadImage", Down, Up, "show PlayerDeadImage");
         // At waypoint 0, flying on to waypoint 1, then hovering at waypoint 2 turned to the player at the origin.
@@ -59,7 +58,7 @@ public class DragonTests {
 
     [Fact]
     public void TheShieldSpinsHidesAfterTenSecondsAndTakesNineTenthsOfTheFireballs() {
-        var output = Play(0, "wait 24.5", Key2, Key2Up, "where DefendMode", "wait 0.5", "where DefendMode",
+        var output = Play(0, "wait 24", Key2, Key2Up, "where DefendMode", "wait 0.5", "where DefendMode",
             "wait 9", "show DefendMode", "wait 1", "show DefendMode", "wait 21", "show PlayerDeadImage");
         InOrder(output, "DefendMode position (0.0, 0.0, 1.0) rotation (0.0, 0.0, 0.0)", "DefendMode position (0.0, 0.0, 1.0) rotation (0.0, 0.0, 240.0)",
             "DefendMode [PlayerDefendRota]", Hidden("DefendMode"), Hidden("PlayerDeadImage"));
@@ -67,7 +66,7 @@ public class DragonTests {
 
     [Fact]
     public void HintsShowAndHideAndTheBeamOnTheFlyingDragonFillsALaserChargeWorthTenHp() {
-        var output = Play(0, "wait 1.5", "show NewbiePanel", "wait 5", "show NewbiePanel", "wait 5", "show NewbiePanel",
+        var output = Play(0, "wait 1", "show NewbiePanel", "wait 5", "show NewbiePanel", "wait 5", "show NewbiePanel",
             "wait 5", "show NewbiePanel", "show LeaserBtn", "wait 24", Down, "wait 0.1", "show Laser_Beam_Red_Player", "wait 2.4", Up,
             "show Laser_Beam_Red_Player", "show NewbiePanel", "show LeaserBtn", "wait 5.5", "show NewbiePanel",
             "wait 3", "show PlayerDeadImage", "wait 2", "show PlayerDeadImage");
@@ -78,7 +77,7 @@ public class DragonTests {
     }
 
     // Two charges from the beam in the first flight, then laser mode while the dragon hovers at waypoint 2.
-    static readonly string[] LaserMode = { "wait 16.5", Down, "wait 5", Up, "wait 3", Key2, Key2Up, "show ShootBulletBtn",
+    static readonly string[] LaserMode = { "wait 16", Down, "wait 5", Up, "wait 3", Key2, Key2Up, "show ShootBulletBtn",
         Key2, Key2Up, "show LeaserBtn", Key2, Key2Up, "show ShootBulletBtn" };
 
     [Fact]
@@ -107,7 +106,7 @@ public class DragonTests {
 
     [Fact]
     public void TheHostsEscapeEndsTheGameAndItsInput() {
-        var output = Play(0, "wait 16.5", Down, "wait 0.1", "show Laser_Beam_Red_Player", "click Escape Button", Up, "wait 2", Down, Up, "wait 1", "show");
+        var output = Play(0, "wait 16", Down, "wait 0.1", "show Laser_Beam_Red_Player", "click Escape Button", Up, "wait 2", Down, Up, "wait 1", "show");
         InOrder(output, "Laser_Beam_Red_Player [F3DBeam]", "Escape Scene: DragonProject_Jalraren", "DragonProject_Jalraren==>Media Jumper", "Unity Escape");
         var after = output.Substring(output.LastIndexOf("Unity Escape"));
         Assert.DoesNotContain("DragonProject", after);
