@@ -106,11 +106,16 @@ namespace HRPlayer.Start
                         Engine.Frame();
                         break;
                     case "key":
-                        var key = PlayerOptions.Enum<KeyCode>(rest);
-                        Input.SetKey(key, true);
+                        var key = PlayerOptions.Enum<KeyCode>(words.Length > 1 ? words[1] : rest);
+                        if (words.Length > 3 || (words.Length == 3 && words[2] != "down" && words[2] != "up"))
+                            throw new System.ArgumentException("key <KeyCode> [down|up]");
+                        Input.SetKey(key, words.Length < 3 || words[2] == "down");
                         Engine.Frame();
-                        Input.SetKey(key, false);
-                        Engine.Frame();
+                        if (words.Length < 3)
+                        {
+                            Input.SetKey(key, false);
+                            Engine.Frame();
+                        }
                         break;
                     case "device":
                         PlayerManager.Instance.peripheralManager.UpdateCommand(rest);

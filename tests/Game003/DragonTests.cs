@@ -3,7 +3,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The dragon fight (003) played from its package with the SuperAR pad (Key1 0100/0101, Key2 0200/0201), head level.
+// The dragon fight (003) played from its package, head level, with the SuperAR pad (Key1 0100/0101, Key2 0200/0201)
+// or, once the pad is gone, with the gaze trigger (Mouse0).
 // Timeline from the first command (the scene is entered at 1.57 s): hints at 2, 7, 12, gone at 17; flight 16.6-24.7;
 // fireballs hit at ~28, 30, 32; flight 40.7-48.8; hits at ~52, 54, 56.
 public class DragonTests {
@@ -113,5 +114,14 @@ public class DragonTests {
         Assert.DoesNotContain("Player_EXCEPT", after);
         Assert.DoesNotContain("Canvas_World", after);
         Assert.DoesNotContain("执行发射激光束", after);
+    }
+
+    [Fact]
+    public void WithoutThePadTheGazeTriggerHoldsTheBeamFiresTheLaserAndRaisesTheShieldWhileTheDragonHovers() {
+        var output = Play(0, "peripheral Disconnect", "wait 15.5", "key Mouse0 down", "wait 0.1", "show Laser_Beam_Red_Player", "wait 4",
+            "show LeaserBtn", "key Mouse0 up", "show Laser_Beam_Red_Player", "wait 4", "click LeaserBtn", "show DefendMode", "key Mouse0", "wait 0.5", "show");
+        InOrder(output, "设置==>蓝牙手柄关", "Laser_Beam_Red_Player [F3DBeam]", "LeaserBtn [Image, Button, CanvasGroup, UILayerController]",
+            Hidden("Laser_Beam_Red_Player"), Hidden("DefendMode"), "        DefendMode [PlayerDefendRota]",
+            "LaserBullet_Player(Clone) [Rigidbody, SphereCollider, PlayerLeaserBullet]\n  Hit [ParticleSystem]");
     }
 }
