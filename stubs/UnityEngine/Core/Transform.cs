@@ -16,6 +16,7 @@ namespace UnityEngine
         internal Transform() { }
         public bool hasChanged { get => changed; set => changed = value; }
         void Changed() { changed = true; foreach (var k in kids) k.Changed(); }
+        // As in Unity, a transform takes the zero quaternion (new Quaternion(0,0,0,0)) as no rotation.
 
         public Transform parent { get => par; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
