@@ -16,6 +16,7 @@ namespace UnityEngine
         internal Transform() { }
         public bool hasChanged { get => changed; set => changed = value; }
         void Changed() { changed = true; foreach (var k in kids) k.Changed(); }
+        // As in Unity, a transform takes the zero quaternion (new Quaternion(0,0,0,0)) as no rotation.
 
         public Transform parent { get => par; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -68,7 +69,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public Vector3 localPosition { get => lp; set { lp = value; Changed(); } }
-        public Quaternion localRotation { get => lr; set { lr = value; Changed(); } }
+        public Quaternion localRotation { get => lr; set { lr = Quaternion.Normalize(value); Changed(); } }
         public Vector3 localScale { get => ls; set { ls = value; Changed(); } }
         public Vector3 position
         {
@@ -78,7 +79,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => par == null ? lr : par.rotation * lr;
-            set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; Changed(); }
+            set { lr = Quaternion.Normalize(par == null ? value : Quaternion.Inverse(par.rotation) * value); Changed(); }
         }
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
