@@ -107,6 +107,10 @@ namespace HRPlayer.Start
                         Click(Find(rest));
                         Engine.Frame();
                         break;
+                    case "hover":
+                        ExecuteEvents.ExecuteHierarchy(Find(rest), new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+                        Engine.Frame();
+                        break;
                     case "key":
                         var key = PlayerOptions.Enum<KeyCode>(words.Length > 1 ? words[1] : rest);
                         if (words.Length > 3 || (words.Length == 3 && words[2] != "down" && words[2] != "up"))

@@ -40,6 +40,36 @@ public class ARModeTests {
     }
 }
 
+public class ARModelTileTests {
+    // A model tile in a column: never downloaded, its file state (EditorConnect through ConnectManager) marks it for update;
+    // a click downloads it (progress, then complete: the mark goes, the label says Open, FileInformation.json keeps the
+    // version and path); the next click finds it new and plays it in VR Model Base.
+    [Fact]
+    public void AModelTileDownloadsItsFileThenPlaysIt() {
+        Assert.NotNull(Catalogue.Server);
+        var data = PlayerProcess.NewDataFolder();
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--data", data },
+            "wait 3", "click Tile 1", "wait 4", "hover Tile 1", "show Tile 1", "click Tile 1", "wait 3", "show Tile 1",
+            "click Tile 1", "wait 4", "show Model Container");
+        var lines = Catalogue.Lines(output);
+        var before = output.IndexOf("Start Download: 立方体");
+        Assert.True(before > 0);
+        Assert.Contains("Update Mark [Image]", output.Substring(0, before));
+        Assert.Contains("Play Label [Text] \"Update\"", output.Substring(0, before));
+        var after = output.Substring(before);
+        Assert.Contains("Complete", lines);
+        Assert.Contains("Play Label [Text] \"Open\"", after);
+        Assert.DoesNotContain("Update Mark", after.Substring(0, after.IndexOf("Play Label")));
+        var info = File.ReadAllText(Directory.GetFiles(data, "FileInformation.json", SearchOption.AllDirectories).Single());
+        Assert.Contains("\"fileVersion\": 2", info);
+        Assert.Contains("cube.obj", info);
+        Assert.Contains("AR Mode==>Calibration Scene", output);
+        Assert.Contains("Media Jumper==>VR Model Base", output);
+        Assert.Contains(lines, l => l.Trim() == "cube [MeshFilter, MeshRenderer]");
+        Assert.DoesNotContain("Exception", output);
+    }
+}
+
 public class ARTrackingTests {
     // AR on, Multiple: the Eyes controller starts Vuforia (its component factory set, nothing thrown); the image target
     // found moves the AR cursor onto it, lost moves it back.
