@@ -19,7 +19,8 @@ public class ARSettingTests {
 
 public class ARModeTests {
     // AR Mode on the content server: the home page from EntranceFile.json, a column (title by language, model tiles marked
-    // for download, covers downloaded into the cover map), Back to home, the User menu's Favourites, and a video tile that plays.
+    // for download, covers downloaded into the cover map), Back to home, paging a seven-item column with Next/Pre (AR off),
+    // the User menu's Favourites, and a video tile that plays.
     // (Paging with the hover bar and the User menu's fan-out need the gaze input module: not tested here.)
     [Fact]
     public void CatalogueOpensAColumnGoesBackAndPlaysAVideo() {
@@ -27,12 +28,15 @@ public class ARModeTests {
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--data", data },
             "wait 3", "click Tile 1", "wait 4", "show AR Mode Manager", "click Back Image", "wait 2", "show Tile 3",
+            "click Tile 2", "wait 4", "click Next Page", "wait 4", "show Show Plane 1", "show Show Plane 2", "click Pre Page", "wait 4", "show Show Plane 6",
             "click Favourites", "wait 4", "show Column Title", "click Tile 1", "wait 4", "show VR Video Manager");
         Assert.Contains("Column Title [TextMesh] \"3D Show\"", output);
         var column = output.Substring(output.IndexOf("Column Title [TextMesh] \"3D Show\"") - 900, 900);
         Assert.Contains("\"Cube\"", column);
         Assert.Contains("Update Mark", column);
         Assert.Contains("Title [Text] \"360 Videos\"", output);
+        var pages = output.Substring(output.IndexOf("Show Plane 1 [ARModeShowPlane]\n  Tile 1 [Image, HREventTrigger]\n    Title [Text] \"Video 7\""));
+        Assert.StartsWith("Show Plane 2 [ARModeShowPlane]\nShow Plane 6 [ARModeShowPlane]\n  Tile 6 [Image, HREventTrigger]\n    Title [Text] \"Video 6\"", pages.Substring(pages.IndexOf("Show Plane 2")));
         Assert.Contains("Column Title [TextMesh] \"Favourites\"", output);
         Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
         Assert.Contains("VR Video Manager [VRNormalVideoSceneManager]", output);
