@@ -4,14 +4,10 @@ using Xunit;
 
 // The zodiac animals (002) played from their package: pointer presses, the gaze with the pad's key 1, the models' motion.
 public class AnimalTests {
-    static string Root(string folder) {
-        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
-    }
-
     // Packs 002_AnimalJalraren/package, opens it, picks the pad the game asks for, then runs the commands.
     static string Play(params string[] commands) {
         var package = Path.Combine(PlayerProcess.NewDataFolder(), "Animal.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(Root(AppContext.BaseDirectory), "002_AnimalJalraren", "package"), package);
+        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "002_AnimalJalraren", "package"), package);
         var all = new[] { "wait 2", "click Device Item Single(Clone)", "wait 60" };
         var output = PlayerProcess.Run(new[] { "--peripheral", "on", "--file", package }, [.. all, .. commands]);
         Assert.Contains("Calibration Scene==>Animal_Jalraren", output);

@@ -8,12 +8,8 @@ using Xunit;
 // Timeline from the first command (the scene is entered at 1.57 s): hints at 2, 7, 12, gone at 17; flight 16.6-24.7;
 // fireballs hit at ~28, 30, 32; flight 40.7-48.8; hits at ~52, 54, 56.
 public class DragonTests {
-    static readonly string Source = Path.Combine(Root(AppContext.BaseDirectory), "003_DragonProjectJalraren", "package");
+    static readonly string Source = Path.Combine(PlayerProcess.SourceRoot, "003_DragonProjectJalraren", "package");
     const string Down = "device SuperAR_0100", Up = "device SuperAR_0101", Key2 = "device SuperAR_0200", Key2Up = "device SuperAR_0201";
-
-    static string Root(string folder) {
-        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
-    }
 
     // Packs the package source, the dragon's HP set when given, and plays it from the pad's connection on.
     static string Play(int dragonHp, params string[] commands) {

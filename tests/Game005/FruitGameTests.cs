@@ -6,13 +6,9 @@ using Xunit;
 
 // The fruit game (005) as the player runs it from its package, packed from 005_ARGame/package, with the SuperAR pad.
 public class FruitGameTests {
-    static string Root(string folder) {
-        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
-    }
-
     static string Play(params string[] commands) {
         var package = Path.Combine(PlayerProcess.NewDataFolder(), "Fruit.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(Root(AppContext.BaseDirectory), "005_ARGame", "package"), package);
+        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "005_ARGame", "package"), package);
         var connect = new[] { "wait 2", "click Device Item Single(Clone)", "wait 30" };
         return PlayerProcess.Run(new[] { "--peripheral", "on", "--load", "Local", "--file", package }, connect.Concat(commands).ToArray());
     }

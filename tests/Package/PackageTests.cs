@@ -5,11 +5,7 @@ using Xunit;
 
 public class PackageTests {
     // The sample MODEL package source shipped with the content server's catalogue.
-    internal static readonly string Sample = Path.Combine(Root(AppContext.BaseDirectory), "stubs", "ContentServer", "catalogue", "ModelPackage");
-
-    static string Root(string folder) {
-        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : Root(Path.GetDirectoryName(folder));
-    }
+    internal static readonly string Sample = Path.Combine(PlayerProcess.SourceRoot, "stubs", "ContentServer", "catalogue", "ModelPackage");
 
     // Packs a copy of a package source, its comment's playerVersion replaced when given.
     static string Pack(string source, string name, string version = null) {

@@ -5,6 +5,13 @@ using System.IO;
 // Runs the player's start (HRPlayer.dll beside the tests) in its own process with typed commands,
 // as a person would, and returns what it printed.
 static class PlayerProcess {
+    // The source tree (the folder holding HRPlayer.slnx), for the package sources and sample data.
+    public static readonly string SourceRoot = FindRoot(AppContext.BaseDirectory);
+
+    static string FindRoot(string folder) {
+        return File.Exists(Path.Combine(folder, "HRPlayer.slnx")) ? folder : FindRoot(Path.GetDirectoryName(folder));
+    }
+
     public static string NewDataFolder() {
         var data = Path.Combine(Path.GetTempPath(), "hrplayer-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
