@@ -163,9 +163,9 @@ public class Helper
         }
         // The helper is first aimed so that its forward axis points along originalDirection.
         getVectorRotateAngleTempObj.transform.rotation = Quaternion.LookRotation(originalDirection);
-        // With Space.Self the axis is read in the frame that looks along originalDirection.
-        // Example: direction (0,0,1) with axis (0,1,0) and 90 degrees gives a forward of (1,0,0).
-        getVectorRotateAngleTempObj.transform.Rotate(axis, rotateAngle, Space.Self);
+        // The axis is a world direction. Example: direction (0,0,1) with axis (0,1,0) and 90 degrees
+        // gives a forward of (1,0,0).
+        getVectorRotateAngleTempObj.transform.Rotate(axis, rotateAngle, Space.World);
         // Only the direction is returned, as a unit vector; the length of originalDirection is
         // discarded.
         return getVectorRotateAngleTempObj.transform.forward.normalized;
@@ -202,8 +202,7 @@ public class Helper
     /// <returns></returns>
     public static Vector3 GetCircleFun(Vector3 original, Vector3 originalDirection, float radius, float angel1, float angel2, Vector3 axis)
     {
-        // Both rotations go through GetVectorRotateAngle, so each axis is read in the local frame
-        // of the direction being rotated, not in world space.
+        // Both rotations go through GetVectorRotateAngle, each about a world axis.
         Vector3 firstDirection = GetVectorRotateAngle(originalDirection, angel1, axis);                             //将初始化方向绕轴旋转angel1度得到方向
         firstDirection = GetVectorRotateAngle(firstDirection, angel2, originalDirection);                           //将得到的方向绕垂直于初始方向的轴心转动angel2度得到一个新方向
         // GetVectorPosition moves radius units along the unit direction, so the result is always
