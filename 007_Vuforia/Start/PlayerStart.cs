@@ -15,6 +15,7 @@ namespace HRPlayer.Start
         public EditorConnect.EntranceType entrance = EditorConnect.EntranceType.Normal;
         public LoadMediaType load = LoadMediaType.Local;
         public string file = string.Empty;
+        public string local = string.Empty;
         public ScreenMode screen = ScreenMode.Single;
         public bool ar;
         public bool peripheral;
@@ -35,6 +36,7 @@ namespace HRPlayer.Start
                     case "--entrance": options.entrance = Enum<EditorConnect.EntranceType>(value); break;
                     case "--load": options.load = Enum<LoadMediaType>(value); break;
                     case "--file": options.file = value; break;
+                    case "--local": options.local = value; break;
                     case "--screen": options.screen = Enum<ScreenMode>(value); break;
                     case "--ar": options.ar = OnOff(value); break;
                     case "--peripheral": options.peripheral = OnOff(value); break;
@@ -153,6 +155,10 @@ namespace HRPlayer.Start
                     case "where":
                         var t = Find(rest).transform;
                         output.WriteLine("{0} position {1} rotation {2} scale {3}", t.name, t.position, t.eulerAngles, t.localScale);
+                        break;
+                    case "local":
+                        var local = Find(rest).transform.localPosition;
+                        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} local position ({1:F3}, {2:F3}, {3:F3})", rest, local.x, local.y, local.z));
                         break;
                     case "show":
                         if (rest.Length == 0)

@@ -28,7 +28,7 @@ namespace HRPlayer.Start
             editorConnect.editorLoadInfo = new EditorConnect.EditorLoadInfo { loadMediaType = options.load, fileStr = options.file };
             editorConnect.editorModeInformation = new PlayerInfo { screenMode = options.screen };
             editorConnect.netUseabled = options.net;
-            editorConnect.localFilePaths = new[] { PathData.downloadVideoRootPath, PathData.downloadModelRootPath };
+            editorConnect.localFilePaths = new[] { options.local, string.Empty };
             var editorConfig = managers.AddComponent<EditorConfig>();
             editorConfig.useAR = options.ar;
             editorConfig.usePeripheral = options.peripheral;

@@ -26,6 +26,9 @@ namespace HRPlayer.Start
             Clickable(back.button.gameObject, back.OnClick);
             var user = Add<ARModeFunctionButtonUser>("User", root);
             FunctionButton(user, user.gameObject);
+            // Below the gaze, under the pager: the gaze entering it fans the menu out, leaving it folds it in.
+            user.transform.localPosition = new Vector3(0, -3, 10);
+            Collider(user.button.gameObject, Vector3.zero, new Vector3(1, 1, 0.1f));
             var trigger = user.button.gameObject.AddComponent<HREventTrigger>();
             trigger.onEnter.AddListener(_ => user.Enter());
             trigger.onExit.AddListener(_ => user.Exit());
@@ -33,6 +36,8 @@ namespace HRPlayer.Start
             Clickable(Image("Local Files", user.buttonContainer).gameObject, user.LocalFile);
             Clickable(Image("Favourites", user.buttonContainer).gameObject, user.Favorite);
             Clickable(Image("History", user.buttonContainer).gameObject, user.History);
+            foreach (Transform item in user.buttonContainer)
+                item.localScale = Vector3.zero;   // folded until the gaze enters the button
             page.functoinButtons = new List<ARModeFunctionButton> { back, user };
         }
 
@@ -69,7 +74,7 @@ namespace HRPlayer.Start
             return plane;
         }
 
-        // The pager: Pre and Next buttons (AR off), or the hover bar whose dot, held towards an end, flips the page (AR on).
+        // The pager: Pre and Next buttons (AR off), or the hover bar whose dot, pulled towards an end by the pressed gaze and held, flips the page (AR on).
         static ARModePageManager Pager(Transform parent)
         {
             var pager = Add<ARModePageManager>("Pager", parent);
@@ -80,6 +85,11 @@ namespace HRPlayer.Start
             pager.flipNextButtonIMG = FlipButton("Next Page", pager.flipContainer.transform, pager.NextPage, out pager.flipNextHightlight);
             pager.virtualContainer = Obj("Virtual Flip", container);
             pager.progressbar = Progressbar("Flip Bar", pager.virtualContainer.transform);
+            // Level ahead of the gaze, its ends 2 to the left and right of the dot's rest in the middle.
+            pager.transform.localPosition = new Vector3(0, 0, 10);
+            pager.progressbar.endpoint1.localPosition = new Vector3(-2, 0, 0);
+            pager.progressbar.endpoint2.localPosition = new Vector3(2, 0, 0);
+            Collider(pager.progressbar.gameObject, Vector3.zero, new Vector3(4, 0.5f, 0.1f));
             Image("ICON", pager.progressbar.dot).gameObject.AddComponent<Outline>();
             pager.progressbar.progressEvent.AddListener(pager.VirtualFlipChange);
             var trigger = Clickable(pager.progressbar.gameObject, _ => { });

@@ -4,14 +4,17 @@ using Xunit;
 
 public class ARSettingTests {
     // AR Setting: the label shows the saved eye distance (60 mm); the gaze dwelling on the right fill button raises it (about
-    // 1 mm a second), on the left one lowers it; Enter AR saves it to the viewer parameters file and loads AR Mode.
+    // 1 mm a second), on the left one lowers it, and each eye camera sits half the distance from the middle; Enter AR saves
+    // it to the viewer parameters file and loads AR Mode.
     [Fact]
     public void DwellSetsTheEyeDistanceAndEnterARSavesIt() {
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(new[] { "--entrance", "ARSetting", "--screen", "Multiple", "--net", "off", "--data", data },
-            "gyro 90 0 0", "wait 3", "show AR Setting Manager", "gyro 78.69 -90 -90", "wait 3.1", "gyro 90 0 0", "show Eye Distance",
-            "gyro 78.69 90 90", "wait 2.1", "gyro 90 0 0", "show Eye Distance", "click Enter AR", "wait 4", "show AR Mode Manager");
+            "gyro 90 0 0", "wait 3", "show AR Setting Manager", "local Left Eye Camera", "gyro 78.69 -90 -90", "wait 3.1", "gyro 90 0 0",
+            "show Eye Distance", "local Left Eye Camera", "local Right Eye Camera", "gyro 78.69 90 90", "wait 2.1", "gyro 90 0 0", "show Eye Distance",
+            "click Enter AR", "wait 4", "show AR Mode Manager");
         Assert.Matches("Eye Distance \\[Text\\] \"60\"[^$]*Eye Distance \\[Text\\] \"63\"[^$]*Eye Distance \\[Text\\] \"61\"", output);
+        Assert.Matches("Left Eye Camera local position \\(-0.030, [^$]*Left Eye Camera local position \\(-0.032, 0.000, 0.000\\)\nRight Eye Camera local position \\(0.032,", output);
         Assert.Contains("\"InterLensDistance\": 0.061", File.ReadAllText(Directory.GetFiles(data, "Parameters.json", SearchOption.AllDirectories).Single()));
         Assert.Contains("Title [Text] \"3D Display\"", output.Substring(output.IndexOf("AR Mode Manager")));
     }
@@ -21,7 +24,6 @@ public class ARModeTests {
     // AR Mode on the content server: the home page from EntranceFile.json, a column (title by language, model tiles marked
     // for download, covers downloaded into the cover map), Back to home, paging a seven-item column with Next/Pre (AR off),
     // the User menu's Favourites, and a video tile that plays.
-    // (Paging with the hover bar and the User menu's fan-out need the gaze input module: not tested here.)
     [Fact]
     public void CatalogueOpensAColumnGoesBackAndPlaysAVideo() {
         Assert.NotNull(Catalogue.Server);
@@ -41,6 +43,26 @@ public class ARModeTests {
         Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
         Assert.Contains("VR Video Manager [VRNormalVideoSceneManager]", output);
         Assert.Contains("Cover_103.png", File.ReadAllText(Directory.GetFiles(data, "CoverPictureMap.json", SearchOption.AllDirectories).Single()));
+    }
+}
+
+public class ARModeGazeTests {
+    // AR on, Multiple, through the gaze input module: the pressed gaze pulls the pager's hover bar to its right end and holds
+    // it there (Next: page 2 of the seven-item column), then to its left end (Pre: page 1); the gaze entering the User
+    // button fans its menu out (three buttons apart, scaled up), leaving it folds them in; History and Local files open.
+    [Fact]
+    public void TheGazePagesWithTheHoverBarAndOpensTheUserMenu() {
+        Assert.NotNull(Catalogue.Server);
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on" },
+            "wait 3", "click Tile 2", "wait 4", "gyro 78.69 -90 -90", "key Mouse0 down", "wait 4", "show Tile 1", "gyro 78.69 90 90", "wait 4",
+            "key Mouse0 up", "show Tile 1", "gyro 73.3 0 0", "wait 1", "where Local Files", "where History", "gyro 0 0 0", "wait 1",
+            "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title");
+        var titles = output.Split('\n').Where(l => l.StartsWith("  Title [Text]") || l.StartsWith("Column Title")).ToList();
+        Assert.Equal(new[] { "  Title [Text] \"Video 7\"", "  Title [Text] \"Sample video\"", "Column Title [TextMesh] \"History\"",
+            "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"" }, titles);
+        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
     }
 }
 
@@ -76,15 +98,20 @@ public class ARModelTileTests {
 
 public class ARTrackingTests {
     // AR on, Multiple: the Eyes controller starts Vuforia (its component factory set, nothing thrown); the image target
-    // found moves the AR cursor onto it, lost moves it back.
+    // found makes it aim with the AR cursor (moved onto the target; the head no longer steers it) and hides a hovered tile's
+    // play icon; lost makes it aim with the head (Gyroscope) again.
     [Fact]
     public void TrackingMovesTheCursorOfTheEyesController() {
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--net", "off", "--data", PlayerProcess.NewDataFolder() },
-            "wait 3", "show Controllers", "where Cursor Pointer", "track found", "wait 1", "where Cursor Pointer", "track lost", "wait 1", "where Cursor Pointer");
+            "wait 3", "show Controllers", "where Cursor Pointer", "hover Tile 1", "show Tile 1", "track found", "gyro 90 0 0", "wait 1",
+            "where Cursor Pointer", "hover Tile 1", "show Tile 1", "track lost", "wait 1", "where Cursor Pointer");
         Assert.Contains("Setting BehaviourComponentFactory", output);
         Assert.Contains("AR Controller View [ComponentFactoryStarterBehaviour]", output);
         Assert.DoesNotContain("Exception", output);
         var moves = output.Split('\n').Where(l => l.StartsWith("Cursor Pointer position")).Select(l => l.Split(" rotation")[0]).ToList();
-        Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 0.0)", "Cursor Pointer position (0.0, -10.0, 0.0)" }, moves);
+        Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 10.0)" }, moves);
+        var tiles = output.Split("Tile 1 [Image, HREventTrigger]");
+        Assert.Contains("Highlight\n  Play Icon\n    Play Label [Text] \"Open\"", tiles[1]);
+        Assert.DoesNotContain("Play Icon", tiles[2]);
     }
 }
