@@ -79,6 +79,9 @@ namespace HRPlayer.Start
                 System.Environment.SetEnvironmentVariable("HRPLAYER_SERVER", "http://127.0.0.1:8080");
             Engine.Reset();
             Application.SetDataRoot(options.data);
+            // The build's StreamingAssets (shipped beside the player) go into the data folder, as an installed build holds them.
+            foreach (var file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets")))
+                File.Copy(file, Path.Combine(Application.streamingAssetsPath, Path.GetFileName(file)), true);
             Scenes.Register();
             Prefabs.Register();
             SceneManager.RegisterSceneBuilder(PlayerManager.START_SCENE, () => PlayerTree.Build(options));

@@ -49,17 +49,19 @@ public class ARModeTests {
 public class ARModeGazeTests {
     // AR on, Multiple, through the gaze input module: the pressed gaze pulls the pager's hover bar to its right end and holds
     // it there (Next: page 2 of the seven-item column), then to its left end (Pre: page 1); the gaze entering the User
-    // button fans its menu out (three buttons apart, scaled up), leaving it folds them in; History and Local files open.
+    // button fans its menu out (three buttons apart, scaled up), leaving it folds them in; History and Local files (the host
+    // app's, here one video with the default cover) open.
     [Fact]
     public void TheGazePagesWithTheHoverBarAndOpensTheUserMenu() {
         Assert.NotNull(Catalogue.Server);
-        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on" },
+        var video = Path.Combine(PlayerProcess.SourceRoot, "stubs", "ContentServer", "catalogue", "sample.mp4");
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--local", video },
             "wait 3", "click Tile 2", "wait 4", "gyro 78.69 -90 -90", "key Mouse0 down", "wait 4", "show Tile 1", "gyro 78.69 90 90", "wait 4",
             "key Mouse0 up", "show Tile 1", "gyro 73.3 0 0", "wait 1", "where Local Files", "where History", "gyro 0 0 0", "wait 1",
-            "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title");
+            "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title", "show Tile 1");
         var titles = output.Split('\n').Where(l => l.StartsWith("  Title [Text]") || l.StartsWith("Column Title")).ToList();
         Assert.Equal(new[] { "  Title [Text] \"Video 7\"", "  Title [Text] \"Sample video\"", "Column Title [TextMesh] \"History\"",
-            "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"" }, titles);
+            "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"", "  Title [Text] \"sample\"" }, titles);
         Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);

@@ -1,4 +1,5 @@
-// Part of the engine stand-in: UnityEngine.WWW; file:// is read from disk, http:// is fetched on a background task; either completes on the main thread in a later frame.
+// Part of the engine stand-in: UnityEngine.WWW; file:// is read from disk (jar:file://<dataPath>!/assets/, the package's
+// assets as on Android, from the data folder's StreamingAssets), http:// is fetched on a background task; either completes on the main thread in a later frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +43,7 @@ namespace UnityEngine
             else
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) ReadFile(Uri.UnescapeDataString(url.Substring(7)));
+                else if (url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase)) ReadFile(url.Substring(11).Replace("!/assets/", "/StreamingAssets/"));
                 else error = "<url> malformed";
                 task = Task.CompletedTask;
             }
