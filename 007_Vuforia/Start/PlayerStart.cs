@@ -147,6 +147,10 @@ namespace HRPlayer.Start
                     case "drag":
                         Drag(words);
                         break;
+                    case "scroll":
+                        Find(string.Join(" ", words, 1, words.Length - 2)).GetComponent<UnityEngine.UI.Scrollbar>().value = Number(words[words.Length - 1]);
+                        Engine.Frame();
+                        break;
                     case "track":
                         Track(rest);
                         break;
