@@ -120,4 +120,12 @@ public class DragonTests {
             Hidden("Laser_Beam_Red_Player"), Hidden("DefendMode"), "        DefendMode [PlayerDefendRota]",
             "LaserBullet_Player(Clone) [Rigidbody, SphereCollider, PlayerLeaserBullet]\n  Hit [ParticleSystem]");
     }
+
+    // The pointer over a weapon button (UILayerController): a gaze trigger press there does not start the beam.
+    [Fact]
+    public void APressOverTheUIDoesNotStartTheBeam() {
+        var output = Play(0, "peripheral Disconnect", "wait 15.5", "key Mouse0 down", "wait 4", "key Mouse0 up", "hover LeaserBtn",
+            "key Mouse0 down", "wait 0.5", "show Laser_Beam_Red_Player");
+        Assert.EndsWith(Hidden("Laser_Beam_Red_Player"), output.TrimEnd());
+    }
 }
