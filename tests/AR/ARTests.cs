@@ -46,6 +46,16 @@ public class ARModeTests {
     }
 }
 
+public class ARModeHomeTests {
+    // A server that can't be reached: the home page falls back to the six default entries.
+    [Fact]
+    public void AFailedHomeDownloadShowsTheDefaultEntries() {
+        var output = PlayerProcess.Run("http://127.0.0.1:9", new[] { "--entrance", "AR" }, "wait 5", "show AR Mode Manager");
+        Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
+        Assert.Contains("Title [Text] \"AR Application\"", output);
+    }
+}
+
 public class ARModeGazeTests {
     // AR on, Multiple, through the gaze input module: the pressed gaze pulls the pager's hover bar to its right end and holds
     // it there (Next: page 2 of the seven-item column), then to its left end (Pre: page 1); the gaze entering the User

@@ -19,12 +19,18 @@ static class PlayerProcess {
     }
 
     public static string Run(string[] args, params string[] commands) {
+        return Run(null, args, commands);
+    }
+
+    // With server given, the player's content server address (HRPLAYER_SERVER) for this run alone.
+    public static string Run(string server, string[] args, params string[] commands) {
         var start = new ProcessStartInfo("dotnet") {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "HRPlayer.dll"));
         if (Array.IndexOf(args, "--data") < 0) { start.ArgumentList.Add("--data"); start.ArgumentList.Add(NewDataFolder()); }
         foreach (var arg in args) start.ArgumentList.Add(arg);
+        if (server != null) start.Environment["HRPLAYER_SERVER"] = server;
         using (var process = Process.Start(start)) {
             var error = process.StandardError.ReadToEndAsync();
             var output = process.StandardOutput.ReadToEndAsync();
