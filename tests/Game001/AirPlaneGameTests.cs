@@ -8,10 +8,8 @@ using Xunit;
 // from the device list, the package unpacks (on its own thread, so the wait is long) and the head faces the show points (+z).
 static class AirPlaneGame {
     static readonly Lazy<string> package = new Lazy<string>(() => {
-        var root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "001_ARGame", "package"))) root = Path.GetDirectoryName(root);
         var file = Path.Combine(PlayerProcess.NewDataFolder(), "AirPlaneGame.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(root, "001_ARGame", "package"), file);
+        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "001_ARGame", "package"), file);
         return file;
     });
 
