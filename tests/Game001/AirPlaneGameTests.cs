@@ -7,11 +7,7 @@ using Xunit;
 // AirPlaneGame (001) packed from 001_ARGame/package and played through the start: the pad "SuperAR_1" is picked
 // from the device list, the package unpacks (on its own thread, so the wait is long) and the head faces the show points (+z).
 static class AirPlaneGame {
-    static readonly Lazy<string> package = new Lazy<string>(() => {
-        var file = Path.Combine(PlayerProcess.NewDataFolder(), "AirPlaneGame.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "001_ARGame", "package"), file);
-        return file;
-    });
+    static readonly Lazy<string> package = new Lazy<string>(() => PlayerProcess.Pack(Path.Combine(PlayerProcess.SourceRoot, "001_ARGame", "package"), "AirPlaneGame"));
 
     // Commands are strings or arrays of them (Fire).
     public static string Play(params object[] commands) {

@@ -6,8 +6,7 @@ using Xunit;
 public class AnimalTests {
     // Packs 002_AnimalJalraren/package, opens it, picks the pad the game asks for, then runs the commands.
     static string Play(params string[] commands) {
-        var package = Path.Combine(PlayerProcess.NewDataFolder(), "Animal.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "002_AnimalJalraren", "package"), package);
+        var package = PlayerProcess.Pack(Path.Combine(PlayerProcess.SourceRoot, "002_AnimalJalraren", "package"), "Animal");
         var all = new[] { "wait 2", "click Device Item Single(Clone)", "wait 60" };
         var output = PlayerProcess.Run(new[] { "--peripheral", "on", "--file", package }, [.. all, .. commands]);
         Assert.Contains("Calibration Scene==>Animal_Jalraren", output);

@@ -7,8 +7,7 @@ using Xunit;
 // The fishing game (004) as the player runs it from its package, packed from 004_ARGame/package, with the SuperAR pad.
 public class FishGameTests {
     static string Play(params string[] commands) {
-        var package = Path.Combine(PlayerProcess.NewDataFolder(), "Fish.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "004_ARGame", "package"), package);
+        var package = PlayerProcess.Pack(Path.Combine(PlayerProcess.SourceRoot, "004_ARGame", "package"), "Fish");
         var connect = new[] { "wait 2", "click Device Item Single(Clone)", "wait 30" };
         return PlayerProcess.Run(new[] { "--peripheral", "on", "--load", "Local", "--file", package }, connect.Concat(commands).ToArray());
     }

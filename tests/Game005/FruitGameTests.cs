@@ -7,8 +7,7 @@ using Xunit;
 // The fruit game (005) as the player runs it from its package, packed from 005_ARGame/package, with the SuperAR pad.
 public class FruitGameTests {
     static string Play(params string[] commands) {
-        var package = Path.Combine(PlayerProcess.NewDataFolder(), "Fruit.hrpackage");
-        HRPlayer.Start.Program.Pack(Path.Combine(PlayerProcess.SourceRoot, "005_ARGame", "package"), package);
+        var package = PlayerProcess.Pack(Path.Combine(PlayerProcess.SourceRoot, "005_ARGame", "package"), "Fruit");
         var connect = new[] { "wait 2", "click Device Item Single(Clone)", "wait 30" };
         return PlayerProcess.Run(new[] { "--peripheral", "on", "--load", "Local", "--file", package }, connect.Concat(commands).ToArray());
     }

@@ -27,9 +27,7 @@ public class PeripheralTests {
         File.WriteAllText(Path.Combine(folder, "scenes"), "{\"scenes\": {\"Assets/PadGame.unity\": [{\"name\": \"Ground\"}]}}");
         File.WriteAllText(Path.Combine(folder, "prefabs"), "{}");
         File.WriteAllText(Path.Combine(folder, "resources"), "{}");
-        var file = Path.Combine(PlayerProcess.NewDataFolder(), "PadGame.hrpackage");
-        HRPlayer.Start.Program.Pack(folder, file);
-        return file;
+        return PlayerProcess.Pack(folder, "PadGame");
     }
 
     static int Count(string text, string part) {
@@ -63,8 +61,7 @@ public class PeripheralTests {
 
     [Fact]
     public void DeviceMessagesDriveTheModelControllersAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
-        var model = Path.Combine(PlayerProcess.NewDataFolder(), "DeskLamp.hrpackage");
-        HRPlayer.Start.Program.Pack(PackageTests.Sample, model);
+        var model = PlayerProcess.Pack(PackageTests.Sample, "DeskLamp");
         var output = Play(model, "wait 6", "gyro 90 0 0", "wait 0.1", "device SuperAR_0100", "device SuperAR_0101", "device SuperAR_0999",
             "wait 0.1", "show Model UI", "click Model Setting", "click Model Rotate", "pad 64 32", "wait 0.5", "where Arm",
             "device SuperAR_0201", "wait 0.5", "where Arm", "device SuperAR_0300", "device SuperAR_0301", "wait 2");

@@ -18,6 +18,13 @@ static class PlayerProcess {
         return data;
     }
 
+    // Packs a package source folder into <name>.hrpackage in a new data folder and gives its path.
+    public static string Pack(string source, string name) {
+        var file = Path.Combine(NewDataFolder(), name + ".hrpackage");
+        HRPlayer.Start.Program.Pack(source, file);
+        return file;
+    }
+
     public static string Run(string[] args, params string[] commands) {
         return Run(null, args, commands);
     }
