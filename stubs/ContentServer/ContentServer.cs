@@ -101,8 +101,15 @@ namespace ContentServer
             response.StatusCode = body == null ? 404 : 200;
             body = body ?? new byte[0];
             response.ContentLength64 = body.Length;
-            response.OutputStream.Write(body, 0, body.Length);
-            response.Close();
+            try
+            {
+                response.OutputStream.Write(body, 0, body.Length);
+                response.Close();
+            }
+            catch (HttpListenerException)
+            {
+                response.Abort(); // the client went away: only its answer ends
+            }
         }
 
         // The form field content=<hex>: WebUtils.Encode's DES with WebUtils' key as key and IV; empty when the call has no parameters.

@@ -59,13 +59,25 @@ public class WebDataTests {
 
 public class NetMediaTests {
     [Fact]
-    public void AVideoByIdPlaysInVRVideoAndAnUnknownIdIsRefused() {
+    public async System.Threading.Tasks.Task AVideoByIdPlaysInVRVideoAndAnUnknownIdIsRefused() {
         var output = Catalogue.Play("101", "wait 3");
         Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
         Assert.Contains("Calibration Scene==>VR Video\n", output);
         var unknown = Catalogue.Play("999", "wait 2");
         Assert.Contains("媒体不存在: 999", unknown);
         Assert.DoesNotContain("Begin load Calibration Scene", unknown);
+        // A large download that the client drops half-way ends only its own answer: the same server plays 101 next.
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "catalogue.json"), "{ \"files\": [ { \"fileId\": 101, \"type\": 1, \"tags\": 7, \"ossUrl\": \"sample.mp4\" }, { \"fileId\": 2, \"ossUrl\": \"large.bin\" } ] }");
+        SampleMedia.Video(folder, 5000);
+        File.WriteAllBytes(Path.Combine(folder, "large.bin"), new byte[64 << 20]);
+        using (var server = new ContentServer.Server(0, folder)) {
+            using (var client = new System.Net.Http.HttpClient())
+            using (var response = await client.GetAsync(server.Url + "/files/large.bin", System.Net.Http.HttpCompletionOption.ResponseHeadersRead))
+                response.Content.ReadAsStream().ReadExactly(new byte[1 << 20]);
+            System.Threading.Thread.Sleep(500);
+            Assert.Contains("Calibration Scene==>VR Video\n", PlayerProcess.Run(server.Url, "--load Net --file 101".Split(' '), "wait 3"));
+        }
     }
 
     [Fact]
