@@ -65,7 +65,7 @@ public class FruitGameTests {
     [Fact]
     public void ReturnPausesNoResumesYesGoesBackAndRestartReplaysTimeModeUntilEscapeEndsIt() {
         var output = Play("click Btn_Dojo", "wait 1", "click Btn_Return", "wait 3", "show UIManager", "show Time", "click Btn_No", "wait 1", "show UIManager",
-            "show Time", "click Btn_Return", "click Btn_Yes", "show UIManager", "show Main Camera", "wait 2", "click Btn_Dojo", "wait 60", "show UIManager",
+            "show Time", "click Btn_Return", "click Btn_Yes", "show UIManager", "show Main Camera", "click Btn_Dojo", "wait 3", "show Time", "wait 57", "show UIManager",
             "click Btn_Restart", "wait 1", "show GameView", "wait 2.5", "click Escape Button", "show UIManager", "wait 2");
         Assert.Equal("UIManager [AudioSource, UIManager]\n  ReturnPanel [ReturnPanel]\n    Btn_Yes [EventTriggerListener]\n    Btn_No [EventTriggerListener]",
             Shown(output, "UIManager"));
@@ -74,6 +74,7 @@ public class FruitGameTests {
         Assert.Equal("Time [Text] \"Time：00:57\"", Shown(output, "Time", 1));
         Assert.Equal(StartPanel, Shown(output, "UIManager", 2));
         Assert.Equal("Main Camera [Camera]\n  CenterPoint", Shown(output, "Main Camera"));
+        Assert.Equal("Time [Text] \"Time：00:56\"", Shown(output, "Time", 2)); // one countdown: the left game's has stopped
         Assert.Equal(LosePanel, Shown(output, "UIManager", 3));
         Assert.Equal("GameView [Canvas, HRGraphicRaycast, WorldspaceCanvasAdaptation]\n  Time [Text] \"Time：00:58\"\n  Score [Text] \"Score：0\"", Shown(output, "GameView"));
         Assert.Equal(LosePanel, Shown(output, "UIManager", 4));

@@ -155,6 +155,7 @@ namespace Fruit
         public void CloseAllCoroutine()
         {
             StopAllCoroutines();
+            TimeManager.GetInstance().StopAllCoroutines();
         }
 
         public void SetFruitManager(bool isActive)
