@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -45,8 +46,9 @@ public class FishGameTests {
 
     [Fact]
     public void EntryShowsStartPanelMusicAndReticleAndStartPlaysTenWavesOfThreeFishWithSounds() {
-        var output = Play("show UIManager", "show Eyes Aim", "click Btn_Start", "wait 0.1", "show UIManager", "show Score", "show VoiceControl",
-            "show ModelManager", "wait 10", "show ModelManager", "wait 3", "show ModelManager");
+        var fish = "BlueTang ButterflyFish ClownFish Discus Moorish NapoleonFish Oreochromis Piranha PurpleFish RedRockfish".Split(' ');
+        var output = Play(new[] { "show UIManager", "show Eyes Aim", "click Btn_Start", "wait 0.1", "show UIManager", "show Score", "show VoiceControl",
+            "show ModelManager", "wait 10", "show ModelManager", "wait 3", "show ModelManager" }.Concat(fish.Select(f => "where " + f + "(Clone)")).ToArray());
         var ui = Shown(output, "UIManager");
         Assert.StartsWith("UIManager [AudioSource, UIManager] (playing)\n  StartPanel [StartPanel]\n    Btn_Start", ui[0]);
         Assert.DoesNotContain("GamePanel", ui[0]);
@@ -55,19 +57,28 @@ public class FishGameTests {
         Assert.Equal("1000", Score(Shown(output, "Score")[0]));
         Assert.Contains("BubbleSound [AudioSource] (playing)\n  BelugaSound [AudioSource] (playing)", output);
         Assert.Equal(new[] { 3, 30, 30 }, Shown(output, "ModelManager").Select(Fish));
+        // Each kind's first fish has left its spawn point and swims about 8 to 20 from the camera (at the origin).
+        var spots = output.Split('\n').Where(l => l.Contains("(Clone) position")).Select(l => l.Split('(', ')')[3]).ToList();
+        Assert.NotEmpty(spots);
+        Assert.All(spots, p => Assert.DoesNotContain(p, new[] { "0.0, -0.7, 12.0", "-6.0, -1.0, 12.0", "6.0, -1.0, 12.0", "-3.0, 1.5, 15.0", "3.0, 1.5, 15.0" }));
+        Assert.All(spots, p => Assert.InRange(Math.Sqrt(p.Split(", ").Sum(c => Math.Pow(double.Parse(c, CultureInfo.InvariantCulture), 2))), 7, 21));
         Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]
     public void PadKeyOneFiresAHarpoonForTenPointsThatCatchesFishForCoins() {
         var output = Play(new[] { "gyro 90 0 0", "click Btn_Start", "wait 10", "device SuperAR_0100", "wait 0.1", "show Score",
-            "show Shot(Clone)", "show Harpoon(Clone)", "device SuperAR_0101", "wait 0.4" }.Concat(Shots(5, 0.4f)).Concat(new[] { "show Score", "show ModelManager" }).ToArray());
+            "show Shot(Clone)", "show Harpoon(Clone)", "device SuperAR_0101", "wait 0.4" }.Concat(Shots(5, 0.4f)).Concat(new[] { "show Score", "show ModelManager",
+            "click Btn_Return", "click Btn_Yes", "click Btn_Start", "wait 10", "show ModelManager" }).ToArray());
         var scores = Shown(output, "Score").Select(Score).ToList();
         Assert.Equal("0990", scores[0]);
         Assert.Contains("Shot(Clone) [AudioSource] (playing)", output);
         Assert.Contains("Harpoon(Clone) [HarpoonMove, SphereCollider, Rigidbody]", output);
         Assert.True(int.Parse(scores[1]) > 1000 - 12 * 10, scores[1]);
         Assert.Contains("  Gold(Clone)\n    Model [MeshRenderer]", Shown(output, "ModelManager")[0]);
+        // After the catch, a new game (Yes, then Btn_Start) again spawns ten waves of three, from the pooled fish.
+        Assert.Equal(30, Fish(Shown(output, "ModelManager")[1]));
+        Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]

@@ -61,6 +61,7 @@ namespace FishGame
         {
             MethodCenter.MethodDistribution.UseActionMethod("清理鱼");
             SysDefine.CurrentScore = 1000;
+            SysDefine.CurrentFishNumber = SysDefine.FishNumber;
             MethodCenter.MethodDistribution.UseActionMethod("更新分数");
         }
     }

@@ -38,6 +38,10 @@ namespace FishGame
             originZ     = transform.eulerAngles.z;
             futrueAngleY = transform.eulerAngles.y;
             originX = transform.eulerAngles.x;
+            speeds = new float[] { 0.5f, 1f, 1.5f, 2f };
+            bujin = new int[] { -60, -30, -15, 15, 30, 60 };
+            minDistance = 8f;
+            maxDistance = 20f;
         }
 
         private void FixedUpdate()
