@@ -239,6 +239,7 @@ namespace HRPlayer.Start
             time.currentTimeLabel = Text("Current Time", time.transform);
             time.allTimeLabel = Text("Duration", time.transform);
             time.progressbar = Progressbar("Time Bar", time.transform);
+            Add<Scrollbar>("Time Scrollbar", time.transform).onValueChanged.AddListener(time.SeekVideoProgress);
             controls.time = time;
             return controls;
         }

@@ -15,14 +15,16 @@ public class MediaTests {
     public void VideoPlaysAndItsControlsWorkOnBothScreens() {
         var video = SampleMedia.Video(PlayerProcess.NewDataFolder(), 119700);
 
-        var single = PlayerProcess.Run(Args(video), "wait 3", "touch 960 540", "show Video Screen Controls", "wait 2",
+        var single = PlayerProcess.Run(Args(SampleMedia.Video(PlayerProcess.NewDataFolder(), 3725000)), "wait 3", "touch 960 540", "show Video Screen Controls", "wait 2",
             "show Video Screen Controls", "touch 960 540", "click Play Pause", "wait 2", "show Video Screen Controls",
-            "touch 960 540", "click Light", "scroll Light Scrollbar 0.3", "click Volume", "scroll Volume Scrollbar 0.7");
-        Assert.Matches("Current Time \\[Text\\] \"00:02\"[^$]*Duration \\[Text\\] \"02:00\"", single);
+            "touch 960 540", "click Light", "scroll Light Scrollbar 0.3", "click Volume", "scroll Volume Scrollbar 0.7",
+            "scroll Time Scrollbar 0.2", "show Time", "click Play Pause", "wait 2", "touch 960 540", "show Time");   // seek to a fifth, play on
+        Assert.Matches("Current Time \\[Text\\] \"00:02\"[^$]*Duration \\[Text\\] \"1:02:05\"", single);
         Assert.Matches("Video Screen Controls \\[[^\\]]*\\]\\s*Video Screen Controls", single);   // hidden after their delay
         Assert.Matches("Play Icon[^$]*\"00:04\"", single);                                      // paused, so shown and still
         Assert.Contains("Set Light Action 0.3", single);
         Assert.Contains("Set Volume Action 0.7", single);
+        Assert.Matches("Current Time \\[Text\\] \"12:25\"[^$]*Current Time \\[Text\\] \"12:27\"", single);
 
         var multiple = PlayerProcess.Run(Args(video, "--screen", "Multiple"), "gyro 90 0 0", "wait 3",
             "gyro 59.65 0 0", "wait 0.2", "key Mouse0", "show Time",                        // the middle of the time bar: seek to 2/3
