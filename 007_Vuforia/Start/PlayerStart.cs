@@ -157,7 +157,7 @@ namespace HRPlayer.Start
                         Engine.Frame();
                         break;
                     case "track":
-                        Track(rest);
+                        Track(words);
                         break;
                     case "where":
                         var t = Find(rest).transform;
@@ -315,16 +315,22 @@ namespace HRPlayer.Start
             }
         }
 
-        // The image targets' tracker report.
-        static void Track(string state)
+        // The image targets' tracker report; found at <x> <y> <z> also puts them at that world position, as the tracker does from the camera image.
+        static void Track(string[] words)
         {
-            if (state != "found" && state != "lost")
-                throw new System.ArgumentException("track found|lost");
+            var state = words.Length > 1 ? words[1] : string.Empty;
+            if ((state != "found" && state != "lost") || (words.Length != 2 && (state != "found" || words.Length != 5)))
+                throw new System.ArgumentException("track found [<x> <y> <z>]|lost");
+            var position = words.Length == 5 ? new Vector3(Number(words[2]), Number(words[3]), Number(words[4])) : (Vector3?)null;
             var targets = Object.FindObjectsOfType<TrackableBehaviour>();
             if (targets.Length == 0)
                 throw new System.ArgumentException("no image target");
             foreach (var target in targets)
+            {
+                if (position.HasValue)
+                    target.transform.position = position.Value;
                 target.SetStatus(state == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
+            }
         }
 
         // One active object a line, indented by depth, with its components, texts, sprites and playing sounds.

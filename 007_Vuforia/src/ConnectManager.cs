@@ -358,7 +358,7 @@ public class ConnectManager : MonoBehaviour {
                 break;
             case MediaType.Video:
                 //加载播放界面
-                PlayerManager.Instance.connectPeripherEntranceRecording.SetRecording(playerInfo.screenMode, "VR Video");
+                PlayerManager.Instance.connectPeripherEntranceRecording.SetRecording(PlayerManager.Instance.playerInfo.screenMode, "VR Video");
                 if (PlayerManager.Instance.playerInfo.screenMode == ScreenMode.Multiple && PlayerManager.Instance.configManager.GetPeripheralUseable())
                 {
                     PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(HRKit.Player.Internal.PlayerControllerPeripheral.AllPeripheralType(), false, (deviceName) => {
@@ -374,7 +374,7 @@ public class ConnectManager : MonoBehaviour {
                 break;
             case MediaType._360Video:
                 //加载播放界面
-                PlayerManager.Instance.connectPeripherEntranceRecording.SetRecording(playerInfo.screenMode, "VR Video 360");
+                PlayerManager.Instance.connectPeripherEntranceRecording.SetRecording(PlayerManager.Instance.playerInfo.screenMode, "VR Video 360");
                 if (PlayerManager.Instance.playerInfo.screenMode == ScreenMode.Multiple && PlayerManager.Instance.configManager.GetPeripheralUseable())
                 {
                     PlayerManager.Instance.peripheralConnectManager.CheckPeripheralConnecting(HRKit.Player.Internal.PlayerControllerPeripheral.AllPeripheralType(), false, (deviceName) => {

@@ -23,15 +23,15 @@ public class ARSettingTests {
 public class ARModeTests {
     // AR Mode on the content server: the home page from EntranceFile.json, a column (title by language, model tiles marked
     // for download, covers downloaded into the cover map), Back to home, paging a seven-item column with Next/Pre (AR off),
-    // the User menu's Favourites, and a video tile that plays.
+    // the User menu's Favourites, and a video tile that plays on the Multiple screen (its 3D controls, the head controller).
     [Fact]
     public void CatalogueOpensAColumnGoesBackAndPlaysAVideo() {
         Assert.NotNull(Catalogue.Server);
         var data = PlayerProcess.NewDataFolder();
-        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--data", data },
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--data", data },
             "wait 3", "click Tile 1", "wait 4", "show AR Mode Manager", "click Back Image", "wait 2", "show Tile 3",
             "click Tile 2", "wait 4", "click Next Page", "wait 4", "show Show Plane 1", "show Show Plane 2", "click Pre Page", "wait 4", "show Show Plane 6",
-            "click Favourites", "wait 4", "show Column Title", "click Tile 1", "wait 4", "show VR Video Manager");
+            "click Favourites", "wait 4", "show Column Title", "click Tile 1", "wait 4", "show VR Video Manager", "show Video Controls", "show Head Controller View");
         Assert.Contains("Column Title [TextMesh] \"3D Show\"", output);
         var column = output.Substring(output.IndexOf("Column Title [TextMesh] \"3D Show\"") - 900, 900);
         Assert.Contains("\"Cube\"", column);
@@ -41,7 +41,9 @@ public class ARModeTests {
         Assert.StartsWith("Show Plane 2 [ARModeShowPlane]\nShow Plane 6 [ARModeShowPlane]\n  Tile 6 [Image, HREventTrigger]\n    Title [Text] \"Video 6\"", pages.Substring(pages.IndexOf("Show Plane 2")));
         Assert.Contains("Column Title [TextMesh] \"Favourites\"", output);
         Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
-        Assert.Contains("VR Video Manager [VRNormalVideoSceneManager]", output);
+        Assert.Contains("VR Video Manager [VRNormalVideoSceneManager]\nVideo Controls [VideoNormalController", output);
+        Assert.Contains("\nHead Controller View\n", output);
+        Assert.DoesNotContain("设置Single", output);
         Assert.Contains("Cover_103.png", File.ReadAllText(Directory.GetFiles(data, "CoverPictureMap.json", SearchOption.AllDirectories).Single()));
     }
 }
@@ -60,7 +62,7 @@ public class ARModeGazeTests {
     // AR on, Multiple, through the gaze input module: the pressed gaze pulls the pager's hover bar to its right end and holds
     // it there (Next: page 2 of the seven-item column), then to its left end (Pre: page 1); the gaze entering the User
     // button fans its menu out (three buttons apart, scaled up), leaving it folds them in; History and Local files (the host
-    // app's, here one video with the default cover) open.
+    // app's, here one video with the default cover) open; History's 360 video plays on the Multiple screen (the ring's LIGHT button).
     [Fact]
     public void TheGazePagesWithTheHoverBarAndOpensTheUserMenu() {
         Assert.NotNull(Catalogue.Server);
@@ -68,13 +70,16 @@ public class ARModeGazeTests {
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--local", video },
             "wait 3", "click Tile 2", "wait 4", "gyro 78.69 -90 -90", "key Mouse0 down", "wait 4", "show Tile 1", "gyro 78.69 90 90", "wait 4",
             "key Mouse0 up", "show Tile 1", "gyro 73.3 0 0", "wait 1", "where Local Files", "where History", "gyro 0 0 0", "wait 1",
-            "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title", "show Tile 1");
+            "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title", "show Tile 1",
+            "click History", "wait 4", "click Tile 1", "wait 4", "show LIGHT", "show Head Controller View");
         var titles = output.Split('\n').Where(l => l.StartsWith("  Title [Text]") || l.StartsWith("Column Title")).ToList();
         Assert.Equal(new[] { "  Title [Text] \"Video 7\"", "  Title [Text] \"Sample video\"", "Column Title [TextMesh] \"History\"",
             "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"", "  Title [Text] \"sample\"" }, titles);
         Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
+        Assert.Contains("Media Jumper==>VR Video 360\nLIGHT [FunctionButton, Video360Light]\n  LIGHT Button [HighlightUI, BoxCollider, HREventTrigger]\nHead Controller View\n", output);
+        Assert.DoesNotContain("设置Single", output);
     }
 }
 
@@ -110,18 +115,22 @@ public class ARModelTileTests {
 
 public class ARTrackingTests {
     // AR on, Multiple: the Eyes controller starts Vuforia (its component factory set, nothing thrown); the image target
-    // found makes it aim with the AR cursor (moved onto the target; the head no longer steers it) and hides a hovered tile's
-    // play icon; lost makes it aim with the head (Gyroscope) again.
+    // found at a point makes it aim with the AR cursor (10 along the target's line of sight, nothing hit there; the head no
+    // longer steers it), found at another point moves it along that one's, hides a hovered tile's play icon, and in line with
+    // the User button fans its menu out; lost makes it aim with the head (Gyroscope) again.
     [Fact]
     public void TrackingMovesTheCursorOfTheEyesController() {
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--net", "off", "--data", PlayerProcess.NewDataFolder() },
-            "wait 3", "show Controllers", "where Cursor Pointer", "hover Tile 1", "show Tile 1", "track found", "gyro 90 0 0", "wait 1",
-            "where Cursor Pointer", "hover Tile 1", "show Tile 1", "track lost", "wait 1", "where Cursor Pointer");
+            "wait 3", "show Controllers", "where Cursor Pointer", "hover Tile 1", "show Tile 1", "track found 3 1 10", "gyro 90 0 0", "wait 1",
+            "where Cursor Pointer", "track found -2 1 5", "wait 1", "where Cursor Pointer", "hover Tile 1", "show Tile 1",
+            "track found 0 -3 10", "wait 1", "where Local Files", "track lost", "wait 1", "where Cursor Pointer");
         Assert.Contains("Setting BehaviourComponentFactory", output);
         Assert.Contains("AR Controller View [ComponentFactoryStarterBehaviour]", output);
         Assert.DoesNotContain("Exception", output);
         var moves = output.Split('\n').Where(l => l.StartsWith("Cursor Pointer position")).Select(l => l.Split(" rotation")[0]).ToList();
-        Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 0.0)", "Cursor Pointer position (0.0, 0.0, 10.0)" }, moves);
+        Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (2.9, 1.0, 9.5)", "Cursor Pointer position (-3.7, 1.8, 9.1)",
+            "Cursor Pointer position (0.0, 0.0, 10.0)" }, moves);
+        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)", output);
         var tiles = output.Split("Tile 1 [Image, HREventTrigger]");
         Assert.Contains("Highlight\n  Play Icon\n    Play Label [Text] \"Open\"", tiles[1]);
         Assert.DoesNotContain("Play Icon", tiles[2]);
