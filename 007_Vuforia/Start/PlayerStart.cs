@@ -319,7 +319,7 @@ namespace HRPlayer.Start
         static void Track(string[] words)
         {
             var state = words.Length > 1 ? words[1] : string.Empty;
-            if ((state != "found" && state != "lost") || (words.Length != 2 && (state != "found" || words.Length != 5)))
+            if (words.Length == 2 ? state != "found" && state != "lost" : state != "found" || words.Length != 5)
                 throw new System.ArgumentException("track found [<x> <y> <z>]|lost");
             var position = words.Length == 5 ? new Vector3(Number(words[2]), Number(words[3]), Number(words[4])) : (Vector3?)null;
             var targets = Object.FindObjectsOfType<TrackableBehaviour>();
