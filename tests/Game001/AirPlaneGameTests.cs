@@ -99,11 +99,12 @@ public class AirPlaneGameFightTests {
     }
 
     [Fact]
-    public void ABulletKillsAPlaneAndScoresThreeHundred() {
+    public void ThreeBulletsKillAPlaneAndScoreThreeHundred() {
         var output = AirPlaneGame.Play("click StartPanel/Btn_Start", "wait 2", AirPlaneGame.Fire(6), "show Score", "show");
         var score = int.Parse(Regex.Match(output, "Score：(\\d+)").Groups[1].Value);
         Assert.True(score >= 300 && score % 300 == 0, "score " + score);
         Assert.Equal(score / 300, AirPlaneGame.Count(output, "\nExplosion(Clone)"));
+        Assert.True(AirPlaneGame.Count(output, "\nHurt(Clone)") >= 2 * score / 300, "two hurts before each explosion");
     }
 
     [Fact]
@@ -123,7 +124,7 @@ public class AirPlaneGameFightTests {
 
     [Fact]
     public void TheLastPlaneOfLevelTenShowsWinPanelWhoseReturnGoesToTheStart() {
-        var output = AirPlaneGame.Play("click StartPanel/Btn_GQ10", "wait 2", AirPlaneGame.Fire(100), "show",
+        var output = AirPlaneGame.Play("click StartPanel/Btn_GQ10", "wait 2", AirPlaneGame.Fire(120), "show",
             "click WinPanel/Btn_Return", "wait 1", "show UIManager");
         var panels = AirPlaneGame.Shows(output, "UIManager [UIManager");
         Assert.Contains("WinPanel", panels[0]);
@@ -131,6 +132,21 @@ public class AirPlaneGameFightTests {
         Assert.Equal(110, AirPlaneGame.Count(output, "\nExplosion(Clone)"));
         Assert.Contains("StartPanel", panels[1]);
         Assert.DoesNotContain("WinPanel", panels[1]);
+    }
+
+    // The player never shoots: only the planes' fire takes the HP to 0.
+    [Fact]
+    public void ThePlanesFireUntilLosePanelShowsWhoseRestartPlaysAgainAndReturnGoesToTheStart() {
+        var output = AirPlaneGame.Play("click StartPanel/Btn_GQ10", "wait 15", "show AirPlanes", "wait 23", "show UIManager",
+            "click LosePanel/Btn_Restart", "wait 1", "show UIManager", "wait 27", "show UIManager", "click LosePanel/Btn_Return", "wait 1", "show UIManager");
+        Assert.Contains("    Model [AudioSource]\n      Fire\n", output);
+        var panels = AirPlaneGame.Shows(output, "UIManager [UIManager");
+        Assert.Contains("LosePanel", panels[0]);
+        Assert.DoesNotContain("LosePanel", panels[1]);
+        Assert.Equal(2, AirPlaneGame.Count(output, "进入游戏"));
+        Assert.Contains("LosePanel", panels[2]);
+        Assert.Contains("StartPanel", panels[3]);
+        Assert.DoesNotContain("LosePanel", panels[3]);
     }
 }
 
@@ -144,12 +160,13 @@ public class AirPlaneGameViewTests {
     }
 
     [Fact]
-    public void PlanesRoamInFrontThenAttackAroundThePlayer() {
+    public void PlanesRoamInFrontThenAttackFiring() {
         var output = AirPlaneGame.Play("gyro -90 0 0", "click StartPanel/Btn_Start", "wait 10", "show AirPlanes",
             "wait 30", "show AirPlanes", "wait 1", "show AirPlanes", "wait 1", "show AirPlanes");
         var shows = AirPlaneGame.Shows(output, "AirPlanes [ModelManager");
         Assert.DoesNotContain("TargetFrame", shows[0]);
-        Assert.Contains(shows.Skip(1), s => s.Contains("TargetFrame(Clone)"));
+        Assert.DoesNotContain("Fire", shows[0]);
+        Assert.Contains(shows.Skip(1), s => s.Contains("      Fire\n"));
     }
 
     [Fact]

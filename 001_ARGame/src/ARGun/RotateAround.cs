@@ -94,6 +94,9 @@ namespace ARGun
             targetPosition = ModelManager.Instance.RamdonPoint();
 
             originalAngleZ = base.transform.eulerAngles.z;
+            ToTargetDis = 8f;
+            FromTargetDis = 2f;
+            airPlaneHp = 50f;
 
             //飞机背景音效处理
             if (SysDefine.IsAudioOpen)
