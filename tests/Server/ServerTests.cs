@@ -75,7 +75,6 @@ public class NetMediaTests {
             using (var client = new System.Net.Http.HttpClient())
             using (var response = await client.GetAsync(server.Url + "/files/large.bin", System.Net.Http.HttpCompletionOption.ResponseHeadersRead))
                 response.Content.ReadAsStream().ReadExactly(new byte[1 << 20]);
-            System.Threading.Thread.Sleep(500);
             Assert.Contains("Calibration Scene==>VR Video\n", PlayerProcess.Run(server.Url, "--load Net --file 101".Split(' '), "wait 3"));
         }
     }
