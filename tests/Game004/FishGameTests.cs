@@ -101,15 +101,19 @@ public class FishGameTests {
         Assert.DoesNotContain("Exception", output);
     }
 
+    // The second game catches a Discus (35 points), so its score ends in 5 and its last shot would take it to -5.
     [Fact]
-    public void ScoreZeroEndsTheGameOnLosePanelWhoseRestartPlaysAgain() {
+    public void ScoreZeroEndsTheGameOnLosePanelWhoseRestartPlaysAgainAndAScoreEndingInFiveEndsThereToo() {
         var output = Play(new[] { "gyro 0 0 0", "click Btn_Start", "wait 1" }.Concat(Shots(49, 0.35f)).Concat(new[] { "device SuperAR_0100",
             "wait 0.35", "show Score", "device SuperAR_0101", "show UIManager", "show ModelManager", "click Btn_Restart", "show UIManager",
-            "show Score", "wait 0.1", "show ModelManager" }).ToArray());
+            "show Score", "wait 0.1", "show ModelManager", "gyro 90 0 0", "wait 10" }).Concat(Shots(25, 0.4f)).Concat(new[] { "show Score",
+            "gyro 0 0 0" }).Concat(Shots(61, 0.35f)).Concat(new[] { "show Score", "device SuperAR_0100", "show UIManager" }).ToArray());
         var ui = Shown(output, "UIManager");
-        Assert.Equal(new[] { "0010", "1000" }, Shown(output, "Score").Select(Score));
+        Assert.Equal(new[] { "0010", "1000", "1225", "0005" }, Shown(output, "Score").Select(Score));
         Assert.StartsWith("UIManager [AudioSource, UIManager]\n  LosePanel [LosePanel]", ui[0]);
         Assert.StartsWith("UIManager [AudioSource, UIManager]\n  GamePanel [GamePanel]", ui[1]);
+        Assert.StartsWith("UIManager [AudioSource, UIManager]\n  LosePanel [LosePanel]", ui[2]);
+        Assert.DoesNotContain("error:", output);
         Assert.Equal(new[] { 0, 3 }, Shown(output, "ModelManager").Select(Fish));
         Assert.DoesNotContain("Exception", output);
     }

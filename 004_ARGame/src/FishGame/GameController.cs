@@ -81,7 +81,7 @@ namespace FishGame
                 bullet1.GetComponent<HarpoonMove>().HarpoonSpeed = SysDefine.HarpoonSpeed;
                 Shoot(bullet1); //射出的子弹也需要改变速度
 
-                SysDefine.CurrentScore -= 10;
+                SysDefine.CurrentScore = Mathf.Max(SysDefine.CurrentScore - 10, 0);
                 MethodDistribution.UseActionMethod("更新分数");
                 if (SysDefine.CurrentScore<=0)
                 {
