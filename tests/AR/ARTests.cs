@@ -22,23 +22,26 @@ public class ARSettingTests {
 
 public class ARModeTests {
     // AR Mode on the content server: the home page from EntranceFile.json, a column (title by language, model tiles marked
-    // for download, covers downloaded into the cover map), Back to home, paging a seven-item column with Next/Pre (AR off),
-    // the User menu's Favourites, and a video tile that plays on the Multiple screen (its 3D controls, the head controller).
+    // for download, covers downloaded into the cover map), the User menu's Favourites, Back to home, paging a seven-item
+    // column with Next/Pre (AR off; a page's tiles in any order), and a video tile that plays on the Multiple screen (its 3D
+    // controls, the head controller).
     [Fact]
     public void CatalogueOpensAColumnGoesBackAndPlaysAVideo() {
         Assert.NotNull(Catalogue.Server);
         var data = PlayerProcess.NewDataFolder();
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--data", data },
-            "wait 3", "click Tile 1", "wait 4", "show AR Mode Manager", "click Back Image", "wait 2", "show Tile 3",
-            "click Tile 2", "wait 4", "click Next Page", "wait 4", "show Show Plane 1", "show Show Plane 2", "click Pre Page", "wait 4", "show Show Plane 6",
-            "click Favourites", "wait 4", "show Column Title", "click Tile 1", "wait 4", "show VR Video Manager", "show Video Controls", "show Head Controller View");
+            "wait 3", "click Tile 1", "wait 4", "show AR Mode Manager", "click Favourites", "wait 4", "show Column Title", "click Back Image", "wait 2", "show Tile 3",
+            "click Tile 2", "wait 4", "click Next Page", "wait 4", "show Show Plane 1", "show Show Plane 2", "click Pre Page", "wait 4", "show AR Mode Manager",
+            "click Tile 1", "wait 4", "show VR Video Manager", "show Video Controls", "show Head Controller View");
         Assert.Contains("Column Title [TextMesh] \"3D Show\"", output);
         var column = output.Substring(output.IndexOf("Column Title [TextMesh] \"3D Show\"") - 900, 900);
         Assert.Contains("\"Cube\"", column);
         Assert.Contains("Update Mark", column);
         Assert.Contains("Title [Text] \"360 Videos\"", output);
         var pages = output.Substring(output.IndexOf("Show Plane 1 [ARModeShowPlane]\n  Tile 1 [Image, HREventTrigger]\n    Title [Text] \"Video 7\""));
-        Assert.StartsWith("Show Plane 2 [ARModeShowPlane]\nShow Plane 6 [ARModeShowPlane]\n  Tile 6 [Image, HREventTrigger]\n    Title [Text] \"Video 6\"", pages.Substring(pages.IndexOf("Show Plane 2")));
+        Assert.StartsWith("Show Plane 2 [ARModeShowPlane]\nAR Mode Manager", pages.Substring(pages.IndexOf("Show Plane 2")));
+        Assert.Equal(new[] { "\"Sample video\"", "\"Video 2\"", "\"Video 3\"", "\"Video 4\"", "\"Video 5\"", "\"Video 6\"" },
+            pages.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)).Order());
         Assert.Contains("Column Title [TextMesh] \"Favourites\"", output);
         Assert.Contains("位置 : " + Catalogue.Server.Url + "/files/sample.mp4", output);
         Assert.Contains("VR Video Manager [VRNormalVideoSceneManager]\nVideo Controls [VideoNormalController", output);
@@ -69,12 +72,14 @@ public class ARModeGazeTests {
         var video = Path.Combine(PlayerProcess.SourceRoot, "stubs", "ContentServer", "catalogue", "sample.mp4");
         var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--ar", "on", "--local", video },
             "wait 3", "click Tile 2", "wait 4", "gyro 78.69 -90 -90", "key Mouse0 down", "wait 4", "show Tile 1", "gyro 78.69 90 90", "wait 4",
-            "key Mouse0 up", "show Tile 1", "gyro 73.3 0 0", "wait 1", "where Local Files", "where History", "gyro 0 0 0", "wait 1",
+            "key Mouse0 up", "show AR Mode Manager", "gyro 73.3 0 0", "wait 1", "where Local Files", "where History", "gyro 0 0 0", "wait 1",
             "where Local Files", "click History", "wait 4", "show Column Title", "show Tile 1", "click Local Files", "wait 4", "show Column Title", "show Tile 1",
             "click History", "wait 4", "click Tile 1", "wait 4", "show LIGHT", "show Head Controller View");
         var titles = output.Split('\n').Where(l => l.StartsWith("  Title [Text]") || l.StartsWith("Column Title")).ToList();
-        Assert.Equal(new[] { "  Title [Text] \"Video 7\"", "  Title [Text] \"Sample video\"", "Column Title [TextMesh] \"History\"",
+        Assert.Equal(new[] { "  Title [Text] \"Video 7\"", "Column Title [TextMesh] \"History\"",
             "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"", "  Title [Text] \"sample\"" }, titles);
+        Assert.Equal(new[] { "\"Sample video\"", "\"Video 2\"", "\"Video 3\"", "\"Video 4\"", "\"Video 5\"", "\"Video 6\"" },
+            output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)).Order());
         Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
             + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);

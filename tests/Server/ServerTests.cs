@@ -43,9 +43,9 @@ public class WebDataTests {
         var web = new GameObject("Managers").AddComponent<WebDataManager>();
         var columns = Answer<List<WebUtils.MediaColumn>>(done => web.LoadColumns(done));
         Assert.Equal(new[] { 7, 9, 13, 16 }, columns.Select(c => c.tagId));
-        var page = Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 0, done));
-        Assert.Equal(new[] { 103, 104 }, page.Select(f => f.fileId));
-        Assert.Empty(Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("9", 1, done)));
+        var page = Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("16", 0, done));
+        Assert.Equal(new[] { 104, 105 }, page.Select(f => f.fileId));
+        Assert.Empty(Answer<List<WebUtils.MediaColumnDetail>>(done => web.LoadColumnDetail("16", 1, done)));
         var detail = Answer<WebUtils.MediaDetail>(done => web.LoadMediaDetail(102, done));
         Assert.Equal((1, 13, Catalogue.Server.Url + "/files/sample-360.mp4"), (detail.type, detail.tags, detail.ossUrl));
         Assert.Null(Answer<WebUtils.MediaDetail>(done => web.LoadMediaDetail(999, done)));
