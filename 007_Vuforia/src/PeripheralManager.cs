@@ -261,6 +261,6 @@ public class PeripheralManager : MonoBehaviour
     {
         saveDirectionChangeTime = Time.realtimeSinceStartup;
         saveDirectionTypeInt = directionTypeInt;
-        directionType.Value = directionTypeInt;
+        directionType.SetValueAndForceNotify(directionTypeInt);
     }
 }

@@ -59,6 +59,14 @@ public class PeripheralTests {
         Assert.Contains("Direction (1.0, 1.0)", output);
     }
 
+    // A stick held to the right past PeripheralManager's repeat interval (0.3 s) announces its direction again when it moves on
+    // within that direction; before the interval it does not.
+    [Fact]
+    public void AHeldStickDirectionRepeatsAfterTheInterval() {
+        var output = Run("pad 64 32", "wait 0.5", "pad 60 32", "wait 0.1", "pad 64 32", "wait 0.1");
+        Assert.Contains("Direction Type 2\nDirection (1.0, 0.0)\nDirection Type 2\nDirection (0.9, 0.0)\nDirection (1.0, 0.0)\n", output);
+    }
+
     [Fact]
     public void DeviceMessagesDriveTheModelControllersAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
         var model = PlayerProcess.Pack(PackageTests.Sample, "DeskLamp");

@@ -1,4 +1,4 @@
-// Stand-in for UniRx: ReactiveProperty<T> and its typed variants (replay the current value on subscribe, skip equal values), on System.Reactive's Subject.
+// Stand-in for UniRx: ReactiveProperty<T> and its typed variants (replay the current value on subscribe, skip equal values unless forced), on System.Reactive's Subject.
 using System;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
@@ -29,6 +29,12 @@ namespace UniRx
                 this.value = value;
                 if (subjects.TryGetValue(this, out var s) && !s.IsDisposed) s.OnNext(value);
             }
+        }
+
+        public void SetValueAndForceNotify(T value)
+        {
+            this.value = value;
+            if (subjects.TryGetValue(this, out var s) && !s.IsDisposed) s.OnNext(value);
         }
 
         public IDisposable Subscribe(IObserver<T> observer)
