@@ -29,7 +29,7 @@ public class PeripheralUIControllerMulti : PeripheralUIControllerAbstrct {
 	public override void Close() {
 		base.Close();
 		
-		if (!clickEntrance)
+		if (!clickEntrance && FindObjectOfType(typeof(ARModeSceneManager)))
 			ARModeSceneManager.Instance.ClickEnabled(true);
 	}
 

@@ -67,6 +67,20 @@ public class PeripheralTests {
         Assert.Contains("Direction Type 2\nDirection (1.0, 0.0)\nDirection Type 2\nDirection (0.9, 0.0)\nDirection (1.0, 0.0)\n", output);
     }
 
+    // In the AR catalogue entered without a pad, a model tile shows the head-mounted device list; a device clicked there
+    // connects, the list closes (the AR scene already left) and the model opens.
+    [Fact]
+    public void AnArModelTileShowsTheHeadMountedDeviceListWhichConnectsAndCloses() {
+        Assert.NotNull(Catalogue.Server);
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR", "--screen", "Multiple", "--peripheral", "on" }, "wait 2", "click Enter Without Device",
+            "wait 3", "click Tile 1", "wait 4", "click Tile 1", "wait 3", "click Tile 1", "wait 4", "show Peripheral Multiple UI",
+            "click Device Item Multiple(Clone)", "wait 4", "show Model Container");
+        Assert.Contains("Device Item Multiple(Clone) [Image, PeripheralUIDeviceItem, ClickCall]", output);
+        Assert.Contains("选择蓝牙: SuperAR_1", output);
+        Assert.Contains("Model Container\n  cube [MeshFilter, MeshRenderer]", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
     [Fact]
     public void DeviceMessagesDriveTheModelControllersAndHomePageLeavesForTheArEntranceWithTheSavedPad() {
         var model = PlayerProcess.Pack(PackageTests.Sample, "DeskLamp");
