@@ -125,10 +125,13 @@ public class VRImportGameSceneManager : VRImportSceneManager
 
 		PlayerInvoke.entranceSceneEvent -= PlayerManager.Instance.switchSceneManager.Entrance;
 		PlayerInvoke.loadSceneEvent -= LoadScene;
+		PlayerInvoke.cursorContainEvent -= PlayerManager.Instance.cursorManager.ContainCursor;
 		PlayerInvoke.addCursorEvent -= PlayerManager.Instance.cursorManager.AddCursor;
 		PlayerInvoke.activeCursorEvent -= PlayerManager.Instance.cursorManager.ActiveCursor;
 		PlayerInvoke.loadPrefabEvent -= PlayerManager.Instance.resourceManager.LoadPrefab;
+		PlayerInvoke.loadPrefabsEvent -= PlayerManager.Instance.resourceManager.LoadPrefab;
 		PlayerInvoke.loadResourceEvent -= PlayerManager.Instance.resourceManager.LoadResource;
+		PlayerInvoke.loadResourcesEvent -= PlayerManager.Instance.resourceManager.LoadResource;
 		PlayerInvoke.Invoke("Perpheral_Reset_Default");
 		PlayerInvoke.Invoke("HR_Player_Reset_Message");
 		PlayerManager.Instance.peripheralManager.ResetDefault();
