@@ -580,7 +580,7 @@ public class PlayerManager : MonoBehaviour
             return (T)managerType;
         }
         managers.Add(typeName, managersContainer.GetComponent(typeof(T)));
-        return null;
+        return (T)managers[typeName];
     }
 
     /// <summary>
