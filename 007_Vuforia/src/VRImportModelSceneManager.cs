@@ -356,11 +356,16 @@ public class VRImportModelSceneManager : VRImportSceneManager
 	{
 		if (target)
 		{
-			if (target && selectTarget && target.transform == selectTarget)
+			if (target && selectTarget && target.transform.parent == selectTarget)
 			{
 				return;
 			}
 			Unload();
+			if (selectTarget)
+			{
+				HighlightingModelInteractable(selectTarget.gameObject, true);
+				HighlightingModel(selectTarget.gameObject, false);
+			}
 			selectTarget = target.transform.parent;
 			detailPoint.position = Helper.GetVectorPosition(PlayerManager.Instance.Position(), PlayerManager.Instance.FacingDirection(), Vector3.Distance(selectTarget.position, PlayerManager.Instance.Position()));
 			modelPivot = selectTarget.parent;
