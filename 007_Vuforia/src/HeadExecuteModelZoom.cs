@@ -45,7 +45,7 @@ public class HeadExecuteModelZoom : ExecuteModelZoomBase
         facingDirection = new Vector3ReactiveProperty(PlayerManager.Instance.FacingDirection());
         zoomDisposable = 
             facingDirection.
-            Buffer(2).
+            Buffer(2, 1).
             Subscribe(__ => 
             {
                 var newScaleValue = executeTarget.localScale.x;
