@@ -61,12 +61,12 @@ public class PadSelectGroup : MonoBehaviour
 
     private void PadDirection(int state)
     {
-        if (!interactalbe)
-            return;
         // Each new direction value cancels the running repeat. A value of 0 (released) only stops
         // it; any other value starts a fresh repeat that moves at once.
         if (selectDisposable != null)
             selectDisposable.Dispose();
+        if (!interactalbe)
+            return;
 
         if (state != 0)
         {
