@@ -269,6 +269,10 @@ public class HandleExecuteModelRotate : ExecuteModelRotateBase
 
     private void MonitorInput(Action isStableCallback)
     {
+        if (inputDisposable != null)
+        {
+            inputDisposable.Dispose();
+        }
         inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(1.3f)).Subscribe(__ =>
         {
             if (__.Count <= 0)
@@ -559,6 +563,10 @@ public class HandleExecuteModelZoom : ExecuteModelZoomBase
 
     private void MonitorInput(Action isStableCallback)
     {
+        if (inputDisposable != null)
+        {
+            inputDisposable.Dispose();
+        }
         inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(1.3f)).Subscribe(__ =>
         {
             if (__.Count <= 0)
