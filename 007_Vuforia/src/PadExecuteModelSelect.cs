@@ -71,6 +71,7 @@ public class PadExecuteModelSelect : ExecuteModelSelectBase
     {
         base.Deinit();
         this.disposable.Dispose();
+        PlayerManager.Instance.peripheralManager.key1Event -= PeripheralManager_key1Event;
     }
 
 }
