@@ -182,6 +182,7 @@ public abstract class BaseCursor : MonoBehaviour
         removeCursor.ForEach((__) => {
             cursorList.Remove(__);
         });
+        GetCursorRun(DEFAULT_CURSOR_NAME).Visible(false);
         m_activeCursor = string.Empty;
     }
 
