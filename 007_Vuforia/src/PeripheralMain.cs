@@ -168,7 +168,7 @@ public static class PeripheralMain
     {
         if (actions.ContainsKey(deviceName))
         {
-            if (padMaxiValue != -1 && padMiniValue != -1 && InPadRange(command))
+            if (padMaxiValue != -1 && padMiniValue != -1 && actions[deviceName].ContainsKey(kPadKeyName) && InPadRange(command))
             {
                 if (actions[deviceName].ContainsKey(kPadKeyName))
                 {
