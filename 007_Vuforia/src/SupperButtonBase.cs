@@ -110,6 +110,10 @@ public class SupperButtonBase : MonoBehaviour
         {
             fillCompleteTimesDisposable.Dispose();
         }
+        if (timerDisposable != null)
+        {
+            timerDisposable.Dispose();
+        }
     }
 
     protected virtual void FillComplete()
