@@ -125,6 +125,7 @@ abstract public class PeripheralUIControllerAbstrct : MonoBehaviour {
 			RemovePeripheralDeviceItem(item);
 		}
 		uiItems.Clear();
+		UpdateContainerSize();
 	}
 	/// <summary>
 	/// 增加设备显示项
