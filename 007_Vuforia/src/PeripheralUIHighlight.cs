@@ -41,6 +41,7 @@ public class PeripheralUIHighlight : MonoBehaviour, IPointerEnterHandler, IPoint
 			progress = timer / kColorLerpTime;
 			yield return null;
 		}
+		highlightIMG.color = endColor;
 	}
 
 	public void OnPointerEnter(PointerEventData eventData) {
