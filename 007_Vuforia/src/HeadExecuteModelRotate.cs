@@ -48,7 +48,7 @@ public class HeadExecuteModelRotate : ExecuteModelRotateBase
         rotate = new QuaternionReactiveProperty(PlayerManager.Instance.FacingRotation());
         rotateDisposable = 
             rotate.
-            Buffer(2).
+            Buffer(2, 1).
             Subscribe(list => 
             {
                 executeTarget.Rotate(((list[0] * Quaternion.Inverse(list[1])).eulerAngles) * HEAD_ROTATE_SENSITIVITY, Space.Self);

@@ -56,6 +56,7 @@ public class PeripheralUIScrollButton : MonoBehaviour {
 			progress = timer / kInteractableEffectTime;
 			yield return null;
 		}
+		this.icon.color = endColor;
 	}
 
 	public void ScrollButtonDown() {
