@@ -159,6 +159,17 @@ public class AirPlaneGameViewTests {
         Assert.DoesNotContain("TargetFrame", shows[1]);
     }
 
+    // A shot, then the head turns 10° to the right: the line of sight leaves the plane but still crosses the bullet.
+    [Fact]
+    public void TheAimFrameLeavesThePlaneWhenTheSightHitsABullet() {
+        var output = AirPlaneGame.Play("click StartPanel/Btn_Start", "wait 4", "show AirPlanes", "device SuperAR_0100", "gyro 80 -90 -90",
+            "wait 0.03", "where Bullet(Clone)", "show AirPlanes");
+        var shows = AirPlaneGame.Shows(output, "AirPlanes [ModelManager");
+        Assert.Contains("TargetFrame(Clone)", shows[0]);
+        Assert.Contains("Bullet(Clone) position (0.0, 0.0, 1.0)", output);
+        Assert.DoesNotContain("TargetFrame", shows[1]);
+    }
+
     [Fact]
     public void PlanesRoamInFrontThenAttackFiring() {
         var output = AirPlaneGame.Play("gyro -90 0 0", "click StartPanel/Btn_Start", "wait 10", "show AirPlanes",

@@ -36,6 +36,10 @@ namespace ARGun
                     go.transform.position = hit.collider.transform.position + vv;
                     go.transform.LookAt(Camera.main.transform);
                 }
+                else
+                {
+                    go.SetActive(false);
+                }
             }
             else
             {
