@@ -26,11 +26,13 @@ namespace ARGame
                         }
                     }
                     if (m_Instance == null) {
-                        m_Instance = new GameObject("Singleton of " + typeof(T).ToString(),typeof(T)).AddComponent<T>();
+                        m_Instance = new GameObject("Singleton of " + typeof(T).ToString(),typeof(T)).GetComponent<T>();
                         if (m_Instance == null) {
                             Debug.LogError("Problem during the creation of " + typeof(T).ToString());
                         }
-                        m_Instance.Init();
+                        else {
+                            m_Instance.Init();
+                        }
                     }
                 }
                 return m_Instance;

@@ -29,12 +29,15 @@ namespace ARGame
                     if (_instance == null)
                     {
                         _instance = new GameObject("Singleton of " + typeof(T), typeof(T))
-                            .AddComponent<T>();
+                            .GetComponent<T>();
                         if (_instance == null)
                         {
                             Debug.LogError("Problem during the creation of " + typeof(T));
                         }
-                        _instance.Init();
+                        else
+                        {
+                            _instance.Init();
+                        }
                     }
                 }
                 return _instance;
