@@ -275,12 +275,12 @@ namespace ARGame
             if (value)
             {
                 SysDefine.IsAudioOpen = value;
-                _bgmAudio.Stop();
+                _bgmAudio.Play();
             }
             else
             {
                 SysDefine.IsAudioOpen = value;
-                _bgmAudio.Play();
+                _bgmAudio.Stop();
             }
         }
 

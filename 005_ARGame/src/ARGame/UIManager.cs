@@ -288,7 +288,7 @@ namespace ARGame
         public void SetAudioToggle(bool value)
         {
             SysDefine.IsAudioOpen = value;
-            bool flag = !SysDefine.IsAudioOpen;
+            bool flag = SysDefine.IsAudioOpen;
             if (flag)
             {
                 audioSource.Play();
