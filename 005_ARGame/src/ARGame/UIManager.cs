@@ -21,7 +21,7 @@ namespace ARGame
         private Transform GameView;
 
         private Text textTime, textScore;
-        private Slider slider;
+        public Slider slider;
         private Image img_Hp;
         private Sprite[] sprites;
         private Image img;
