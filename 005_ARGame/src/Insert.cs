@@ -16,7 +16,7 @@ public class Insert :MonoBehaviour {
         {
             obj = Instantiate(ob) as GameObject;
             obj.transform.SetParent(PlayerData.mediaPlayerData.centerObject.transform);
-            obj.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            obj.transform.localRotation = Quaternion.identity;
             obj.transform.localPosition = new Vector3(0, -0.4f, 0);
         }); 
     }
