@@ -23,6 +23,7 @@ public class ModelFileManager : MonoBehaviour
     }
     private Thread decompressionThread;
     private System.IDisposable downloadFileDisposable;
+    private WWW www;
 
     private bool decompressComplete;
     private bool connectComplete;
@@ -86,6 +87,10 @@ public class ModelFileManager : MonoBehaviour
         {
             downloadFileDisposable.Dispose();
         }
+        if (www != null)
+        {
+            www.Dispose();
+        }
     }
     IEnumerator IDownloadFile()
     {
@@ -94,10 +99,16 @@ public class ModelFileManager : MonoBehaviour
             yield return null;
         }
         Debug.Log("开始下载 " + hrPackageInformation.Name);
-        var www = new WWW(hrPackageInformation.URL);
+        www = new WWW(hrPackageInformation.URL);
         while (!www.isDone)
         {
             yield return null;
+        }
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError("下载失败 " + www.error);
+            www.Dispose();
+            yield break;
         }
         File.WriteAllBytes(hrPackageInformation.FullName, www.bytes);
         Debug.Log("下载到\n " + hrPackageInformation.FullName);

@@ -70,6 +70,13 @@ public class VRBaseModelSceneManager : VRModelSceneManager
         WWW www = new WWW(hrPackageInformation.URL);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError("下载失败 " + www.error);
+            www.Dispose();
+            yield break;
+        }
+
         File.WriteAllBytes(hrPackageInformation.FullName, www.bytes);
 
         Debug.Log("下载到 " + hrPackageInformation.FullName);

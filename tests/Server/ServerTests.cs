@@ -79,6 +79,15 @@ public class NetMediaTests {
         }
     }
 
+    // The player on file id of a catalogue whose files 103 (an OBJ model) and 104 (a package) the server does not have.
+    static string PlayMissing(string fileId, string data) {
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "catalogue.json"),
+            "{ \"files\": [ { \"fileId\": 103, \"type\": 2, \"ossUrl\": \"cube.obj\" }, { \"fileId\": 104, \"type\": 2, \"ossUrl\": \"DeskLamp.hrpackage\" } ] }");
+        using (var server = new ContentServer.Server(0, folder))
+            return PlayerProcess.Run(server.Url, ("--data " + data + " --load Net --file " + fileId).Split(' '), "wait 5");
+    }
+
     [Fact]
     public void A360VideoByIdShowsTheRingLightAndVolumeWhoseBarsTellTheHost() {
         var output = Catalogue.Play("102 --screen Multiple", "wait 3",
@@ -98,6 +107,13 @@ public class NetMediaTests {
         Assert.Contains("下载到 ", output);
         Assert.Contains(Catalogue.Lines(output), l => l.Trim() == "cube [MeshFilter, MeshRenderer]");
         Assert.DoesNotContain("Exception", output);
+        // A model the server does not have (404) is not saved nor shown.
+        var data = PlayerProcess.NewDataFolder();
+        var missing = PlayMissing("103", data);
+        Assert.Contains("下载失败 404", missing);
+        Assert.DoesNotContain("下载到", missing);
+        Assert.DoesNotContain("VR Model Base", missing);
+        Assert.False(File.Exists(Path.Combine(data, "persistent", "Download", "Models", "cube.obj")));
     }
 
     [Fact]
@@ -107,5 +123,11 @@ public class NetMediaTests {
         Assert.Contains("Calibration Scene==>VR Model HRPackage Model", output);
         Assert.Contains("Model Container\n  DeskLamp(Clone)", output);
         Assert.DoesNotContain("Exception", output);
+        // A package the server does not have (404) is not saved as one, so nothing is read or unpacked from it.
+        var data = PlayerProcess.NewDataFolder();
+        var missing = PlayMissing("104", data);
+        Assert.Contains("下载失败 404", missing);
+        Assert.DoesNotContain("Exception", missing);
+        Assert.False(File.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp.hrpackage")));
     }
 }
