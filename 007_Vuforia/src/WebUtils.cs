@@ -442,11 +442,10 @@ public class WebUtils
     {
         IDisposable errorResult = null;
         errorResult = ObservableWWW.Post(url, Encoding.UTF8.GetBytes("content=" + code))
-            .Subscribe(result, (Exception e) =>
+            .OnErrorRetry((Exception e) =>
             {
                 Debug.LogError("访问服务器错误!!!\n" + e.Message);
-                errorResult = QuestResult(url, code, result);
-            });
+            }, TimeSpan.FromSeconds(1)).Subscribe(result);
         return errorResult;
     }
 

@@ -77,6 +77,12 @@ public class NetMediaTests {
                 response.Content.ReadAsStream().ReadExactly(new byte[1 << 20]);
             Assert.Contains("Calibration Scene==>VR Video\n", PlayerProcess.Run(server.Url, "--load Net --file 101".Split(' '), "wait 3"));
         }
+        // With no server answering, the detail request is asked again once a second, not at once and without end.
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        var closed = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Assert.InRange(PlayerProcess.Run(closed, "--load Net --file 101".Split(' '), "wait 3").Split("访问服务器错误").Length - 1, 1, 4);
     }
 
     // The player on file id of a catalogue whose files 103 (an OBJ model) and 104 (a package) the server does not have.

@@ -18,6 +18,9 @@ namespace UniRx
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
         public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count) => Rx.Buffer(source, count);
         public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, TimeSpan timeSpan) => Rx.Buffer(source, timeSpan, FrameScheduler.Instance);
+        // Each error of type TException goes to onError, then the source is subscribed again after delay; the one subscription stops it all.
+        public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, TimeSpan delay) where TException : Exception =>
+            Rx.Catch(source, (TException e) => { onError(e); return Rx.SelectMany(Rx.Timer(delay, FrameScheduler.Instance), _ => source.OnErrorRetry(onError, delay)); });
 
         // Runs on the dispatcher as an engine coroutine, started at once; its end pushes one Unit, then completes.
         public static IObservable<Unit> FromCoroutine(Func<IEnumerator> coroutine) => Rx.Create<Unit>(observer =>
