@@ -41,6 +41,8 @@ public class PackageTests {
         Assert.DoesNotContain("Model Container", output.Substring(output.LastIndexOf("Unity Escape")));
         Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp")));
         Assert.DoesNotContain("Exception", output);
+        // A file name with more dots opens as well.
+        Assert.Contains("Calibration Scene==>VR Model HRPackage Model", PlayerProcess.Run(Load(Pack(Sample, "Desk.Lamp"), PlayerProcess.NewDataFolder()), "wait 60"));
     }
 
     [Fact]
