@@ -63,8 +63,8 @@ public static class HRPackageUtils {
     /// </summary>
     static void DecompressFileZIP(string archiveFilenameIn, string outFolder, Complete complete) {
 	    
-	    // complete(false) signals the start; complete(true) follows from the finally block
-	    // whenever the archive opened, even if writing an entry then threw.
+	    // complete(false) signals the start; complete(true) follows once every entry is written. A
+	    // failure is logged and ends the thread without complete(true).
 	    complete(false);
 	    
 	    // 解压文件
@@ -109,6 +109,9 @@ public static class HRPackageUtils {
 			    }
 		    }
 		    
+		    complete(true); // 解压完成
+	    }catch (Exception e) {
+		    Debug.LogError("解压失败 " + e.Message);
 	    }finally {
 		    
 
@@ -116,8 +119,6 @@ public static class HRPackageUtils {
 			    
 			    zf.IsStreamOwner = true; // Makes close also shut the underlying stream
 			    zf.Close(); // Ensure we release resources
-			    
-			    complete(true); // 解压完成
 		    }
 	    }
     }
@@ -183,6 +184,10 @@ public static class HRPackageUtils {
 				    }
 			    }
 		    }
+		    catch (Exception e)
+		    {
+			    Debug.LogError("解压失败 " + e.Message);
+		    }
 		    finally
 		    {
 			    if (zf != null)
@@ -229,6 +234,7 @@ public static class HRPackageUtils {
 	    // The archive comment holds encoded JSON, which is decoded with the same key passed twice
 	    // and mapped onto PackageComment.
 	    var jsonStr = HRAssetbundleUtils.Decode(zipFile.ZipFileComment, secretCode, secretCode);
+	    zipFile.Close();
 
 	    return JsonUtility.FromJson<PackageComment>(jsonStr);
     }

@@ -238,8 +238,9 @@ public class ModelFileManager : MonoBehaviour
         decompressionThread = HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (result) => { complete = result; });
         yield return new WaitUntil(() =>
         {
-            return complete;
+            return complete || !decompressionThread.IsAlive;
         });
+        if (!complete) yield break;
         Debug.Log("解压完成");
         ReadAssetbundlePackageInfo();
         DecompressionComplete();

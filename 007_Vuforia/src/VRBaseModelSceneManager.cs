@@ -92,13 +92,14 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
         bool complete = false;
 
-        HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (a) => {
+        var thread = HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (a) => {
             complete = a;
         });
 
         yield return new WaitUntil(() => {
-            return complete;
+            return complete || !thread.IsAlive;
         });
+        if (!complete) yield break;
 
         Debug.Log("解压完成");
 

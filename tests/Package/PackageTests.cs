@@ -22,6 +22,17 @@ public class PackageTests {
         return package;
     }
 
+    // The package with the first byte of its bundle's compressed data spoilt, as in a damaged file.
+    static string Damage(string package) {
+        long at;
+        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(package))
+            at = zip.GetEntry("desklamp_prefabs.hrfile").Offset;
+        var bytes = File.ReadAllBytes(package);
+        bytes[at + 30 + BitConverter.ToUInt16(bytes, (int)at + 26) + BitConverter.ToUInt16(bytes, (int)at + 28)] = 0xFF;
+        File.WriteAllBytes(package, bytes);
+        return package;
+    }
+
     static string[] Load(string package, string data, params string[] options) {
         var args = new List<string> { "--data", data, "--file", package };
         args.AddRange(options);
@@ -41,8 +52,13 @@ public class PackageTests {
         Assert.DoesNotContain("Model Container", output.Substring(output.LastIndexOf("Unity Escape")));
         Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp")));
         Assert.DoesNotContain("Exception", output);
-        // A file name with more dots opens as well.
+        // A file name with more dots opens as well; a package whose bundle fails to unpack is not opened, and the player goes on.
         Assert.Contains("Calibration Scene==>VR Model HRPackage Model", PlayerProcess.Run(Load(Pack(Sample, "Desk.Lamp"), PlayerProcess.NewDataFolder()), "wait 60"));
+        var damaged = PlayerProcess.Run(Load(Damage(Pack(Sample, "DeskLamp")), PlayerProcess.NewDataFolder()), "wait 60", "show");
+        Assert.Contains("解压失败", damaged);
+        Assert.DoesNotContain("VR Model HRPackage Model", damaged);
+        Assert.Contains("HR Player [PlayerManager]", damaged);
+        Assert.DoesNotContain("Exception", damaged);
     }
 
     [Fact]
