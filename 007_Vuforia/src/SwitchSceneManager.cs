@@ -33,12 +33,12 @@ public class SwitchSceneManager : MonoBehaviour
     public void BeginLoad(string sceneName, System.Action loadCompleteAction = null, System.Action entranceSceneAction = null, bool autoEnterScene = true)
     {
         Debug.LogFormat("Begin load {0}", sceneName);
-        GetSwitchScene(sceneName).BeginLoad(loadCompleteAction, entranceSceneAction, autoEnterScene);
+        GetSwitchScene(sceneName)?.BeginLoad(loadCompleteAction, entranceSceneAction, autoEnterScene);
     }
 
     public void BeginUnload(string sceneName, System.Action unloadComplete = null)
     {
-        GetSwitchScene(sceneName).BeginUnload(unloadComplete);
+        GetSwitchScene(sceneName)?.BeginUnload(unloadComplete);
     }
 
     public void Entrance(string sceneName)
@@ -56,7 +56,7 @@ public class SwitchSceneManager : MonoBehaviour
         }
         if (isEntrancing)
             return;
-        GetSwitchScene(sceneName).EntranceScene();
+        GetSwitchScene(sceneName)?.EntranceScene();
     }
 
     public SwitchScene GetSwitchScene(string sceneName)

@@ -114,5 +114,15 @@ public class PackageTests {
         Assert.Contains("TinyGame==>Media Jumper", output);
         Assert.DoesNotContain("Import GameManager", output.Substring(output.LastIndexOf("Unity Escape")));
         Assert.False(Directory.Exists(Path.Combine(data, "persistent", "Download", "Models", "TinyGame")));
+        // A game that asks for the scene it is in (the fruit game's EnterGame in a scene FruitGame) is refused, and its start goes on to end the loading.
+        File.WriteAllText(Path.Combine(source, "PackageComment.json"),
+            "{\"packageName\": \"FruitGame\", \"packageType\": \"GAME\", \"playerVersion\": \"1.2.2\", \"peripheralType\": [1]}");
+        File.WriteAllText(Path.Combine(source, "SourceAssetbundleInfo.json"), File.ReadAllText(Path.Combine(source, "SourceAssetbundleInfo.json")).Replace("TinyGame", "FruitGame"));
+        File.WriteAllText(Path.Combine(source, "scenes.hrfile"),
+            "{\"scenes\": {\"Assets/FruitGame/FruitGame.unity\": [{\"name\": \"Enter\", \"components\": [{\"type\": \"EnterGame, FruitGameScripts\"}]}]}}");
+        var again = PlayerProcess.Run(Load(Pack(source, "FruitGame"), PlayerProcess.NewDataFolder()), "wait 60", "click Device Item Single(Clone)", "wait 3", "show Loading Icon");
+        Assert.Contains("场景FruitGame已经加载完成", again);
+        Assert.Contains("error: no active object Loading Icon", again);
+        Assert.DoesNotContain("Exception", again);
     }
 }
