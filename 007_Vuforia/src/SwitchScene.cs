@@ -114,9 +114,11 @@ public class SwitchScene
     IEnumerator IUnload()
     {
         async = SceneManager.UnloadSceneAsync(sceneName);
-        // UnloadComplete runs on the next frame after the request, whatever the operation's
-        // progress is.
-        yield return null;
+        // UnloadComplete runs once the operation is done.
+        while (!async.isDone)
+        {
+            yield return null;
+        }
         UnloadComplete();
     }
 
@@ -127,6 +129,8 @@ public class SwitchScene
         while (count-- > 0)
             yield return null;
 
+        if (async == null)
+            yield break;
         isEntrancing = true;
         while (async.progress < 0.9f)
         {
