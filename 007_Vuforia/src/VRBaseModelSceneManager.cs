@@ -70,6 +70,13 @@ public class VRBaseModelSceneManager : VRModelSceneManager
         WWW www = new WWW(hrPackageInformation.URL);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError("下载失败 " + www.error);
+            www.Dispose();
+            yield break;
+        }
+
         File.WriteAllBytes(hrPackageInformation.FullName, www.bytes);
 
         Debug.Log("下载到 " + hrPackageInformation.FullName);
@@ -85,13 +92,14 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
         bool complete = false;
 
-        HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (a) => {
+        var thread = HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (a) => {
             complete = a;
         });
 
         yield return new WaitUntil(() => {
-            return complete;
+            return complete || !thread.IsAlive;
         });
+        if (!complete) yield break;
 
         Debug.Log("解压完成");
 

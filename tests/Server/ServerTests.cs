@@ -77,6 +77,21 @@ public class NetMediaTests {
                 response.Content.ReadAsStream().ReadExactly(new byte[1 << 20]);
             Assert.Contains("Calibration Scene==>VR Video\n", PlayerProcess.Run(server.Url, "--load Net --file 101".Split(' '), "wait 3"));
         }
+        // With no server answering, the detail request is asked again once a second, not at once and without end.
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        var closed = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Assert.InRange(PlayerProcess.Run(closed, "--load Net --file 101".Split(' '), "wait 3").Split("访问服务器错误").Length - 1, 1, 4);
+    }
+
+    // The player on file id of a catalogue whose files 103 (an OBJ model) and 104 (a package) the server does not have.
+    static string PlayMissing(string fileId, string data) {
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "catalogue.json"),
+            "{ \"files\": [ { \"fileId\": 103, \"type\": 2, \"ossUrl\": \"cube.obj\" }, { \"fileId\": 104, \"type\": 2, \"ossUrl\": \"DeskLamp.hrpackage\" } ] }");
+        using (var server = new ContentServer.Server(0, folder))
+            return PlayerProcess.Run(server.Url, ("--data " + data + " --load Net --file " + fileId).Split(' '), "wait 5");
     }
 
     [Fact]
@@ -98,6 +113,13 @@ public class NetMediaTests {
         Assert.Contains("下载到 ", output);
         Assert.Contains(Catalogue.Lines(output), l => l.Trim() == "cube [MeshFilter, MeshRenderer]");
         Assert.DoesNotContain("Exception", output);
+        // A model the server does not have (404) is not saved nor shown.
+        var data = PlayerProcess.NewDataFolder();
+        var missing = PlayMissing("103", data);
+        Assert.Contains("下载失败 404", missing);
+        Assert.DoesNotContain("下载到", missing);
+        Assert.DoesNotContain("VR Model Base", missing);
+        Assert.False(File.Exists(Path.Combine(data, "persistent", "Download", "Models", "cube.obj")));
     }
 
     [Fact]
@@ -107,5 +129,11 @@ public class NetMediaTests {
         Assert.Contains("Calibration Scene==>VR Model HRPackage Model", output);
         Assert.Contains("Model Container\n  DeskLamp(Clone)", output);
         Assert.DoesNotContain("Exception", output);
+        // A package the server does not have (404) is not saved as one, so nothing is read or unpacked from it.
+        var data = PlayerProcess.NewDataFolder();
+        var missing = PlayMissing("104", data);
+        Assert.Contains("下载失败 404", missing);
+        Assert.DoesNotContain("Exception", missing);
+        Assert.False(File.Exists(Path.Combine(data, "persistent", "Download", "Models", "DeskLamp.hrpackage")));
     }
 }
