@@ -133,6 +133,8 @@ public class ARModeSecondaryPage : MonoBehaviour
         pageManager.FlipPageButtonInteractable(ARModePageManager.FlipType.NextPage, pageContent.hasNextPage);
         PlayerManager.Instance.playedPageEntrance.pageIndex = pageContent.pageIndex;
         ARModeSceneManager.Instance.LoadCoverPictureDisposable();
+        detailDisposable.ForEach(__ => __.Dispose());
+        detailDisposable.Clear();
         ARModeSceneManager.Instance.showPlanes.ForEach(___ => ___.Visible(false));
         int index = 0;
         int completeIndex = 0;

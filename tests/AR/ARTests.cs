@@ -49,6 +49,16 @@ public class ARModeTests {
         Assert.DoesNotContain("设置Single", output);
         Assert.Contains("Cover_103.png", File.ReadAllText(Directory.GetFiles(data, "CoverPictureMap.json", SearchOption.AllDirectories).Single()));
     }
+
+    // Back to a loaded page and on again before its tiles' details come: the second page shows its one tile alone, the first
+    // page's detail answers no longer fill it.
+    [Fact]
+    public void AFlipDropsTheDetailsStillComingForTheOldPage() {
+        Assert.NotNull(Catalogue.Server);
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR" },
+            "wait 3", "click Tile 2", "wait 4", "click Next Page", "wait 4", "click Pre Page", "click Next Page", "wait 4", "show AR Mode Manager");
+        Assert.Equal(new[] { "\"Video 7\"" }, output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)));
+    }
 }
 
 public class ARModeHomeTests {
