@@ -99,7 +99,8 @@ public class ARModeHomePage : MonoBehaviour
     private void DeserializeJson(string json)
     {
         Debug.Log("Entrance File\n" + json);
-        homePageInfos = JsonConvert.DeserializeObject<List<EntranceInfo>>(json);
+        try { homePageInfos = JsonConvert.DeserializeObject<List<EntranceInfo>>(json); } catch (JsonException) { homePageInfos = null; }
+        if (homePageInfos == null) { homePageInfos = new List<EntranceInfo>(); LoadDefaultEntrace(); return; }
         initDataComplete = true;
     }
 

@@ -69,6 +69,22 @@ public class ARModeHomeTests {
         Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
         Assert.Contains("Title [Text] \"AR Application\"", output);
     }
+
+    // A home file that comes back empty or not as JSON: the home page falls back to the six default entries too.
+    [Theory]
+    [InlineData("")]
+    [InlineData("<html>Service unavailable</html>")]
+    public void AHomeFileThatIsNoListShowsTheDefaultEntries(string body) {
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "catalogue.json"), "{\"files\": []}");
+        Directory.CreateDirectory(Path.Combine(folder, "Important_Files"));
+        File.WriteAllText(Path.Combine(folder, "Important_Files", "EntranceFile.json"), body);
+        using (var server = new ContentServer.Server(0, folder)) {
+            var output = PlayerProcess.Run(server.Url, new[] { "--entrance", "AR" }, "wait 5", "show AR Mode Manager");
+            Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
+            Assert.Contains("Title [Text] \"AR Application\"", output);
+        }
+    }
 }
 
 public class ARModeGazeTests {
