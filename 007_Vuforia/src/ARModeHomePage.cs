@@ -53,6 +53,10 @@ public class ARModeHomePage : MonoBehaviour
         {
             downloadDisposable.Dispose();
         }
+        if (www != null)
+        {
+            www.Dispose();
+        }
     }
 
     public List<WebUtils.MediaColumnDetail> GetHomePageMedias(int pageIndex)
@@ -87,7 +91,7 @@ public class ARModeHomePage : MonoBehaviour
 
     private IEnumerator IDownload()
     {
-        WWW www = new WWW((Environment.GetEnvironmentVariable("HRPLAYER_SERVER") ?? "http://files.example") + "/Important_Files/EntranceFile.json");
+        www = new WWW((Environment.GetEnvironmentVariable("HRPLAYER_SERVER") ?? "http://files.example") + "/Important_Files/EntranceFile.json");
         while (!www.isDone)
         {
             yield return null;
@@ -156,5 +160,6 @@ public class ARModeHomePage : MonoBehaviour
 
     private List<WebUtils.MediaColumnDetail> detailList;
     private IDisposable downloadDisposable;
+    private WWW www;
     #endregion
 }
