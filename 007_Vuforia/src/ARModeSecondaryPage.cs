@@ -165,6 +165,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                 }
                 else
                 {
+                    int planeIndex = completeIndex++;
                     detailDisposable.Add(PlayerManager.Instance.webDataManager.LoadMediaDetail(data.fileId, detail =>
                     {
                         EntranceInfo info = new EntranceInfo();
@@ -172,7 +173,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                         info.titleE = detail.nameE;
                         info.id = detail.fileId.ToString();
                         info.backgroundURL = detail.coverUrl;
-                        ARModeSceneManager.Instance.showPlanes[completeIndex++].Display(info);
+                        ARModeSceneManager.Instance.showPlanes[planeIndex].Display(info);
                     }));
                 }
             }
