@@ -148,10 +148,10 @@ public class ARModeSceneManager : BaseSceneManager
                 {
                     settingButtons.Remove(FunctionButtonType.SWITCH_VIRTUAL);
                 }
-                else if (!settingButtons.Contains(FunctionButtonType.SWITCH_VIRTUAL))
-                {
-                    settingButtons.Add(FunctionButtonType.SWITCH_VIRTUAL);
-                }
+            }
+            else if (!settingButtons.Contains(FunctionButtonType.SWITCH_VIRTUAL))
+            {
+                settingButtons.Add(FunctionButtonType.SWITCH_VIRTUAL);
             }
         });
     }
