@@ -318,6 +318,7 @@ public class ARModeCoverManager : MonoBehaviour
                     break;
                 default:
                     Debug.LogErrorFormat("读取文件: {0}错误!!!", packagePath);
+                    copyComplete?.Invoke();
                     break;
             }
         }
