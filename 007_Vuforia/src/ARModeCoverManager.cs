@@ -181,6 +181,7 @@ public class ARModeCoverManager : MonoBehaviour
                 findMap.RemoveAt(0);
                 isFinding = false;
             }
+            www.Dispose();
         }
         PlayerManager.Instance.loadingUIManager.Loading(false);
     }
@@ -342,6 +343,7 @@ public class ARModeCoverManager : MonoBehaviour
             {
                 Debug.LogErrorFormat("Load Model Default Cover Error: {0}!!!", www.error);
             }
+            www.Dispose();
         }
     }
     #endregion
