@@ -42,6 +42,7 @@ public class ARModeShowPlaneUIController : MonoBehaviour
     {
         if (loadState)
         {
+            rotateUI.gameObject.SetActive(true);
             visibleDisposable = Observable.FromMicroCoroutine(IRotate).Subscribe();
         }
         else
