@@ -116,6 +116,7 @@ public class ARModeShowPlane : MonoBehaviour
                 });
                 break;
             case PageType.LocalFile:
+                detailLoad?.Dispose();
                 FileInfo fileInfo = new FileInfo(info.id);
                 if (fileInfo.Extension == ".hrpackage" || fileInfo.Extension == ".obj" || fileInfo.Extension == ".fbx")
                 {
@@ -127,6 +128,7 @@ public class ARModeShowPlane : MonoBehaviour
                 }
                 break;
             default:
+                detailLoad?.Dispose();
                 break;
         }
     }
