@@ -251,10 +251,10 @@ public class ARModeFunctionButtonUser : ARModeFunctionButton
             for (int i = 0; i < buttonCount; i++)
             {
                 // 设置按钮们的相对于本对象的坐标
-                buttons[i].position = Helper.GetCircleFun(m_transform.position, m_transform.up, currentRadius, currentRotateAngle + i * perButtonAngle, ORIGINAL_ANGLE, m_transform.forward);
+                buttons[i].position = Helper.GetCircleFun(m_transform.position, m_transform.up, currentRadius + operation * stepRaidus, currentRotateAngle + operation * stepAngle + i * perButtonAngle, ORIGINAL_ANGLE, m_transform.forward);
 
                 // 设置按钮的缩放
-                buttons[i].localScale = vectorOne * currentSize;
+                buttons[i].localScale = vectorOne * (currentSize + operation * stepScale);
             }
 
             // 半径加上每帧的步数（收入向内聚合，放出向外发散）

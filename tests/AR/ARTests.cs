@@ -106,9 +106,9 @@ public class ARModeGazeTests {
             "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"", "  Title [Text] \"sample\"" }, titles);
         Assert.Equal(new[] { "\"Sample video\"", "\"Video 2\"", "\"Video 3\"", "\"Video 4\"", "\"Video 5\"", "\"Video 6\"" },
             output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)).Order());
-        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
-            + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
-            + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
+        Assert.Contains("Local Files position (0.4, -5.5, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "History position (-2.3, -2.1, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "Local Files position (0.0, -3.0, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
         Assert.Contains("Media Jumper==>VR Video 360\nLIGHT [FunctionButton, Video360Light]\n  LIGHT Button [HighlightUI, BoxCollider, HREventTrigger]\nHead Controller View\n", output);
         Assert.DoesNotContain("设置Single", output);
     }
@@ -161,7 +161,7 @@ public class ARTrackingTests {
         var moves = output.Split('\n').Where(l => l.StartsWith("Cursor Pointer position")).Select(l => l.Split(" rotation")[0]).ToList();
         Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (2.9, 1.0, 9.5)", "Cursor Pointer position (-3.7, 1.8, 9.1)",
             "Cursor Pointer position (0.0, 0.0, 10.0)" }, moves);
-        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)", output);
+        Assert.Contains("Local Files position (0.4, -5.5, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)", output);
         var tiles = output.Split("Tile 1 [Image, HREventTrigger]");
         Assert.Contains("Highlight\n  Play Icon\n    Play Label [Text] \"Open\"", tiles[1]);
         Assert.DoesNotContain("Play Icon", tiles[2]);
