@@ -70,7 +70,7 @@ public class ARSettingSceneManager : BaseSceneManager
         //初始化设置
         float distance = ViewerParameters.GetParameters().InterLensDistance * 1000 - offset;
         eyesDistance = new FloatReactiveProperty(distance);
-        eyesDistance.ObserveEveryValueChanged(a => a.Value).Subscribe(value =>
+        this.ObserveEveryValueChanged(a => a.eyesDistance.Value).Subscribe(value =>
         {
             //只能一侧
             if (value < MINI_EYEDISTANCE)
