@@ -150,6 +150,8 @@ public class FunctionButtonController : MonoBehaviour
         {
             Destroy(funcButton.functionButtonInfo.buttonObj);
         }
+        functionTempButtons.Clear();
+        activeFunctionTempButtonNames.Clear();
         foreach (var funcButton in functionButtons.Values)
         {
             funcButton.Visible(false);
