@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class HighlightImage : MonoBehaviour
+public class HighlightImage : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
     public Image highlightTarget;
     public Color normalColor;
