@@ -8,10 +8,16 @@ public class LocalizationLoad : MonoBehaviour {
     }
     public LocalizationType localizationType;
     public string key;
+    private System.IDisposable languageDisposable;
 
     private void Awake()
     {
-        PlayerManager.Instance.configManager.languageType.Subscribe(SetLocalization);
+        languageDisposable = PlayerManager.Instance.configManager.languageType.Subscribe(SetLocalization);
+    }
+
+    private void OnDestroy()
+    {
+        languageDisposable.Dispose();
     }
 
     private void SetLocalization(SystemLanguage language) {
