@@ -380,8 +380,8 @@ public class Helper
     /// </summary>
     public static List<Transform> FindChild(Transform target, string childNameContain, string childNameExcept)
     {
-        // Unlike the two-argument overload, the search continues only below children that
-        // themselves pass both name tests, so matches under a non-matching parent are not found.
+        // As in the two-argument overload, the search continues only below children that are not
+        // returned themselves, so matches under a non-matching parent are found.
         List<Transform> childList = new List<Transform>();
         foreach (Transform tf in target)
         {
@@ -389,9 +389,8 @@ public class Helper
             {
                 childList.Add(tf);
             }
-            // Descent requires the child to contain childNameContain and not childNameExcept,
-            // which is the same test used to add it above.
-            if (tf.childCount != 0 && tf.name.Contains(childNameContain) && (!tf.name.Contains(childNameExcept)))
+            // Descent requires the child to fail the test used to add it above.
+            if (tf.childCount != 0 && !(tf.name.Contains(childNameContain) && (!tf.name.Contains(childNameExcept))))
             {
                 childList.AddRange(FindChild(tf, childNameContain, childNameExcept));
             }
