@@ -798,11 +798,12 @@ public class Helper
         randomPoint.x = pointInCircle.x + normalizeStartPosition.x;
         randomPoint.y = pointInCircle.y + normalizeStartPosition.y;
         // Solving the plane equation for z requires normalizeDirection.z to be non-zero. Example:
-        // normal (0,0,1) at the origin with offset (0.3,0.4) gives the point (0.3,0.4,0).
-        randomPoint.z = -(d + normalizeDirection.x * randomPoint.x + normalizeDirection.y * randomPoint.y) / normalizeDirection.z;
-        // The offset from the start point lies in the plane, so normalising it gives a random unit
-        // vector perpendicular to the direction; the example above yields (0.6,0.8,0).
-        verticalVector = (randomPoint - normalizeStartPosition).normalized;
+        // normal (0,0,1) at the origin with offset (0.3,0.4) gives the point (0.3,0.4,0). A
+        // direction in the XY plane takes the point one above the start point instead.
+        randomPoint.z = normalizeDirection.z == 0 ? normalizeStartPosition.z + 1 : -(d + normalizeDirection.x * randomPoint.x + normalizeDirection.y * randomPoint.y) / normalizeDirection.z;
+        // Projected onto the plane, the offset from the start point gives a random unit vector
+        // perpendicular to the direction; the example above yields (0.6,0.8,0).
+        verticalVector = Vector3.ProjectOnPlane(randomPoint - normalizeStartPosition, normalizeDirection).normalized;
         return verticalVector;
     }
 
