@@ -435,8 +435,9 @@ public class Helper
         // then copied into a CPU-side RGB24 texture, and camera and global render state are
         // restored before returning.
         RenderTexture rt = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
-        // pixelRect is not restored afterwards, so the camera keeps shotRect as its viewport after
-        // this call.
+        // The camera's viewport is kept and restored afterwards, so later frames render into it as
+        // before.
+        Rect viewport = mCam.rect;
         mCam.pixelRect = shotRect;
         mCam.targetTexture = rt;
         mCam.Render();
@@ -444,16 +445,17 @@ public class Helper
         // before it.
         RenderTexture.active = rt;
         Texture2D screenShot = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);//选择RGB24图像格式，是24位的格式，一般图片大小24位较好
-        screenShot.ReadPixels(shotRect, 0, 0);
+        screenShot.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
         screenShot.Apply();
         // Detaching the target and clearing the active texture before Destroy returns rendering to
         // the screen and avoids leaving a destroyed texture bound.
         mCam.targetTexture = null;
+        mCam.rect = viewport;
         RenderTexture.active = null;
         UnityEngine.Object.Destroy(rt);
         // The new Texture2D is owned by the returned sprite and is not destroyed here; the caller
         // is responsible for releasing it.
-        Sprite sprite = Sprite.Create(screenShot, shotRect, new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(screenShot, new Rect(0, 0, shotRect.width, shotRect.height), new Vector2(0.5f, 0.5f));
         sprite.name = name;
         return sprite;
     }
@@ -468,14 +470,16 @@ public class Helper
         // Captures the same way as the overload above, but the sprite is cut from a centred
         // textureRect instead of the whole capture.
         RenderTexture rt = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+        Rect viewport = mCam.rect;
         mCam.pixelRect = shotRect;
         mCam.targetTexture = rt;
         mCam.Render();
         RenderTexture.active = rt;
         Texture2D screenShot = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);//选择RGB24图像格式，是24位的格式，一般图片大小24位较好
-        screenShot.ReadPixels(shotRect, 0, 0);
+        screenShot.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
         screenShot.Apply();
         mCam.targetTexture = null;
+        mCam.rect = viewport;
         RenderTexture.active = null;
         UnityEngine.Object.Destroy(rt);
         // The crop is centred in the capture. Example: an 800×600 shot with a 400×300 textureRect
