@@ -133,6 +133,8 @@ public class ARModeSecondaryPage : MonoBehaviour
         pageManager.FlipPageButtonInteractable(ARModePageManager.FlipType.NextPage, pageContent.hasNextPage);
         PlayerManager.Instance.playedPageEntrance.pageIndex = pageContent.pageIndex;
         ARModeSceneManager.Instance.LoadCoverPictureDisposable();
+        detailDisposable.ForEach(__ => __.Dispose());
+        detailDisposable.Clear();
         ARModeSceneManager.Instance.showPlanes.ForEach(___ => ___.Visible(false));
         int index = 0;
         int completeIndex = 0;
@@ -163,6 +165,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                 }
                 else
                 {
+                    int planeIndex = completeIndex++;
                     detailDisposable.Add(PlayerManager.Instance.webDataManager.LoadMediaDetail(data.fileId, detail =>
                     {
                         EntranceInfo info = new EntranceInfo();
@@ -170,7 +173,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                         info.titleE = detail.nameE;
                         info.id = detail.fileId.ToString();
                         info.backgroundURL = detail.coverUrl;
-                        ARModeSceneManager.Instance.showPlanes[completeIndex++].Display(info);
+                        ARModeSceneManager.Instance.showPlanes[planeIndex].Display(info);
                     }));
                 }
             }

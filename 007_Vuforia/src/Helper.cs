@@ -380,8 +380,8 @@ public class Helper
     /// </summary>
     public static List<Transform> FindChild(Transform target, string childNameContain, string childNameExcept)
     {
-        // Unlike the two-argument overload, the search continues only below children that
-        // themselves pass both name tests, so matches under a non-matching parent are not found.
+        // As in the two-argument overload, the search continues only below children that are not
+        // returned themselves, so matches under a non-matching parent are found.
         List<Transform> childList = new List<Transform>();
         foreach (Transform tf in target)
         {
@@ -389,9 +389,8 @@ public class Helper
             {
                 childList.Add(tf);
             }
-            // Descent requires the child to contain childNameContain and not childNameExcept,
-            // which is the same test used to add it above.
-            if (tf.childCount != 0 && tf.name.Contains(childNameContain) && (!tf.name.Contains(childNameExcept)))
+            // Descent requires the child to fail the test used to add it above.
+            if (tf.childCount != 0 && !(tf.name.Contains(childNameContain) && (!tf.name.Contains(childNameExcept))))
             {
                 childList.AddRange(FindChild(tf, childNameContain, childNameExcept));
             }
@@ -436,8 +435,9 @@ public class Helper
         // then copied into a CPU-side RGB24 texture, and camera and global render state are
         // restored before returning.
         RenderTexture rt = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
-        // pixelRect is not restored afterwards, so the camera keeps shotRect as its viewport after
-        // this call.
+        // The camera's viewport is kept and restored afterwards, so later frames render into it as
+        // before.
+        Rect viewport = mCam.rect;
         mCam.pixelRect = shotRect;
         mCam.targetTexture = rt;
         mCam.Render();
@@ -445,16 +445,17 @@ public class Helper
         // before it.
         RenderTexture.active = rt;
         Texture2D screenShot = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);//选择RGB24图像格式，是24位的格式，一般图片大小24位较好
-        screenShot.ReadPixels(shotRect, 0, 0);
+        screenShot.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
         screenShot.Apply();
         // Detaching the target and clearing the active texture before Destroy returns rendering to
         // the screen and avoids leaving a destroyed texture bound.
         mCam.targetTexture = null;
+        mCam.rect = viewport;
         RenderTexture.active = null;
         UnityEngine.Object.Destroy(rt);
         // The new Texture2D is owned by the returned sprite and is not destroyed here; the caller
         // is responsible for releasing it.
-        Sprite sprite = Sprite.Create(screenShot, shotRect, new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(screenShot, new Rect(0, 0, shotRect.width, shotRect.height), new Vector2(0.5f, 0.5f));
         sprite.name = name;
         return sprite;
     }
@@ -469,14 +470,16 @@ public class Helper
         // Captures the same way as the overload above, but the sprite is cut from a centred
         // textureRect instead of the whole capture.
         RenderTexture rt = new RenderTexture((int)shotRect.width, (int)shotRect.height, 2);
+        Rect viewport = mCam.rect;
         mCam.pixelRect = shotRect;
         mCam.targetTexture = rt;
         mCam.Render();
         RenderTexture.active = rt;
         Texture2D screenShot = new Texture2D((int)shotRect.width, (int)shotRect.height, TextureFormat.RGB24, false);//选择RGB24图像格式，是24位的格式，一般图片大小24位较好
-        screenShot.ReadPixels(shotRect, 0, 0);
+        screenShot.ReadPixels(new Rect(0, 0, shotRect.width, shotRect.height), 0, 0);
         screenShot.Apply();
         mCam.targetTexture = null;
+        mCam.rect = viewport;
         RenderTexture.active = null;
         UnityEngine.Object.Destroy(rt);
         // The crop is centred in the capture. Example: an 800×600 shot with a 400×300 textureRect
@@ -799,11 +802,12 @@ public class Helper
         randomPoint.x = pointInCircle.x + normalizeStartPosition.x;
         randomPoint.y = pointInCircle.y + normalizeStartPosition.y;
         // Solving the plane equation for z requires normalizeDirection.z to be non-zero. Example:
-        // normal (0,0,1) at the origin with offset (0.3,0.4) gives the point (0.3,0.4,0).
-        randomPoint.z = -(d + normalizeDirection.x * randomPoint.x + normalizeDirection.y * randomPoint.y) / normalizeDirection.z;
-        // The offset from the start point lies in the plane, so normalising it gives a random unit
-        // vector perpendicular to the direction; the example above yields (0.6,0.8,0).
-        verticalVector = (randomPoint - normalizeStartPosition).normalized;
+        // normal (0,0,1) at the origin with offset (0.3,0.4) gives the point (0.3,0.4,0). A
+        // direction in the XY plane takes the point one above the start point instead.
+        randomPoint.z = normalizeDirection.z == 0 ? normalizeStartPosition.z + 1 : -(d + normalizeDirection.x * randomPoint.x + normalizeDirection.y * randomPoint.y) / normalizeDirection.z;
+        // Projected onto the plane, the offset from the start point gives a random unit vector
+        // perpendicular to the direction; the example above yields (0.6,0.8,0).
+        verticalVector = Vector3.ProjectOnPlane(randomPoint - normalizeStartPosition, normalizeDirection).normalized;
         return verticalVector;
     }
 

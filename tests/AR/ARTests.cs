@@ -49,6 +49,16 @@ public class ARModeTests {
         Assert.DoesNotContain("设置Single", output);
         Assert.Contains("Cover_103.png", File.ReadAllText(Directory.GetFiles(data, "CoverPictureMap.json", SearchOption.AllDirectories).Single()));
     }
+
+    // Back to a loaded page and on again before its tiles' details come: the second page shows its one tile alone, the first
+    // page's detail answers no longer fill it.
+    [Fact]
+    public void AFlipDropsTheDetailsStillComingForTheOldPage() {
+        Assert.NotNull(Catalogue.Server);
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR" },
+            "wait 3", "click Tile 2", "wait 4", "click Next Page", "wait 4", "click Pre Page", "click Next Page", "wait 4", "show AR Mode Manager");
+        Assert.Equal(new[] { "\"Video 7\"" }, output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)));
+    }
 }
 
 public class ARModeHomeTests {
@@ -58,6 +68,22 @@ public class ARModeHomeTests {
         var output = PlayerProcess.Run("http://127.0.0.1:9", new[] { "--entrance", "AR" }, "wait 5", "show AR Mode Manager");
         Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
         Assert.Contains("Title [Text] \"AR Application\"", output);
+    }
+
+    // A home file that comes back empty or not as JSON: the home page falls back to the six default entries too.
+    [Theory]
+    [InlineData("")]
+    [InlineData("<html>Service unavailable</html>")]
+    public void AHomeFileThatIsNoListShowsTheDefaultEntries(string body) {
+        var folder = PlayerProcess.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "catalogue.json"), "{\"files\": []}");
+        Directory.CreateDirectory(Path.Combine(folder, "Important_Files"));
+        File.WriteAllText(Path.Combine(folder, "Important_Files", "EntranceFile.json"), body);
+        using (var server = new ContentServer.Server(0, folder)) {
+            var output = PlayerProcess.Run(server.Url, new[] { "--entrance", "AR" }, "wait 5", "show AR Mode Manager");
+            Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
+            Assert.Contains("Title [Text] \"AR Application\"", output);
+        }
     }
 }
 
@@ -80,9 +106,9 @@ public class ARModeGazeTests {
             "  Title [Text] \"Sample 360 video\"", "Column Title [TextMesh] \"Local\"", "  Title [Text] \"sample\"" }, titles);
         Assert.Equal(new[] { "\"Sample video\"", "\"Video 2\"", "\"Video 3\"", "\"Video 4\"", "\"Video 5\"", "\"Video 6\"" },
             output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)).Order());
-        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
-            + "History position (-2.0, -1.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
-            + "Local Files position (0.0, -2.8, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
+        Assert.Contains("Local Files position (0.4, -5.5, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "History position (-2.3, -2.1, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "Local Files position (0.0, -3.0, 10.0) rotation (0.0, 0.0, 0.0) scale (0.0, 0.0, 0.0)", output);
         Assert.Contains("Media Jumper==>VR Video 360\nLIGHT [FunctionButton, Video360Light]\n  LIGHT Button [HighlightUI, BoxCollider, HREventTrigger]\nHead Controller View\n", output);
         Assert.DoesNotContain("设置Single", output);
     }
@@ -135,7 +161,7 @@ public class ARTrackingTests {
         var moves = output.Split('\n').Where(l => l.StartsWith("Cursor Pointer position")).Select(l => l.Split(" rotation")[0]).ToList();
         Assert.Equal(new[] { "Cursor Pointer position (0.0, -10.0, 0.0)", "Cursor Pointer position (2.9, 1.0, 9.5)", "Cursor Pointer position (-3.7, 1.8, 9.1)",
             "Cursor Pointer position (0.0, 0.0, 10.0)" }, moves);
-        Assert.Contains("Local Files position (-0.1, -5.3, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)", output);
+        Assert.Contains("Local Files position (0.4, -5.5, 10.0) rotation (0.0, 0.0, 0.0) scale (0.8, 0.8, 0.8)", output);
         var tiles = output.Split("Tile 1 [Image, HREventTrigger]");
         Assert.Contains("Highlight\n  Play Icon\n    Play Label [Text] \"Open\"", tiles[1]);
         Assert.DoesNotContain("Play Icon", tiles[2]);
