@@ -28,6 +28,7 @@ public class ARModePageController {
                 case ARModePageContent.PageMessage.LoadComplete:
                     loadComplete(pageContents[name]);
                     break;
+                case ARModePageContent.PageMessage.NONE:
                 case ARModePageContent.PageMessage.ReachEnd:
                     pageContents[name].LoadPage(loadComplete);
                     break;

@@ -59,6 +59,15 @@ public class ARModeTests {
             "wait 3", "click Tile 2", "wait 4", "click Next Page", "wait 4", "click Pre Page", "click Next Page", "wait 4", "show AR Mode Manager");
         Assert.Equal(new[] { "\"Video 7\"" }, output.Split('\n').Where(l => l.StartsWith("      Title [Text]")).Select(l => l.Substring(19)));
     }
+
+    // A column left before its list came opens again with its tiles.
+    [Fact]
+    public void AColumnLeftBeforeItsListCameShowsItsTilesWhenOpenedAgain() {
+        Assert.NotNull(Catalogue.Server);
+        var output = PlayerProcess.Run(new[] { "--entrance", "AR" },
+            "wait 3", "click Tile 2", "click Back Image", "wait 2", "click Tile 2", "wait 4", "show AR Mode Manager");
+        Assert.Equal(6, output.Split('\n').Count(l => l.StartsWith("      Title [Text]")));
+    }
 }
 
 public class ARModeHomeTests {
