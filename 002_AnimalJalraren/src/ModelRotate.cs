@@ -40,9 +40,9 @@ namespace Animal_Jalraren
                 {
                     anim.Play("scene");
                 }
-                // The spin ends only after at least 2 seconds and only when forward matches its
-                // recorded starting direction under Vector3 equality.
-                if (Rotate_Timer >= 2 && transform.forward == Rotation_Start)
+                // The spin ends only after at least 2 seconds and only when forward is back within
+                // half a step of its recorded starting direction.
+                if (Rotate_Timer >= 2 && Vector3.Angle(transform.forward, Rotation_Start) < 0.5f)
                 {
                     isRotate = false;
                     Rotate_Timer = 0;
@@ -63,6 +63,7 @@ namespace Animal_Jalraren
 
             if (isScaleDown == true && transform.localScale != StartScale)
             {
+                isScaleUp = false;
                 transform.localScale -= new Vector3(Time.deltaTime, Time.deltaTime, Time.deltaTime);
                 if (!anim.IsPlaying("scene"))
                 {
@@ -75,6 +76,7 @@ namespace Animal_Jalraren
                     isScaleDown = false;
                 }
             }
+            else isScaleDown = false;
         }
     }
 }

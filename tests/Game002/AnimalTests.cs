@@ -52,4 +52,13 @@ public class AnimalTests {
             + Texts("Text_Gou [Text] \"我是人类最忠实的伙伴\"")
             + "Gou_Except position (0.0, -1.0, 5.0) rotation (0.0, 180.0, 0.0) scale (0.8, 0.8, 0.8)\n", output);
     }
+
+    [Fact]
+    public void PressingAnotherAnimalWhileAModelGrowsShrinksItAndItCanBePressedAgain() {
+        var output = Play("click Gou_Except", "wait 0.5", "click LaoShu_Except", "wait 2", "where Gou_Except", "where LaoShu_Except",
+            "wait 1.1", "click Gou_Except", "show UIController");
+        Assert.Contains("Gou_Except position (0.0, -1.0, 5.0) rotation (0.0, 180.0, 0.0) scale (0.8, 0.8, 0.8)\n"
+            + "LaoShu_Except position (2.5, -2.0, 4.3) rotation (0.0, 210.0, 0.0) scale (1.9, 1.9, 1.9)\n"
+            + Texts("Text_Gou [Text] \"你好，我是狗宝宝，爱我你就点点我！\""), output);
+    }
 }
