@@ -172,6 +172,12 @@ namespace Animal_Jalraren
             PlayerControl.action1 += PlayerControl_action1;
         }
 
+        private void OnDestroy()
+        {
+            // The host's reset clears the state events but not action1.
+            PlayerControl.action1 -= PlayerControl_action1;
+        }
+
         void Update()
         {
             Raycast();
