@@ -1,6 +1,7 @@
 /*
  * Fireball behaviour. When it enters the trigger of an object named Player_EXCEPT, it passes its
- * damage to that object's PlayerHp, spawns an explosion copy and destroys itself.
+ * damage to that object's PlayerHp, spawns an explosion copy and destroys itself; a fireball that
+ * misses is destroyed 4 seconds after it spawns.
  */
 using UnityEngine;
 
@@ -15,7 +16,7 @@ namespace DragonProject_Jalraren
 
         private void Awake()
         {
-            
+            Destroy(base.gameObject, 4f);
         }
 
         public void OnTriggerEnter(Collider other)
@@ -25,8 +26,8 @@ namespace DragonProject_Jalraren
                 other.gameObject.transform.GetComponent<PlayerHp>().BloodRecAction_Player(DragonDamage_Dragon);
                 GameObject gameObject = Instantiate(explosionPrefab_Dragon, base.transform.position, Quaternion.identity);
                 gameObject.gameObject.SetActive(true);
-                // The explosion copy is removed 1.5 seconds later. This script never destroys a
-                // fireball that touches any other collider.
+                // The explosion copy is removed 1.5 seconds later. A fireball that touches any
+                // other collider flies on until Awake's 4 seconds are up.
                 Destroy(base.gameObject);
                 Destroy(gameObject, 1.5f);
             }

@@ -19,7 +19,7 @@ namespace DragonProject_Jalraren
                 if (defendTimer > 5f)
                 {
                     gameObject.SetActive(false);
-                    gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    gameObject.transform.localRotation = Quaternion.identity;
                     defendTimer = 0;
                 }
             }

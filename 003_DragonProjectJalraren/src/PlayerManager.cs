@@ -80,7 +80,7 @@ namespace DragonProject_Jalraren
             // with that object.
             transform.SetParent(PlayerData.mediaPlayerData.centerObject.transform);
             transform.localPosition = Vector3.zero;
-            transform.localRotation = new Quaternion(0, 0, 0, 0);
+            transform.localRotation = Quaternion.identity;
 
             // The handlers run whenever HRKit raises these events, even when Update's alive checks
             // skip polling.
