@@ -106,10 +106,11 @@ public class FishGameTests {
     public void ScoreZeroEndsTheGameOnLosePanelWhoseRestartPlaysAgainAndAScoreEndingInFiveEndsThereToo() {
         var output = Play(new[] { "gyro 0 0 0", "click Btn_Start", "wait 1" }.Concat(Shots(49, 0.35f)).Concat(new[] { "device SuperAR_0100",
             "wait 0.35", "show Score", "device SuperAR_0101", "show UIManager", "show ModelManager", "click Btn_Restart", "show UIManager",
-            "show Score", "wait 0.1", "show ModelManager", "gyro 90 0 0", "wait 10" }).Concat(Shots(25, 0.4f)).Concat(new[] { "show Score",
-            "gyro 0 0 0" }).Concat(Shots(61, 0.35f)).Concat(new[] { "show Score", "device SuperAR_0100", "show UIManager" }).ToArray());
+            "show Score", "wait 0.1", "show ModelManager", "gyro 90 0 0", "wait 5" }).Concat(Shots(25, 0.4f)).Concat(new[] { "show Score",
+            "gyro 0 0 0" }).Concat(Shots(68, 0.35f)).Concat(new[] { "device SuperAR_0100", "wait 0.35", "show Score", "device SuperAR_0101",
+            "show UIManager" }).ToArray());
         var ui = Shown(output, "UIManager");
-        Assert.Equal(new[] { "0010", "1000", "1225", "0005" }, Shown(output, "Score").Select(Score));
+        Assert.Equal(new[] { "0010", "1000", "1125", "0005" }, Shown(output, "Score").Select(Score));
         Assert.StartsWith("UIManager [AudioSource, UIManager]\n  LosePanel [LosePanel]", ui[0]);
         Assert.StartsWith("UIManager [AudioSource, UIManager]\n  GamePanel [GamePanel]", ui[1]);
         Assert.StartsWith("UIManager [AudioSource, UIManager]\n  LosePanel [LosePanel]", ui[2]);

@@ -350,7 +350,7 @@ namespace FishGame
         void LeftRotating()
         {
             //未达到目标点
-            if (Mathf.Abs(transform.eulerAngles.y - (futrueAngleY - dirDelta)) > 2)
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, futrueAngleY - dirDelta)) > 2)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, futrueAngleY - dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
             }
@@ -369,7 +369,7 @@ namespace FishGame
         void RightRotating()
         {
             //未达到目标点
-            if (Mathf.Abs(transform.eulerAngles.y - (futrueAngleY + dirDelta)) > 2)
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, futrueAngleY + dirDelta)) > 2)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, futrueAngleY + dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
             }
@@ -404,7 +404,7 @@ namespace FishGame
         /// </summary>
         void SelfChangePosition()
         {
-            if (Mathf.Abs(transform.eulerAngles.x - originX) > 3)
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.x, originX)) > 3)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(originX, transform.eulerAngles.y, originZ), 2 * Time.fixedDeltaTime);
             }
@@ -420,7 +420,7 @@ namespace FishGame
         /// </summary>
         private void generateLerpToAngles()
         {
-            if (Mathf.Abs(transform.eulerAngles.y - dirDelta) > 5)
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, dirDelta)) > 5)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, dirDelta, transform.eulerAngles.z), 3 * Time.fixedDeltaTime);
             }
@@ -436,7 +436,7 @@ namespace FishGame
         /// </summary>
         private void LerpToAngleX(System.Action onReached = null)
         {
-            if (Mathf.Abs(transform.eulerAngles.x - futrueAngleX) > 3f)
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.x, futrueAngleX)) > 3f)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(futrueAngleX, transform.eulerAngles.y, transform.eulerAngles.z), 3f * Time.fixedDeltaTime);
             }
