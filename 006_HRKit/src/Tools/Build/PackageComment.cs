@@ -9,6 +9,7 @@ namespace HRKit.Tools.Build {
 
         public PackageComment() {
             packageName = "package_default_name";
+            peripheralType = new PlayerControllerPeripheralType[0];
         }
 
         public override string ToString() {
