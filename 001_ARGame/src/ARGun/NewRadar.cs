@@ -41,56 +41,49 @@ namespace ARGun
 
             this.DrawRadarBackground();
             Vector3 playerPosition = _player.position;
-            using (List<GameObject>.Enumerator enumerator = ModelManager.Instance._currentShowAirPlaneModels.GetEnumerator())
+            foreach (GameObject current in ModelManager.Instance._currentShowAirPlaneModels)
             {
-                while (enumerator.MoveNext())
+                if (current != null)
                 {
-                    GameObject current = enumerator.Current;
-                    bool flag = current != null;
-                    if (flag)
+                    Vector3 position = current.transform.position;
+                    float distance = Vector3.Distance(position, playerPosition);
+                    if (distance <= this._radarRadius)
                     {
-                        Vector3 position = current.transform.position;
-                        float num = Vector3.Distance(position, playerPosition);
-                        bool flag2 = num <= this._radarRadius;
-                        if (flag2)
-                        {
-                            this.DrawBlip(playerPosition, position);
-                        }
+                        this.DrawBlip(playerPosition, position);
                     }
                 }
             }
         }
 
-        private void DrawBlipByHeading(Vector3 p, Vector3 x, float y)
+        private void DrawBlipByHeading(Vector3 playerPosition, Vector3 targetPosition, float distance)
         {
-            float num = x.x - p.x;
-            float num2 = x.z - p.z;
-            float num3 = Mathf.Atan2(num, num2) * 57.295776f;
-            float eulerAngles = this._player.eulerAngles.y;
-            float num6 = num3 - eulerAngles;
-            float num5 = y * Mathf.Sin(num6 * 0.017453292f) / this._radarRadius;
-            float num4 = -y * Mathf.Cos(num6 * 0.017453292f) / this._radarRadius;
-            num5 *= (float)(this._radarSize / 2);
-            num4 *= (float)(this._radarSize / 2);
-            num5 += (float)(this._radarSize / 2);
-            num4 += (float)(this._radarSize / 2);
-            GUI.DrawTexture(new Rect(num5 + (float)Screen.width - (float)this._radarSize, num4, (float)this._targetSize, (float)this._targetSize), this.targetBllp);
+            float offsetX = targetPosition.x - playerPosition.x;
+            float offsetZ = targetPosition.z - playerPosition.z;
+            float bearing = Mathf.Atan2(offsetX, offsetZ) * 57.295776f;
+            float playerHeading = this._player.eulerAngles.y;
+            float relativeBearing = bearing - playerHeading;
+            float blipX = distance * Mathf.Sin(relativeBearing * Mathf.Deg2Rad) / this._radarRadius;
+            float blipY = -distance * Mathf.Cos(relativeBearing * Mathf.Deg2Rad) / this._radarRadius;
+            blipX *= (float)(this._radarSize / 2);
+            blipY *= (float)(this._radarSize / 2);
+            blipX += (float)(this._radarSize / 2);
+            blipY += (float)(this._radarSize / 2);
+            GUI.DrawTexture(new Rect(blipX + (float)Screen.width - (float)this._radarSize, blipY, (float)this._targetSize, (float)this._targetSize), this.targetBllp);
         }
 
-        private void DrawBlip(Vector3 p, Vector3 x)
+        private void DrawBlip(Vector3 playerPosition, Vector3 targetPosition)
         {
-            float num = x.x - p.x;
-            float num2 = x.z - p.z;
-            float num3 = (float)(this._radarSize / 2);
-            float num5 = (float)Screen.width - num3 + -num * num3 / this._radarRadius;
-            float num4 = num3 - -num2 * num3 / this._radarRadius;
-            GUI.DrawTexture(new Rect(num5, num4, (float)this._targetSize, (float)this._targetSize), this.targetBllp);
+            float offsetX = targetPosition.x - playerPosition.x;
+            float offsetZ = targetPosition.z - playerPosition.z;
+            float halfSize = (float)(this._radarSize / 2);
+            float blipX = (float)Screen.width - halfSize + -offsetX * halfSize / this._radarRadius;
+            float blipY = halfSize - -offsetZ * halfSize / this._radarRadius;
+            GUI.DrawTexture(new Rect(blipX, blipY, (float)this._targetSize, (float)this._targetSize), this.targetBllp);
         }
 
         private void DrawRadarBackground()
         {
-            bool flag = this._lerp > 0.5f;
-            if (flag)
+            if (this._lerp > 0.5f)
             {
                 this._lerp -= Time.deltaTime;
             }
@@ -114,8 +107,7 @@ namespace ARGun
             GUIUtility.RotateAroundPivot(this._heading, new Vector2((float)Screen.width - (float)this._radarSize / 2f, (float)this._radarSize / 2f));
             GUI.DrawTexture(new Rect((float)(Screen.width - this._radarSize), 0f, (float)this._radarSize, (float)this._radarSize), this.PlayerView[4]);
             GUIUtility.RotateAroundPivot(-this._heading, new Vector2((float)Screen.width - (float)this._radarSize / 2f, (float)this._radarSize / 2f));
-            bool flag2 = Mathf.Abs(this._heading - previousHeading) > 2f;
-            if (flag2)
+            if (Mathf.Abs(this._heading - previousHeading) > 2f)
             {
                 this._lerp = 1f;
             }
