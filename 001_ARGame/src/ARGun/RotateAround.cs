@@ -180,10 +180,9 @@ namespace ARGun
             CloseFire();
             if (DistanceToTarget(mPlayerCenterObj) < ToTargetDis)
             {
-                Vector3 vector = base.transform.position - mPlayerCenterObj.position;
-                Vector3 vector2 = vector.normalized;
-                FlyToDirection(vector2, 8f);
-                TiltBody(vector2);
+                Vector3 awayFromPlayer = (base.transform.position - mPlayerCenterObj.position).normalized;
+                FlyToDirection(awayFromPlayer, 8f);
+                TiltBody(awayFromPlayer);
             }
             else
             {
@@ -195,35 +194,32 @@ namespace ARGun
             yield return new WaitForSeconds(3f);
             isInRecoverTimeNum = false;
         }
-        private Vector3 FlyToTarget(Transform target, float zoff)
+        private Vector3 FlyToTarget(Transform target, float speed)
         {
-            Vector3 vector;
-            Vector3 vector2;
-            vector = target.position - base.transform.position;
-            vector2 = vector.normalized;
-            base.transform.forward = Vector3.Slerp(base.transform.forward, vector2, 3f * Time.fixedDeltaTime);
-            base.transform.Translate(base.transform.forward * Time.fixedDeltaTime * zoff, Space.World);
-            return vector2;
+            Vector3 direction = (target.position - base.transform.position).normalized;
+            base.transform.forward = Vector3.Slerp(base.transform.forward, direction, 3f * Time.fixedDeltaTime);
+            base.transform.Translate(base.transform.forward * Time.fixedDeltaTime * speed, Space.World);
+            return direction;
         }
-        void FlyToDirection(Vector3 vector2, float zoff)
+        void FlyToDirection(Vector3 direction, float speed)
         {
-            base.transform.forward = Vector3.Slerp(base.transform.forward, vector2, 3f * Time.fixedDeltaTime);
-            base.transform.Translate(base.transform.forward * Time.fixedDeltaTime * zoff, Space.World);
+            base.transform.forward = Vector3.Slerp(base.transform.forward, direction, 3f * Time.fixedDeltaTime);
+            base.transform.Translate(base.transform.forward * Time.fixedDeltaTime * speed, Space.World);
         }
         /// <summary>
         /// 转向时飞机机身倾斜
         /// </summary>
-        void TiltBody(Vector3 vector2)
+        void TiltBody(Vector3 direction)
         {
-            if (vector2 != base.transform.forward)
+            if (direction != base.transform.forward)
             {
-                float y = Vector3.Angle(base.transform.forward, vector2);
-                Vector3 a_1 = Vector3.Cross(base.transform.forward, vector2);
-                if (y > 5f && a_1.y > 0f)
+                float turnAngle = Vector3.Angle(base.transform.forward, direction);
+                Vector3 turnAxis = Vector3.Cross(base.transform.forward, direction);
+                if (turnAngle > 5f && turnAxis.y > 0f)
                 {
                     base.transform.GetChild(0).rotation = Quaternion.Lerp(base.transform.GetChild(0).rotation, Quaternion.Euler(base.transform.GetChild(0).eulerAngles.x, base.transform.GetChild(0).eulerAngles.y, originalAngleZ - 50f), 3f * Time.fixedDeltaTime);
                 }
-                else if (y > 5f && a_1.y < 0f)
+                else if (turnAngle > 5f && turnAxis.y < 0f)
                 {
                     base.transform.GetChild(0).rotation = Quaternion.Lerp(base.transform.GetChild(0).rotation, Quaternion.Euler(base.transform.GetChild(0).eulerAngles.x, base.transform.GetChild(0).eulerAngles.y, originalAngleZ + 50f), 3f * Time.fixedDeltaTime);
                 }
@@ -238,14 +234,9 @@ namespace ARGun
         /// </summary>
         void effectControl()
         {
-            GameObject[] array;
-            int i;
-            GameObject gameObject;
-            array = fire;
-            for (i = 0; i < array.Length; i++)
+            foreach (GameObject fireEffect in fire)
             {
-                gameObject = array[i];
-                gameObject.SetActive(true);
+                fireEffect.SetActive(true);
             }
             Fire_Button();
             if (isBombAudio)
@@ -290,14 +281,9 @@ namespace ARGun
         /// </summary>
         void CloseFire()
         {
-            GameObject[] array;
-            int i;
-            GameObject gameObject;
-            array = fire;
-            for (i = 0; i < array.Length; i++)
+            foreach (GameObject fireEffect in fire)
             {
-                gameObject = array[i];
-                gameObject.SetActive(false);
+                fireEffect.SetActive(false);
             }
             if (!isBombAudio)
             {
