@@ -23,17 +23,15 @@ namespace ARGun
         private void Update()
         {
             Ray ray = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
-            bool isct = Physics.Raycast(ray, out hit);
-            if (isct)
+            if (Physics.Raycast(ray, out hit))
             {
                 bool isPlane = hit.collider.name.Contains("AirPlane");
                 if (isPlane)
                 {
                     go.SetActive(true);
                     go.transform.SetParent(hit.collider.transform);
-                    Vector3 v = Camera.main.transform.position - hit.collider.transform.position;
-                    Vector3 vv = v.normalized;
-                    go.transform.position = hit.collider.transform.position + vv;
+                    Vector3 towardsCamera = (Camera.main.transform.position - hit.collider.transform.position).normalized;
+                    go.transform.position = hit.collider.transform.position + towardsCamera;
                     go.transform.LookAt(Camera.main.transform);
                 }
                 else
