@@ -10,11 +10,11 @@ namespace ARGun
         public GameObject go;
         private float _curCoolDown;
         public float cood;
-        private AudioSource clip;
+        private AudioSource shotAudio;
 
         private void Start()
         {
-            clip = GetComponent<AudioSource>();
+            shotAudio = GetComponent<AudioSource>();
             _curCoolDown = cood;
         }
 
@@ -29,18 +29,18 @@ namespace ARGun
             {
                 if (ARGame.SysDefine.IsAudioOpen)
                 {
-                    clip.Play();
+                    shotAudio.Play();
                 }
 
                 GameObject bullet = ARGame.GameProjectPool.GetInstance().CreateGameObjectFX(go.name, go, transform);
                 SetDirection(bullet);
 
                 _curCoolDown = 0;
-                StartCoroutine(SomeCoroutine());
+                StartCoroutine(CoolDown());
             }
         }
 
-        IEnumerator SomeCoroutine()
+        IEnumerator CoolDown()
         {
             while (_curCoolDown <= cood)
             {
@@ -49,14 +49,14 @@ namespace ARGun
             }
         }
 
-        private void SetDirection(GameObject p)
+        private void SetDirection(GameObject bullet)
         {
             //判断条件 摄像头的正前方
             Vector3 target = Camera.main.ScreenToWorldPoint(
                 new Vector3(Screen.width / 2, Screen.height / 2, 0));
             target += PlayerData.mediaPlayerData.centerObject.transform.forward * 1000;
 
-            p.transform.LookAt(target);
+            bullet.transform.LookAt(target);
         }
     }
 }

@@ -7,15 +7,15 @@ namespace ARGun
     public class HurtEffect : MonoBehaviour
     {
         public Image damage_Image;
-        private bool yiwei;
+        private bool damageTaken;
         public Color flash_Color;
         public float flash_Speed;
-        private AudioSource clip;
+        private AudioSource hurtAudio;
 
         // Use this for initialization
         void Start()
         {
-            clip = GetComponent<AudioSource>();
+            hurtAudio = GetComponent<AudioSource>();
         }
 
         // Update is called once per frame
@@ -26,7 +26,7 @@ namespace ARGun
 
         void OnFade()
         {
-            if (yiwei)
+            if (damageTaken)
             {
                 damage_Image.color = flash_Color;
             }
@@ -35,14 +35,14 @@ namespace ARGun
                 damage_Image.color = Color.Lerp(damage_Image.color, Color.clear, flash_Speed * Time.deltaTime);
             }
 
-            yiwei = false;
+            damageTaken = false;
         }
 
         void OnTakeDamaged()
         {
             if (ARGame.SysDefine.AirPlaneHit)
             {
-                clip.Play();
+                hurtAudio.Play();
                 damage_Image.color = flash_Color;
             }
             else
@@ -56,7 +56,7 @@ namespace ARGun
 
         public void TakeDamage()
         {
-            yiwei = true;
+            damageTaken = true;
         }
     }
 }
