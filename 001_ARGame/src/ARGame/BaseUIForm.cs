@@ -147,7 +147,7 @@ namespace ARGame
             {
                 // The player's HP is refilled to 100 only in the AirPlaneGame scene; other scenes
                 // keep their current HP.
-                SysDefine.Air_CurrentPlayer_Hp = 100f;
+                SysDefine.Air_CurrentPlayer_Hp = SysDefine.Air_Player_Hp;
                 UIManager.GetInstance().SetPlayerHpInUI();
             }
 

@@ -96,15 +96,13 @@ namespace ARGame
         #region 本局游戏属性
 
         /// <summary>
-        /// Current-run values start from the constants above, except Air_Current_MoveSpeed, which
-        /// repeats 7 as a literal, so changing Air_Start_MoveSpeed does not change its starting
-        /// value.
+        /// Current-run values start from the constants above.
         /// </summary>
         public static float Air_CurrentPlayer_Hp = Air_Player_Hp;
 
         public static int Air_CurrentAirPlane_Count = 0;
 
-        public static float Air_Current_MoveSpeed = 7f;
+        public static float Air_Current_MoveSpeed = Air_Start_MoveSpeed;
 
         public static float Air_Current_RotateSpeed = Air_Start_RotateSpeed;
         #endregion

@@ -305,7 +305,7 @@ namespace ARGame
         /// </summary>
         public void SetPlayerHpInUI()
         {
-            this.m_HpImage_Player.fillAmount = (SysDefine.Air_CurrentPlayer_Hp / 100f);
+            this.m_HpImage_Player.fillAmount = (SysDefine.Air_CurrentPlayer_Hp / SysDefine.Air_Player_Hp);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace ARGun
         {
             // Rotate speed rises by 0.2 per level from 0.6, so level 1 gives 0.6 and level 5 gives
             // 1.4.
-            SysDefine.Air_Current_RotateSpeed = 0.6f + (SysDefine.CurrentGameLevel - 1) * 0.2f;
+            SysDefine.Air_Current_RotateSpeed = SysDefine.Air_Start_RotateSpeed + (SysDefine.CurrentGameLevel - 1) * 0.2f;
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace ARGun
             // HP is reset only on level 1, so damage taken carries over into later levels.
             if (SysDefine.CurrentGameLevel == 1)
             {
-                SysDefine.Air_CurrentPlayer_Hp = 100;
+                SysDefine.Air_CurrentPlayer_Hp = SysDefine.Air_Player_Hp;
                 UIManager.GetInstance().SetPlayerHpInUI();
             }
             UIManager.GetInstance().SwithBackGroundMusic(false);
@@ -87,7 +87,7 @@ namespace ARGun
             UIManager.GetInstance().ShowUIForm("StartPanel");
             UIManager.GetInstance().SetGameViewValue(false);
 
-            SysDefine.Air_CurrentPlayer_Hp = 100;
+            SysDefine.Air_CurrentPlayer_Hp = SysDefine.Air_Player_Hp;
             UIManager.GetInstance().SetPlayerHpInUI();
 
             // The next StartGame sees level 1 and therefore resets HP and score again.
@@ -150,7 +150,7 @@ namespace ARGun
 
                     // Only exactly level 10 shows the win panel. Every lower level shows PassPanel
                     // for moving on.
-                    bool alreadyFinishAllLevel = SysDefine.CurrentGameLevel == 10;
+                    bool alreadyFinishAllLevel = SysDefine.CurrentGameLevel == SysDefine.Air_GameLevel;
                     if (alreadyFinishAllLevel)
                     {
                         //所有关卡都完成，游戏胜利
@@ -170,7 +170,7 @@ namespace ARGun
 
         void SysDefineReset()
         {
-            SysDefine.Air_CurrentPlayer_Hp = 100;
+            SysDefine.Air_CurrentPlayer_Hp = SysDefine.Air_Player_Hp;
         }
     }
 }

@@ -29,13 +29,13 @@ namespace ARGun
             switch (thisAirPlaneLevel)
             {
                 case AirPlaneLevel.Damage1:
-                    SysDefine.Air_CurrentPlayer_Hp -= 10;
+                    SysDefine.Air_CurrentPlayer_Hp -= SysDefine.AirPlane_Damage1;
                     break;
                 case AirPlaneLevel.Damage2:
-                    SysDefine.Air_CurrentPlayer_Hp -= 30;
+                    SysDefine.Air_CurrentPlayer_Hp -= SysDefine.AirPlane_Damage2;
                     break;
                 case AirPlaneLevel.Damage3:
-                    SysDefine.Air_CurrentPlayer_Hp -= 50;
+                    SysDefine.Air_CurrentPlayer_Hp -= SysDefine.AirPlane_Damage3;
                     break;
             }
 
