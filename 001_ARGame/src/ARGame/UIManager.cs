@@ -22,7 +22,7 @@ namespace ARGame
         // 根节点
         private Transform m_RootTransform;
 
-        private Text timeText;
+        private Text scoreText;
         private Image m_HpImage_Make;
         private Sprite[] m_HpSprites_Make;
         private Image m_HpImage_Player;
@@ -151,7 +151,7 @@ namespace ARGame
         /// </summary>
         public void InitEachGameProperty()
         {
-            this.timeText = UnityHelper.FinTheChildNode(m_RootTransform.gameObject, "Score").GetComponent<Text>();
+            this.scoreText = UnityHelper.FinTheChildNode(m_RootTransform.gameObject, "Score").GetComponent<Text>();
         }        
 
         // 对精灵属性进行赋值
@@ -263,7 +263,7 @@ namespace ARGame
         {
             SysDefine.CurrentScore = score;
        
-            this.timeText.text = "Score：" + score.ToString();
+            this.scoreText.text = "Score：" + score.ToString();
         }
 
         /// <summary>
