@@ -73,9 +73,8 @@ namespace ARGame
         {
             // Works like the name-based overload but takes a button object already in hand; a null
             // button is skipped without registering anything.
-            GameObject goButton = button;
-            if (goButton != null)
-                EventTriggerListener.Get(goButton).onClick = delHandle;
+            if (button != null)
+                EventTriggerListener.Get(button).onClick = delHandle;
 
         }
 
