@@ -13,14 +13,14 @@ namespace ARGame
             {
                 if (m_Instance == null)
                 {
-                    Object[] array = FindObjectsOfType(typeof(T));
-                    if (array != null && array.Length == 1) {
-                        m_Instance = array[0] as T;
+                    Object[] instances = FindObjectsOfType(typeof(T));
+                    if (instances != null && instances.Length == 1) {
+                        m_Instance = instances[0] as T;
                     }
-                    else if (array != null && array.Length > 1) {
-                        for (int i = 0; i < array.Length; i++){
-                            if (array[i].name == SceneManager.GetActiveScene().name) {
-                                m_Instance = array[i] as T;
+                    else if (instances != null && instances.Length > 1) {
+                        for (int i = 0; i < instances.Length; i++){
+                            if (instances[i].name == SceneManager.GetActiveScene().name) {
+                                m_Instance = instances[i] as T;
                                 break;
                             }
                         }
