@@ -30,8 +30,8 @@ namespace ARGun
         {
             if (!this.Log) { return; }
 
-            scrollViewVector = GUILayout.BeginScrollView(scrollViewVector, new GUILayoutOption[0]);
-            GUILayout.Label(myLog,new GUILayoutOption [0]);
+            scrollViewVector = GUILayout.BeginScrollView(scrollViewVector);
+            GUILayout.Label(myLog);
             GUILayout.EndScrollView();
         }
     }
