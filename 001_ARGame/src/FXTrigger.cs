@@ -3,17 +3,14 @@
  * on contact.
  */
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 public class FXTrigger : MonoBehaviour
 {
-    [MethodImpl(MethodImplOptions.NoInlining)]
     void Awake()
     {
         
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     void OnTriggerEnter(Collider other)
     {
         gameObject.SetActive(false);

@@ -3,19 +3,16 @@
  * object's position and then destroys this object; other colliders only log 2121.
  */
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 public class PlaneTrigger : MonoBehaviour
 {
 
     public GameObject go;
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     void Start()
     {
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     void OnTriggerEnter(Collider other)
     {
         print(2121);

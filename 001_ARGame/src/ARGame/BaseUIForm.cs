@@ -8,7 +8,6 @@
  */
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 namespace ARGame
 {
@@ -19,13 +18,11 @@ namespace ARGame
     /// </summary>
     public class BaseUIForm : MonoBehaviour
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisPlay()
         {
             gameObject.SetActive(true);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Hiding()
         {
             gameObject.SetActive(false);
@@ -36,7 +33,6 @@ namespace ARGame
         /// </summary>
         /// <param name="buttonName">按钮名称</param>
         /// <param name="delHandle">对应按钮的事件处理函数</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RigisterButtonObjectEvent(string buttonName, EventTriggerListener.VoidDelegate delHandle)
         {
             // Finds the child named buttonName under this form and assigns delHandle to its
@@ -46,7 +42,6 @@ namespace ARGame
                 EventTriggerListener.Get(goButton).onClick = delHandle;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RigisterButtonObjectEvent2(string buttonName)
         {
             GameObject goButton = UnityHelper.FinTheChildNode(gameObject, buttonName).gameObject;
@@ -68,7 +63,6 @@ namespace ARGame
         /// </summary>
         /// <param name="button">按钮物体</param>
         /// <param name="delHandle">对应按钮的事件处理函数</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RigisterButtonObjectEvent(GameObject button, EventTriggerListener.VoidDelegate delHandle)
         {
             // Works like the name-based overload but takes a button object already in hand; a null
@@ -82,7 +76,6 @@ namespace ARGame
         /// 打开一个UI窗口
         /// </summary>
         /// <param name="uiFormName">UI窗口的名字</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OpenUIForm(string uiFormName)
         {
             UIManager.GetInstance().ShowUIForm(uiFormName);  //打开指定名称的界面
@@ -91,7 +84,6 @@ namespace ARGame
         /// <summary>
         /// 关闭自己当前的窗体
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void CloseUIForm()
         {
             string strUIFormName = string.Empty;     //用于存储我这个窗体的名称。
@@ -108,13 +100,11 @@ namespace ARGame
             UIManager.GetInstance().CloseUIForm(strUIFormName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetFalse()
         {
             gameObject.SetActive(false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReturnToStart()
         {
             // The game manager resets to the start state first, then the background music is
@@ -125,14 +115,12 @@ namespace ARGame
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void StartGame()
         {
 
             GameManager.M_Instance.StartGame();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RestartGame()
         {
 

@@ -7,7 +7,6 @@ namespace ARGame
 {
     using UnityEngine;
     using UnityEngine.SceneManagement;
-    using System.Runtime.CompilerServices;
 
     public abstract class GameManager : MonoSingleTon<GameManager>
     {
@@ -21,7 +20,6 @@ namespace ARGame
         /// <summary>
         /// Does nothing unless a subclass overrides it.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void PassOrWinTheGame()
         {
 

@@ -3,14 +3,12 @@
  * ARGun.AirPlaneGameManager to a new game object of that name; any other scene gets no manager.
  */
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 namespace ARGame
 {
 
     public class GameMgrFactory : MonoBehaviour
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CreatGameManager()
         {
             switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)

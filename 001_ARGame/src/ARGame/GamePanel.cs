@@ -5,12 +5,10 @@
 namespace ARGame
 {
     using UnityEngine;
-    using System.Runtime.CompilerServices;
 
     public class GamePanel : BaseUIForm
     {
         // Use this for initialization
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void Awake()
         {
             RigisterButtonObjectEvent("Btn_Return", delegate (GameObject p)

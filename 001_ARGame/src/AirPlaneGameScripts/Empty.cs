@@ -4,7 +4,6 @@
 namespace AirPlaneGameScripts
 {
     using UnityEngine;
-    using System.Runtime.CompilerServices;
 
     public class Empty : MonoBehaviour
     {
