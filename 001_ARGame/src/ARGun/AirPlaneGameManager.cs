@@ -51,7 +51,7 @@ namespace ARGun
         /// </summary>
         public override void StartGame()
         {
-            UnityEngine.MonoBehaviour.print("进入游戏");
+            print("进入游戏");
             // HP is reset only on level 1, so damage taken carries over into later levels.
             if (SysDefine.CurrentGameLevel == 1)
             {
