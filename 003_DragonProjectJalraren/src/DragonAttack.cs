@@ -42,16 +42,16 @@ namespace DragonProject_Jalraren
         /// </summary>
         public void FireBullet_Dragon()
         {
-            GameObject gameObject = Instantiate(fireBallPrefab_Dragon);
-            gameObject.gameObject.SetActive(true);
-            gameObject.transform.position = firePoint_Dragon.transform.position;
-            gameObject.transform.rotation = firePoint_Dragon.transform.rotation;
-            Rigidbody component = gameObject.transform.GetComponent<Rigidbody>();
+            GameObject fireBall = Instantiate(fireBallPrefab_Dragon);
+            fireBall.SetActive(true);
+            fireBall.transform.position = firePoint_Dragon.transform.position;
+            fireBall.transform.rotation = firePoint_Dragon.transform.rotation;
+            Rigidbody fireBallBody = fireBall.transform.GetComponent<Rigidbody>();
             // The push is the unit direction from the fire point to the player's position at
             // firing time, scaled by 300 in one AddForce call, so its strength does not depend on
             // distance.
             Vector3 force = tagetPlayer_Dragon.transform.position - firePoint_Dragon.transform.position;
-            component.AddForce(force.normalized * 300f);
+            fireBallBody.AddForce(force.normalized * 300f);
             attackNum_Drangon--;
         }
 

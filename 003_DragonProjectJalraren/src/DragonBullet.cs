@@ -24,12 +24,12 @@ namespace DragonProject_Jalraren
             if (other.gameObject.name == "Player_EXCEPT")
             {
                 other.gameObject.transform.GetComponent<PlayerHp>().BloodRecAction_Player(DragonDamage_Dragon);
-                GameObject gameObject = Instantiate(explosionPrefab_Dragon, base.transform.position, Quaternion.identity);
-                gameObject.gameObject.SetActive(true);
+                GameObject explosion = Instantiate(explosionPrefab_Dragon, base.transform.position, Quaternion.identity);
+                explosion.SetActive(true);
                 // The explosion copy is removed 1.5 seconds later. A fireball that touches any
                 // other collider flies on until Awake's 4 seconds are up.
                 Destroy(base.gameObject);
-                Destroy(gameObject, 1.5f);
+                Destroy(explosion, 1.5f);
             }
         }
     }

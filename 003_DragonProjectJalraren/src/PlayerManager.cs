@@ -324,14 +324,14 @@ namespace DragonProject_Jalraren
             Laser_RightFirePoint_Player.SetActive(false);
             leaserCount_Player--;
             animGun_Player.Play("Sniper");
-            GameObject gameObject = Instantiate(LaserBulletPrefab_Player);
-            gameObject.gameObject.SetActive(true);
-            gameObject.gameObject.transform.position = FireBullet_Player.transform.position;
-            gameObject.gameObject.transform.rotation = FireBullet_Player.transform.rotation;
-            Rigidbody component = gameObject.transform.GetComponent<Rigidbody>();
+            GameObject laserBullet = Instantiate(LaserBulletPrefab_Player);
+            laserBullet.SetActive(true);
+            laserBullet.transform.position = FireBullet_Player.transform.position;
+            laserBullet.transform.rotation = FireBullet_Player.transform.rotation;
+            Rigidbody laserBulletBody = laserBullet.transform.GetComponent<Rigidbody>();
             // One AddForce of 1000 along the fire point's forward axis launches the shot. The
             // shot's own script destroys it within 4 seconds.
-            component.AddForce(FireBullet_Player.transform.forward * 1000);
+            laserBulletBody.AddForce(FireBullet_Player.transform.forward * 1000);
         }
     }
 }
