@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace DragonProject_Jalraren
 {
-    public class UILayerController : MonoBehaviour, IPointerEnterHandler, IEventSystemHandler, IPointerExitHandler
+    public class UILayerController : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         public PlayerManager PlayerManager_Scr;
 
