@@ -1,6 +1,6 @@
 namespace DragonProject_Jalraren
 {
-    public enum F3DFXType : int
+    public enum F3DFXType
     {
         Vulcan = 0,
         SoloGun = 1,
