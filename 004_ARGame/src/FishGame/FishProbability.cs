@@ -58,27 +58,24 @@ namespace FishGame
             return state;
         }
 
-        private static bool TryCatch(int p, int score,CoinType coin)
+        private static bool TryCatch(int chance, int score,CoinType coin)
         {
-            bool po  = default;
-            bool io  = IsHit(p);
-            if (io)
+            bool caught  = default;
+            if (IsHit(chance))
             {
                 ARGame.SysDefine.CurrentScore += score;
                 ARGame.SysDefine.FishCoinType = coin;
-                po =  true;
+                caught =  true;
             }
             else
-                po = false;
+                caught = false;
 
-            return po;
+            return caught;
         }
 
-        private static bool IsHit(int a)
+        private static bool IsHit(int chance)
         {
-            int probability = UnityEngine.Random.Range(0, 100);
-            bool missed = probability >= a;
-            return !missed;
+            return UnityEngine.Random.Range(0, 100) < chance;
         }
     }
 }
