@@ -37,32 +37,29 @@ namespace FishGame
             StartCoroutine(BubbleSound(bubbleSound, _bubbleClip));
         }
 
-        IEnumerator BubbleSound(AudioSource audio, AudioClip[] clip)
+        IEnumerator BubbleSound(AudioSource audio, AudioClip[] clips)
         {
             while (ARGame.SysDefine.IsPlayingGame)
             {
-                int r = UnityEngine.Random.Range(0, clip.Length);
-                audio.clip = clip[r];
+                audio.clip = clips[UnityEngine.Random.Range(0, clips.Length)];
                 audio.Play();
-                int k = UnityEngine.Random.Range(3, 11);
-                yield return new WaitForSeconds(k);
+                yield return new WaitForSeconds(UnityEngine.Random.Range(3, 11));
             }
         }
 
         [ActionMethod("播放鲸鱼")]
         void PlayBelugaSound(AllMehodRequestList list)
         {
-            AudioSource BelugaSound = UnityHelper.FinTheChildNode(this.gameObject, "BelugaSound").GetComponent<AudioSource>();
-            StartCoroutine(GroupSound(BelugaSound));
+            AudioSource belugaSound = UnityHelper.FinTheChildNode(this.gameObject, "BelugaSound").GetComponent<AudioSource>();
+            StartCoroutine(GroupSound(belugaSound));
         }
 
-        IEnumerator GroupSound(AudioSource _audio)
+        IEnumerator GroupSound(AudioSource audio)
         {
             while (ARGame.SysDefine.IsPlayingGame)
             {
-                _audio.Play();
-                int k = UnityEngine.Random.Range(15, 21);
-                yield return new WaitForSeconds(k);
+                audio.Play();
+                yield return new WaitForSeconds(UnityEngine.Random.Range(15, 21));
             }
         }
     }
