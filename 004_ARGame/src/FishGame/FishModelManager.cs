@@ -30,8 +30,7 @@ namespace FishGame
         /// </summary>
         void InitFishNodePts()
         {
-            FuncResponeSave responeSave = MethodDistribution.UseFuncMethod("获取所有点");
-            fishNodesPts = responeSave.respone as List<Transform>;
+            fishNodesPts = MethodDistribution.UseFuncMethod("获取所有点").respone as List<Transform>;
         }
 
         /// <summary>
@@ -52,8 +51,7 @@ namespace FishGame
         [ActionMethod("生成鱼")]
         void ChangeFishNumber(AllMehodRequestList requestList)
         {
-            int times = requestList.GetIndex<int>(0);
-            StartCoroutine(CrsChangeFishNumber(times));
+            StartCoroutine(CrsChangeFishNumber(requestList.GetIndex<int>(0)));
         }
 
 
@@ -74,7 +72,7 @@ namespace FishGame
                     //产生一个随机的位置
                     pointIndex = UnityEngine.Random.Range(0, fishNodesPts.Count);
                     //利用HR工具方法创建物体
-                    GameProjectPool.GetInstance().CreatGameObjectHR(fishNames[fishModelIndex], "FishGame/Prefabs/Fish/" + fishNames[fishModelIndex], fishNodesPts[pointIndex]);
+                    GameProjectPool.GetInstance().CreatGameObjectHR(fishNames[fishModelIndex], SysDefine.SYS_FISHMODEL_PATH + fishNames[fishModelIndex], fishNodesPts[pointIndex]);
                 }
                 yield return new WaitForSeconds(1);
             }
