@@ -60,26 +60,25 @@ namespace FishGame
         }
 
 
-        private void OnFireControl(int o)
+        private void OnFireControl(int state)
         {
             OnFire();
         }
 
         public void OnFire()
         {
-            var state =t == TimeChange;
-            if (!state)
+            if (t != TimeChange)
             {
                 return;
             }
 
             if (SysDefine.IsPlayingGame && SysDefine.ShootSwitch)
             {
-                GameObject bullet1 = GameProjectPool.GetInstance().CreateGameObjectFX(_harpoon.name, _harpoon, shot.transform, 8f);
+                GameObject harpoon = GameProjectPool.GetInstance().CreateGameObjectFX(_harpoon.name, _harpoon, shot.transform, 8f);
                 MethodDistribution.UseActionMethod("播放", shot.transform);
 
-                bullet1.GetComponent<HarpoonMove>().HarpoonSpeed = SysDefine.HarpoonSpeed;
-                Shoot(bullet1); //射出的子弹也需要改变速度
+                harpoon.GetComponent<HarpoonMove>().HarpoonSpeed = SysDefine.HarpoonSpeed;
+                Shoot(harpoon); //射出的子弹也需要改变速度
 
                 SysDefine.CurrentScore = Mathf.Max(SysDefine.CurrentScore - 10, 0);
                 MethodDistribution.UseActionMethod("更新分数");
@@ -136,9 +135,9 @@ namespace FishGame
         {
             Transform fish = list.GetIndex<Transform>(0);
             Transform harpoon = list.GetIndex<Transform>(1);
-            bool isSuc = FishProbability.GrabFishProbability((FishType)Enum.Parse(typeof(FishType), fish.name.Split('(')[0]));
+            bool caught = FishProbability.GrabFishProbability((FishType)Enum.Parse(typeof(FishType), fish.name.Split('(')[0]));
 
-            if (isSuc)
+            if (caught)
             {
                 SysDefine.CurrentFishNumber--;
                 Refreshfish();
@@ -176,8 +175,7 @@ namespace FishGame
         /// <param name="fish"></param>
         private void SetCoinTexture(Transform fish)
         {
-            var fishCoin = SysDefine.FishCoinType;
-            switch (fishCoin)
+            switch (SysDefine.FishCoinType)
             {
                 case CoinType.Gold:
                     UnityHelper.FinTheChildNode(fish.gameObject, "Model").GetComponent<Renderer>().material.SetTexture("_MainTex", _texture[2]);
@@ -220,15 +218,13 @@ namespace FishGame
             fish.GetComponent<BoxCollider>().enabled = false;
             fish.GetComponent<FishMove>().isFishMove = false;
             var dir = PlayerData.mediaPlayerData.centerObject.transform.position - fish.position;
-            var bool_flag = Vector3.Cross(fish.forward, dir.normalized).y > 0;
-            switch (bool_flag)
+            if (Vector3.Cross(fish.forward, dir.normalized).y > 0)
             {
-                case true:
-                    fish.rotation = Quaternion.Euler(fish.eulerAngles.x, fish.eulerAngles.y, fish.eulerAngles.z + 60);
-                    break;
-                case false:
-                    fish.rotation = Quaternion.Euler(fish.eulerAngles.x, fish.eulerAngles.y, fish.eulerAngles.z - 60);
-                    break;
+                fish.rotation = Quaternion.Euler(fish.eulerAngles.x, fish.eulerAngles.y, fish.eulerAngles.z + 60);
+            }
+            else
+            {
+                fish.rotation = Quaternion.Euler(fish.eulerAngles.x, fish.eulerAngles.y, fish.eulerAngles.z - 60);
             }
             UnityHelper.FinTheChildNode(fish.gameObject, "default").GetComponent<Renderer>().material.DOColor(Color.clear, 0.5f);
             StartCoroutine(FishDisappear(fish));
