@@ -18,7 +18,7 @@ namespace FishGame
         private float moveDuration;
         private bool canChange;
         private bool changeSuccess;
-        private bool fang;
+        private bool pickAngleX;
         private float speed;
         private float mainCameraFocus;
         private float futrueAngleY;
@@ -26,10 +26,10 @@ namespace FishGame
         private float originX;
         private float dirDelta;
         private float futrueAngleX;
-        private int[] bujin;
+        private int[] angleSteps;
         private float[] speeds;
         private float accumulatedTime;
-        private float accumulatedTime2;
+        private float fleeTime;
         private float maxDistance;
         private float minDistance;
 
@@ -39,7 +39,7 @@ namespace FishGame
             futrueAngleY = transform.eulerAngles.y;
             originX = transform.eulerAngles.x;
             speeds = new float[] { 0.5f, 1f, 1.5f, 2f };
-            bujin = new int[] { -60, -30, -15, 15, 30, 60 };
+            angleSteps = new int[] { -60, -30, -15, 15, 30, 60 };
             minDistance = 8f;
             maxDistance = 20f;
         }
@@ -52,12 +52,12 @@ namespace FishGame
 
             if (CanChangeMoveMode())
             {
-                lerpAngle(speed);
+                MoveForward(speed);
                 switch (moveMode)
                 {
                     case ARGame.FishMoveMode.None:
                         {
-                            EnterNone1();
+                            EnterNone();
                         }
                         break;
                     case ARGame.FishMoveMode.InclinedDown:
@@ -103,8 +103,8 @@ namespace FishGame
             }
 
             // 离得太远或太近时进入逃离状态
-            if (TestTarget(UnityEngine.Camera.main.transform.position) > maxDistance
-                || TestTarget(UnityEngine.Camera.main.transform.position) < minDistance)
+            if (DistanceTo(UnityEngine.Camera.main.transform.position) > maxDistance
+                || DistanceTo(UnityEngine.Camera.main.transform.position) < minDistance)
             {
                 FromTargetChangeState(ARGame.FishMoveMode.Flee);
             }
@@ -114,7 +114,7 @@ namespace FishGame
         /// <summary>
         /// 初始状态
         /// </summary>
-        void EnterNone1()
+        void EnterNone()
         {
             InitNone();
             speed = 0.3f;
@@ -170,20 +170,20 @@ namespace FishGame
         /// </summary>
         void EnterTargetState()
         {
-            if (accumulatedTime2 < 2f)
+            if (fleeTime < 2f)
             {
                 Vector3 dir = Vector3.zero;
-                accumulatedTime2 += Time.fixedDeltaTime;
+                fleeTime += Time.fixedDeltaTime;
 
                 // 离得太远,朝目标方向加速
-                if (TestTarget(UnityEngine.Camera.main.transform.position) > maxDistance)
+                if (DistanceTo(UnityEngine.Camera.main.transform.position) > maxDistance)
                 {
                     dir = UnityEngine.Camera.main.transform.position - this.transform.position;
                     dir = dir.normalized;
                     speed = 5f;
                 }
                 // 离得太近,朝反方向游开
-                else if (TestTarget(UnityEngine.Camera.main.transform.position) < minDistance)
+                else if (DistanceTo(UnityEngine.Camera.main.transform.position) < minDistance)
                 {
                     dir = this.transform.position - UnityEngine.Camera.main.transform.position;
                     dir = dir.normalized;
@@ -195,7 +195,7 @@ namespace FishGame
             }
             else
             {
-                accumulatedTime2 = 0f;
+                fleeTime = 0f;
                 RandomEnter();
             }
         }
@@ -211,7 +211,7 @@ namespace FishGame
         /// <summary>
         /// 到目标的距离
         /// </summary>
-        float TestTarget(Vector3 target)
+        float DistanceTo(Vector3 target)
         {
             return Vector3.Distance(transform.position, target);
         }
@@ -236,7 +236,7 @@ namespace FishGame
                 nextState = Random.Range(0, 5);
             }
             canChange = true;
-            fang = true;
+            pickAngleX = true;
             changeSuccess = true;
             moveMode = (ARGame.FishMoveMode)System.Enum.Parse(typeof(ARGame.FishMoveMode), nextState.ToString());
             speed = speeds[Random.Range(0, 4)];
@@ -285,7 +285,7 @@ namespace FishGame
         void generateLerpToAngles(ARGame.FishMoveMode mode)
         {
             // 需要新的目标俯仰角
-            if (fang)
+            if (pickAngleX)
             {
                 if (mode == ARGame.FishMoveMode.Oblique)
                 {
@@ -305,7 +305,7 @@ namespace FishGame
                 {
                     futrueAngleX = -80f - originX;
                 }
-                fang = false;
+                pickAngleX = false;
                 return;
             }
 
@@ -339,7 +339,7 @@ namespace FishGame
                     LeftRotating();
                     break;
                 case ARGame.FishRotateMode.RandomRotate:
-                    Nonentity();
+                    RandomRotating();
                     break;
             }
         }
@@ -357,7 +357,7 @@ namespace FishGame
             else
             {
                 //获取下一个目的地
-                dirDelta = bujin[Random.Range(0, 6)];
+                dirDelta = angleSteps[Random.Range(0, 6)];
             }
         }
 
@@ -376,24 +376,24 @@ namespace FishGame
             else
             {
                 //获取下一个目的地
-                dirDelta = bujin[Random.Range(0, 6)];
+                dirDelta = angleSteps[Random.Range(0, 6)];
             }
         }
         /// <summary>
         /// 随机改变水平朝向
         /// </summary>
-        void Nonentity()
+        void RandomRotating()
         {
             if (changeSuccess)
             {
                 // 获取下一个水平角度
-                dirDelta = bujin[Random.Range(0, 5)];
+                dirDelta = angleSteps[Random.Range(0, 5)];
                 dirDelta += transform.eulerAngles.y;
                 changeSuccess = false;
             }
             else
             {
-                generateLerpToAngles();
+                LerpToAngleY();
             }
         }
 
@@ -418,7 +418,7 @@ namespace FishGame
         /// <summary>
         /// 转向目标水平角度
         /// </summary>
-        private void generateLerpToAngles()
+        private void LerpToAngleY()
         {
             if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, dirDelta)) > 5)
             {
@@ -442,7 +442,7 @@ namespace FishGame
             }
             else if (onReached == null)
             {
-                fang = true;
+                pickAngleX = true;
             }
             else
             {
@@ -454,7 +454,7 @@ namespace FishGame
         /// 往前运动 speed 多少
         /// </summary>
         /// <param name="speed"></param>
-        private void lerpAngle(float speed)
+        private void MoveForward(float speed)
         {
             transform.Translate(transform.forward * Time.fixedDeltaTime * speed, Space.World);
         }
