@@ -28,7 +28,7 @@ namespace ARGame
         private Dictionary<string, BaseUIForm> allUIForms;
         private BaseUIForm[] allForms;
         /// <summary>
-        /// Maps a digit value, parsed from the sprite's name, to its sprite; Start2 fills it and
+        /// Maps a digit value, parsed from the sprite's name, to its sprite; InitNumberSprites fills it and
         /// UpdateScore needs keys 0 to 9.
         /// </summary>
         private Dictionary<int, Sprite> allNum = new Dictionary<int, Sprite>();
@@ -77,10 +77,8 @@ namespace ARGame
             InitView();
             //获取所有窗体，并初始化窗体容器
             this.allForms = FindObjectsOfType<BaseUIForm>();
-            BaseUIForm[] allForms = this.allForms;
-            for (int i = 0; i < allForms.Length; i++)
+            foreach (BaseUIForm baseUiForm in this.allForms)
             {
-                BaseUIForm baseUiForm = allForms[i];
                 // Keyed by GameObject name, so two forms sharing a name make Add throw.
                 allUIForms.Add(baseUiForm.name, baseUiForm);
             }
@@ -88,7 +86,7 @@ namespace ARGame
             TurnBackGroundMusicOnOrOff(true);
             // Leaves StartPanel as the only visible form.
             ShowUIForm("StartPanel");
-            PlayerUtils.playerStart += test1;
+            PlayerUtils.playerStart += OnPlayerStart;
 
         }
 
@@ -97,7 +95,7 @@ namespace ARGame
         /// DontDestroyType.NotSameUI, shows the settings panel, registers ScoreView with SetAsHRUI
         /// and hides it until SetScoreViewValue turns it on.
         /// </summary>
-        void test1()
+        void OnPlayerStart()
         {
             PlayerUtils.MarkAsDontDestroy(gameObject, DontDestroyType.NotSameUI, true);
             PlayerUtils.SettingPanelVisible(true);
@@ -124,16 +122,14 @@ namespace ARGame
                 // under its own name; a repeated name makes Add throw.
                 childsImages.Add(item.name, item.GetComponent<Image>());
             }
-            Start2();
+            InitNumberSprites();
             audioSource = GetComponent<AudioSource>();
         }
 
-        void Start2()
+        void InitNumberSprites()
         {
-            Sprite[] items = _numberImages;
-            for (int i = 0; i < items.Length; i++)
+            foreach (Sprite item in _numberImages)
             {
-                Sprite item = items[i];
                 // A sprite named "7" becomes key 7; a non-numeric name makes Convert.ToInt32 throw
                 // and a repeated number makes Add throw.
                 allNum.Add(System.Convert.ToInt32(item.name), item);
