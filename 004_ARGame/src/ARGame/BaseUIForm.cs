@@ -29,10 +29,9 @@ namespace ARGame
 
         protected void RigisterButtonObjectEvent(GameObject button, EventTriggerListener.VoidDelegate delHandle)
         {
-            GameObject goButton = button;
-            if (goButton != null)
+            if (button != null)
             {
-                EventTriggerListener.Get(goButton).onClick = delHandle;
+                EventTriggerListener.Get(button).onClick = delHandle;
             }
         }
 
