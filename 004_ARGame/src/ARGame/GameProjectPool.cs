@@ -69,7 +69,7 @@ namespace ARGame
 			{
 				// New instances are parented under the pool's own transform, unlike in
 				// CreateGameObjectFish and CreateGameObjectFX, which create them without a parent.
-				tempGo = (GameObject)Instantiate (go, transform);
+				tempGo = Instantiate (go, transform);
 				PutGameObjectInPool (name, tempGo);
 				tempGo.transform.rotation = tf.rotation;
 			}
@@ -129,7 +129,7 @@ namespace ARGame
 			{
 				// Created without a parent, so this instance does not sit under the pool's
 				// transform.
-				tempGo = (GameObject)Instantiate (go);
+				tempGo = Instantiate (go);
 				PutGameObjectInPool (name, tempGo);
 				tempGo.transform.rotation = tf.rotation;
 			}
