@@ -12,7 +12,7 @@ namespace ARGame
         {
             RigisterButtonObjectEvent("Btn_Return", (go) =>
             {
-                OpenUIForm("ReturnPanel");
+                OpenUIForm(SysDefine.SYS_ReturnPanel);
                 // A zero time scale freezes all movement driven by scaled time.
                 Time.timeScale = 0;
                 SysDefine.ShootSwitch = false;

@@ -85,7 +85,7 @@ namespace ARGame
             //初始化背景音乐
             TurnBackGroundMusicOnOrOff(true);
             // Leaves StartPanel as the only visible form.
-            ShowUIForm("StartPanel");
+            ShowUIForm(SysDefine.SYS_StartPanel);
             PlayerUtils.playerStart += OnPlayerStart;
 
         }

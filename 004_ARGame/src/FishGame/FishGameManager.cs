@@ -26,7 +26,7 @@ namespace FishGame
 
             PlayerUtils.SettingPanelVisible(false);
             UIManager.GetInstance().SetScoreViewValue(true);
-            UIManager.GetInstance().ShowUIForm("GamePanel");
+            UIManager.GetInstance().ShowUIForm(SysDefine.SYS_GamePanel);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace FishGame
             SysDefine.IsPlayingGame = false;
             SysDefine.ShootSwitch = false;
             MethodCenter.MethodDistribution.UseActionMethod("清理鱼");
-            UIManager.GetInstance().ShowUIForm("LosePanel");
+            UIManager.GetInstance().ShowUIForm(SysDefine.SYS_LosePanel);
             PlayerUtils.SettingPanelVisible(true);
             UIManager.GetInstance().SetScoreViewValue(false);
         }
@@ -48,7 +48,7 @@ namespace FishGame
         public override void ReturnToStart()
         {
             SysDefine.IsPlayingGame = false;
-            UIManager.GetInstance().ShowUIForm("StartPanel");
+            UIManager.GetInstance().ShowUIForm(SysDefine.SYS_StartPanel);
             UIManager.GetInstance().TurnBackGroundMusicOnOrOff(true);
             PlayerUtils.SettingPanelVisible(true);
             UIManager.GetInstance().SetScoreViewValue(false);
