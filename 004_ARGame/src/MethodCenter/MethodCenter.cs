@@ -52,27 +52,27 @@ namespace MethodCenter
             funcResponeSave = new FuncResponeSave();
         }
 
-        static private void AddAction(object docName, Action<AllMehodRequestList> moreArg)
+        static private void AddAction(object key, Action<AllMehodRequestList> method)
         {
-            if (ActionDic.ContainsKey((string)docName))
+            if (ActionDic.ContainsKey((string)key))
             {
-                ActionDic[((string)docName)] += moreArg;
+                ActionDic[((string)key)] += method;
             }
             else
             {
-                ActionDic.Add(((string)docName), moreArg);
+                ActionDic.Add(((string)key), method);
             }
         }
 
-        static private void AddFunc(object str, Func<AllMehodRequestList, object> moreArg)
+        static private void AddFunc(object key, Func<AllMehodRequestList, object> method)
         {
-            if (FuncDic.ContainsKey((string)str))
+            if (FuncDic.ContainsKey((string)key))
             {
-                Debug.LogError("重复绑定" + (string)str + "方法");
+                Debug.LogError("重复绑定" + (string)key + "方法");
             }
             else
             {
-                FuncDic.Add(((string)str), moreArg);
+                FuncDic.Add(((string)key), method);
             }
         }
 
@@ -81,62 +81,58 @@ namespace MethodCenter
         /// </summary>
         static internal List<MenthodDisEvent> SetActionAndFunc(object script)
         {
-            List<MenthodDisEvent> metods = new List<MenthodDisEvent>();
+            List<MenthodDisEvent> methods = new List<MenthodDisEvent>();
 
             // 获取所有方法
             MethodInfo[] methodInfos = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
 
             // 遍历查找方法的特性
-            for (int i = 0; i < methodInfos.Length; i++)
+            foreach (MethodInfo method in methodInfos)
             {
-                MethodInfo v = methodInfos[i];
-
-                object[] attrs = v.GetCustomAttributes(typeof(ActionMethodAttribute), true);
-                for (int j = 0; j < attrs.Length; j++)
+                object[] attrs = method.GetCustomAttributes(typeof(ActionMethodAttribute), true);
+                foreach (object obj in attrs)
                 {
-                    object obj = attrs[j];
                     ActionMethodAttribute attr = obj as ActionMethodAttribute;
 
                     if (attr != null)
                     {
-                        Action<AllMehodRequestList> tmp = (Action<AllMehodRequestList>)Delegate.CreateDelegate(typeof(Action<AllMehodRequestList>), script, v, true);
+                        Action<AllMehodRequestList> action = (Action<AllMehodRequestList>)Delegate.CreateDelegate(typeof(Action<AllMehodRequestList>), script, method, true);
                         if (string.IsNullOrEmpty(attr.name))
                         {
-                            metods.Add(new MenthodDisEvent() { action = tmp, key = v.Name });
-                            AddAction(v.Name, tmp);
+                            methods.Add(new MenthodDisEvent() { action = action, key = method.Name });
+                            AddAction(method.Name, action);
                         }
                         else
                         {
-                            metods.Add(new MenthodDisEvent() { action = tmp, key = attr.name });
-                            AddAction(attr.name, tmp);
+                            methods.Add(new MenthodDisEvent() { action = action, key = attr.name });
+                            AddAction(attr.name, action);
                         }
                     }
                 }
 
-                attrs = v.GetCustomAttributes(typeof(FuncMethodAttribute), true);
-                for (int j = 0; j < attrs.Length; j++)
+                attrs = method.GetCustomAttributes(typeof(FuncMethodAttribute), true);
+                foreach (object obj in attrs)
                 {
-                    object obj = attrs[j];
                     FuncMethodAttribute attr = obj as FuncMethodAttribute;
 
                     if (attr != null)
                     {
-                        Func<AllMehodRequestList, object> tmp = (Func<AllMehodRequestList, object>)Delegate.CreateDelegate(typeof(Func<AllMehodRequestList, object>), script, v, true);
+                        Func<AllMehodRequestList, object> func = (Func<AllMehodRequestList, object>)Delegate.CreateDelegate(typeof(Func<AllMehodRequestList, object>), script, method, true);
                         if (string.IsNullOrEmpty(attr.name))
                         {
-                            metods.Add(new MenthodDisEvent() { action = tmp, key = v.Name });
-                            AddFunc(v.Name, tmp);
+                            methods.Add(new MenthodDisEvent() { action = func, key = method.Name });
+                            AddFunc(method.Name, func);
                         }
                         else
                         {
-                            metods.Add(new MenthodDisEvent() { action = tmp, key = attr.name });
-                            AddFunc(attr.name, tmp);
+                            methods.Add(new MenthodDisEvent() { action = func, key = attr.name });
+                            AddFunc(attr.name, func);
                         }
                     }
                 }
             }
 
-            return metods;
+            return methods;
         }
 
         /// <summary>
@@ -226,14 +222,12 @@ namespace MethodCenter
                 //获取默认对应的返回给小鱼的错误响应
             }
 
-            FuncResponeSave result = new FuncResponeSave()
+            return new FuncResponeSave()
             {
                 paramList = dre.paramsList,
 
                 respone = FuncDic[name](dre)
             };
-
-            return result;
         }
 
         /// <summary>
