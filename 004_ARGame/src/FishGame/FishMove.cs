@@ -312,7 +312,7 @@ namespace FishGame
             // 达到目的角度后主动换方向
             if (moveMode == ARGame.FishMoveMode.Oblique)
             {
-                LerpToAngleX(new System.Action(SelfChangePosition));
+                LerpToAngleX(SelfChangePosition);
             }
             else
             {
