@@ -209,29 +209,29 @@ namespace ARGame
         public void ShowTime()
         {
 
-            int time = (int)(SysDefine.CurrentTime / 60);
-            string Time = "";
-            if (time < 10)
+            int minutes = SysDefine.CurrentTime / 60;
+            string minutesText = "";
+            if (minutes < 10)
             {
-                Time = "0" + time.ToString();
+                minutesText = "0" + minutes.ToString();
             }
-            else if (time < 60)
+            else if (minutes < 60)
             {
-                Time = time.ToString();
+                minutesText = minutes.ToString();
             }
 
-            int time2 = (int)SysDefine.CurrentTime % 60;
-            string Time2 = "";
-            if (time2 < 10)
+            int seconds = SysDefine.CurrentTime % 60;
+            string secondsText = "";
+            if (seconds < 10)
             {
-                Time2 = "0" + time2.ToString();
+                secondsText = "0" + seconds.ToString();
             }
             else
             {
-                Time2 = time2.ToString();
+                secondsText = seconds.ToString();
             }
 
-            textTime.text = "Time：" + Time + ":" + Time2;
+            textTime.text = "Time：" + minutesText + ":" + secondsText;
 
         }
 
@@ -243,7 +243,7 @@ namespace ARGame
         public void ShowAirPlaneHp(float hp)
         {
             slider.gameObject.SetActive(true);
-            slider.value = (float)hp / 100;
+            slider.value = hp / 100;
             StartCoroutine(_DelaySetActive());
         }
 
@@ -271,11 +271,11 @@ namespace ARGame
         {
             if(SceneManager.GetActiveScene().name == "RecycleGame")
             {
-                SysDefine.CurrentTime = 300;
+                SysDefine.CurrentTime = SysDefine.Recycle_GameTime;
 
             } else if (SceneManager.GetActiveScene().name == "KillPairGame")
             {
-                SysDefine.CurrentTime = 180;
+                SysDefine.CurrentTime = SysDefine.KillPair_GameTime;
             }
             ShowTime();
         }
@@ -288,8 +288,7 @@ namespace ARGame
         public void SetAudioToggle(bool value)
         {
             SysDefine.IsAudioOpen = value;
-            bool flag = SysDefine.IsAudioOpen;
-            if (flag)
+            if (SysDefine.IsAudioOpen)
             {
                 audioSource.Play();
             }
