@@ -20,9 +20,9 @@ namespace ARGame
         /// <param name="delHandle">按钮事件</param>
         protected void RigisterButtonObjectEvent(string buttonName, EventTriggerListener.VoidDelegate delHandle)
         {
-            GameObject gb = UnityHelper.FinTheChildNode(this.gameObject, buttonName).gameObject;
-            if (gb != null)
-                EventTriggerListener.Get(gb).onClick = delHandle;
+            GameObject button = UnityHelper.FinTheChildNode(this.gameObject, buttonName).gameObject;
+            if (button != null)
+                EventTriggerListener.Get(button).onClick = delHandle;
         }
         
         /// <summary>
@@ -31,13 +31,12 @@ namespace ARGame
         /// <param name="buttonName">按钮名称</param>
         protected void RigisterButtonObjectEvent2(string buttonName )
         {
-            GameObject gb = UnityHelper.FinTheChildNode(this.gameObject, buttonName).gameObject;
+            GameObject button = UnityHelper.FinTheChildNode(this.gameObject, buttonName).gameObject;
 
-            if (gb != null) {
-                var tempObj = this;
-                EventTriggerListener.Get(gb).onClick = delegate (GameObject p) {
+            if (button != null) {
+                EventTriggerListener.Get(button).onClick = delegate (GameObject p) {
                     SysDefine.CurrentGameLevel = int.Parse(buttonName.Split(new char[] { 'Q' })[1]);
-                    tempObj.StartGame();
+                    this.StartGame();
                 };
             }
         }
@@ -49,9 +48,8 @@ namespace ARGame
         /// <param name="delHandle">按钮事件</param>
         protected void RigisterButtonObjectEvent(GameObject button, EventTriggerListener.VoidDelegate delHandle)
         {
-            GameObject gb = button;
-            if (gb != null)
-                EventTriggerListener.Get(gb).onClick = delHandle;
+            if (button != null)
+                EventTriggerListener.Get(button).onClick = delHandle;
         }
 
         protected void OpenUIForm(string uiFormName) {
@@ -59,15 +57,14 @@ namespace ARGame
         }
 
         protected void CloseUIForm() {
-            string tempStr = string.Empty;
-            tempStr = ((System.Object)this.GetType()).ToString();
+            string formName = this.GetType().ToString();
 
-            int index = tempStr.IndexOf('.');
+            int index = formName.IndexOf('.');
             if(index!=-1)
             {
-                tempStr = tempStr.Substring(index + 1);
+                formName = formName.Substring(index + 1);
             }
-            UIManager.GetInstance().CloseUIForm(tempStr);
+            UIManager.GetInstance().CloseUIForm(formName);
         }
         /// <summary>
         /// 流程控制
@@ -105,9 +102,7 @@ namespace ARGame
             SysDefine.CurrentScore = SysDefine.StartSoreInCurrentLevel;
             UIManager.GetInstance().SetScore(SysDefine.CurrentScore);
 
-            Scene scene= SceneManager.GetActiveScene();
-            bool isFruitGameStart = scene.name == "FruitGame";
-            if (isFruitGameStart) {
+            if (SceneManager.GetActiveScene().name == "FruitGame") {
                 this.StartGame(SysDefine.CurrentGameMode);
             }
             else {
