@@ -33,9 +33,9 @@ namespace Fruit
         /// </summary>
         public void OnEmitBehaviour()
         {
-            Vector3 dircsion = transform.up;
+            Vector3 direction = transform.up;
 
-            rig.velocity = dircsion * SysDefine.EmitVelocity * 2;
+            rig.velocity = direction * SysDefine.EmitVelocity * 2;
         }
 
 
@@ -46,9 +46,7 @@ namespace Fruit
 
         void OnTriggerEnter(Collider other)
         {
-            bool CurrentIsHPMode = SysDefine.CurrentGameMode == GameMode.HPMode;
-
-            if (!CurrentIsHPMode)
+            if (SysDefine.CurrentGameMode != GameMode.HPMode)
             {
                 return;
             }
