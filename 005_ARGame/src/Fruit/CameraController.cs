@@ -18,7 +18,7 @@ namespace Fruit
         public GameObject fx;
         private AudioSource _audio;
         public Texture2D _zx;
-       private float isHit;
+       private float coolDownCount;
        public float cood;
 
         // use this for initialization
@@ -26,16 +26,16 @@ namespace Fruit
         {
             _audio = GetComponent<AudioSource>();
             _Instance = this;
-            isHit = cood;
+            coolDownCount = cood;
         }
 
         public void OnFire()
         {
-            if (isHit == cood)
+            if (coolDownCount == cood)
             {
                 if (SysDefine.IsPlayingGame == true && SysDefine.IsPlayingGamePause == false)
                 {
-                    isHit = 0;
+                    coolDownCount = 0;
                     Fire();
                     SysDefine.FireSwith = false;
                     StartCoroutine(CoolDown());
@@ -55,9 +55,9 @@ namespace Fruit
 
         private IEnumerator CoolDown()
         {
-            while (isHit != cood)
+            while (coolDownCount != cood)
             {
-                isHit++;
+                coolDownCount++;
                 yield return 0;
             }
         }
