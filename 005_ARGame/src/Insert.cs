@@ -3,7 +3,7 @@ using HRKit.Player;
 
 public class Insert :MonoBehaviour {
 
-    private GameObject obj;
+    private GameObject shot;
 
 
     void Awake () {
@@ -12,12 +12,12 @@ public class Insert :MonoBehaviour {
 
     void LoadShot()
     {
-        PlayerUtils.LoadPrefab("Shot", ob =>
+        PlayerUtils.LoadPrefab("Shot", prefab =>
         {
-            obj = Instantiate(ob) as GameObject;
-            obj.transform.SetParent(PlayerData.mediaPlayerData.centerObject.transform);
-            obj.transform.localRotation = Quaternion.identity;
-            obj.transform.localPosition = new Vector3(0, -0.4f, 0);
+            shot = Instantiate(prefab) as GameObject;
+            shot.transform.SetParent(PlayerData.mediaPlayerData.centerObject.transform);
+            shot.transform.localRotation = Quaternion.identity;
+            shot.transform.localPosition = new Vector3(0, -0.4f, 0);
         }); 
     }
 
