@@ -113,17 +113,17 @@ namespace ARGame
         /// <param name="key"></param>
         private GameObject SerchUnuseObj(string key)
         {
-            GameObject g;
+            GameObject unused;
             if(objDic.ContainsKey(key))
             {
-                g = objDic[key].Find(match: (go) => { return !go.activeSelf; });
+                unused = objDic[key].Find(match: (go) => { return !go.activeSelf; });
             }
             else
             {
-                g = null;
+                unused = null;
             }
 
-            return g;
+            return unused;
         }
 
         private void AddToDic(string key, GameObject go)
