@@ -5,13 +5,13 @@ namespace HRKit.Player.Internal {
     public class PlayerControllerPeripheral {
 
         public static PlayerControllerPeripheralType[] AllPeripheralType() {
-            var allStrings = Enum.GetNames(typeof(PlayerControllerPeripheralType));
-            var lenth = allStrings.Length;
-            var array = new PlayerControllerPeripheralType[lenth];
-            for (int i = 0; i < lenth; i++) {
-                array[i] = (PlayerControllerPeripheralType)Enum.Parse(typeof(PlayerControllerPeripheralType), allStrings[i]);
+            var names = Enum.GetNames(typeof(PlayerControllerPeripheralType));
+            var count = names.Length;
+            var types = new PlayerControllerPeripheralType[count];
+            for (int i = 0; i < count; i++) {
+                types[i] = (PlayerControllerPeripheralType)Enum.Parse(typeof(PlayerControllerPeripheralType), names[i]);
             }
-            return array;
+            return types;
         }
     } // PlayerControllerPeripheral
 } // HRKit.Player.Internal
