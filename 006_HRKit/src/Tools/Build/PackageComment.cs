@@ -13,10 +13,10 @@ namespace HRKit.Tools.Build {
         }
 
         public override string ToString() {
-            var sperip = "";
+            var peripherals = "";
             foreach (var item in peripheralType) {
                 if (item != PlayerControllerPeripheralType.NONE) {
-                    sperip += item.ToString() + "|";
+                    peripherals += item.ToString() + "|";
                 }
             }
 
@@ -24,7 +24,7 @@ namespace HRKit.Tools.Build {
             res += packageName + "\n";
             res += packageType + "\n";
             res += playerVersion + "\n";
-            res += sperip + "\n";
+            res += peripherals + "\n";
             return res;
         }
     }
