@@ -14,7 +14,7 @@ public class AndroidFileUpdateComplete : AndroidJavaProxy
 
     #region - 系统函数 -
 
-    public AndroidFileUpdateComplete () : base ("com.landano.rihaoar.file" + COMPLETE_CLASS_NAME) { }
+    public AndroidFileUpdateComplete () : base (ConstData.FILE_UPDATE_PACKAGE_NAME + COMPLETE_CLASS_NAME) { }
 
     /// <summary> Anroid文件完成下载 </summary>
     /// <param name="fileId">File id. </param>
@@ -22,7 +22,7 @@ public class AndroidFileUpdateComplete : AndroidJavaProxy
     public void Complete (int fileId, string filePath)
     {
         Debug.LogFormat ("File Id: {0} Complete Path: {1}", fileId, filePath);
-        PlayerManager.Instance.connectManager.InvokeInternal ("File Complete Command", fileId, filePath);
+        PlayerManager.Instance.connectManager.InvokeInternal (ConnectManager.FILE_COMPLETE_COMMAND, fileId, filePath);
     }
     #endregion
 }

@@ -14,14 +14,14 @@ public class AndroidFileUpdateProgress : AndroidJavaProxy
 
     #region - 系统函数 -
 
-    public AndroidFileUpdateProgress () : base ("com.landano.rihaoar.file" + PROGRESS_CLASS_NAME) { }
+    public AndroidFileUpdateProgress () : base (ConstData.FILE_UPDATE_PACKAGE_NAME + PROGRESS_CLASS_NAME) { }
 
     /// <summary> Android文件下载进度 </summary>
     /// <param name="progress">Progress. </param>
     public void Progress (int fileId, float progress)
     {
         Debug.LogFormat ("File Id: {0} Update Progress {1}", fileId, progress);
-        PlayerManager.Instance.connectManager.InvokeInternal ("File Progress Command", fileId, progress);
+        PlayerManager.Instance.connectManager.InvokeInternal (ConnectManager.FILE_PROGRESS_COMMAND, fileId, progress);
     }
     #endregion
 }

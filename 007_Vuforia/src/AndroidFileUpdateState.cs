@@ -14,7 +14,7 @@ public class AndroidFileUpdateState : AndroidJavaProxy
 
     #region - 系统函数 -
 
-    public AndroidFileUpdateState () : base ("com.landano.rihaoar.file" + STATE_CLASS_NAME) { }
+    public AndroidFileUpdateState () : base (ConstData.FILE_UPDATE_PACKAGE_NAME + STATE_CLASS_NAME) { }
 
     /// <summary> Android文件更新状态 </summary>
     /// <param name="state">State. </param>
@@ -24,7 +24,7 @@ public class AndroidFileUpdateState : AndroidJavaProxy
         // The state is cast to FileInformationTip only so the log prints its name. The raw int is
         // what gets forwarded.
         Debug.LogFormat ("File Id: {0} State: {1} Message: {2}", fileId, (FileUpdate.FileInformationTip) state, message);
-        PlayerManager.Instance.connectManager.InvokeInternal ("File State Command", fileId, state, message);
+        PlayerManager.Instance.connectManager.InvokeInternal (ConnectManager.FILE_STATE_COMMAND, fileId, state, message);
     }
     #endregion
 }

@@ -15,13 +15,13 @@ public class AndroidPeripheralState : AndroidJavaProxy
 
     #region - 系统函数 -
 
-    public AndroidPeripheralState () : base ("com.landano.rihaoar.file" + STATE_CLASS_NAME) { }
+    public AndroidPeripheralState () : base (ConstData.PERIPHERAL_CONNECT_PACKAGE_NAME + STATE_CLASS_NAME) { }
 
     public void State (int state, string messages)
     {
         // Splitting on ';' and dropping empty entries turns "a;;b;" into ["a","b"]. A null
         // messages string throws.
-        PlayerManager.Instance.connectManager.InvokeInternal ("Peripheral State Command", state,
+        PlayerManager.Instance.connectManager.InvokeInternal (ConnectManager.PERPHERAL_STATE_COMMAND, state,
            messages.Split (';').Where (__ => !string.IsNullOrEmpty (__)).ToArray ());
     }
     #endregion

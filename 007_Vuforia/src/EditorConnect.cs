@@ -264,7 +264,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
     {
         if (fileDownloading.ContainsKey(fileId) && fileDownloading[fileId].progress < 1)
         {
-            PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 3, string.Empty);
+            PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 3, string.Empty);
         }
         else
         {
@@ -296,17 +296,17 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
                             updateState = 2;
                         }
                     }
-                    PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, updateState, pp);
+                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, updateState, pp);
                     #endregion
                 }
                 else
                 {
-                    PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 4, string.Empty);
+                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 4, string.Empty);
                 }
             }
             else
             {
-                PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 2, string.Empty);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 2, string.Empty);
                 #region 添加文件
                 int currentVersion = -1;
                 currentVersion = detail.versionAndroid;
@@ -339,12 +339,12 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             if (fileDownloading[fileId].progress < 1)
             {
                 Debug.LogFormat("\"{0}\"正在更新...{1}", fileDownloading[fileId].fileName, fileDownloading[fileId].progress);
-                PlayerManager.Instance.connectManager.InvokeInternal("File Progress Command", fileId, fileDownloading[fileId].progress);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_PROGRESS_COMMAND, fileId, fileDownloading[fileId].progress);
             }
             else
             {
                 Debug.LogFormat("\"{0}\"更新完成", fileDownloading[fileId].fileName);
-                PlayerManager.Instance.connectManager.InvokeInternal("File Complete Command", fileId, fileDownloading[fileId].filePath);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_COMPLETE_COMMAND, fileId, fileDownloading[fileId].filePath);
             }
         }
         else
@@ -631,7 +631,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             set
             {
                 m_progress = value;
-                PlayerManager.Instance.connectManager.InvokeInternal("File Progress Command", fileId, value);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_PROGRESS_COMMAND, fileId, value);
             }
         }
         /// <summary>
@@ -646,7 +646,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         public void Complete()
         {
             progress = 1;
-            PlayerManager.Instance.connectManager.InvokeInternal("File Complete Command", fileId, filePath);
+            PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_COMPLETE_COMMAND, fileId, filePath);
         }
         /// <summary>
         /// 错误

@@ -9,7 +9,7 @@ public class EditorPeripheralState
 
     public static void State (int state, string[] messages)
     {
-        PlayerManager.Instance.connectManager.InvokeInternal ("Peripheral State Command", state, messages);
+        PlayerManager.Instance.connectManager.InvokeInternal (ConnectManager.PERPHERAL_STATE_COMMAND, state, messages);
     }
     #endregion
 }
