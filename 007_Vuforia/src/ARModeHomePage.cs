@@ -27,7 +27,7 @@ public class ARModeHomePage : MonoBehaviour
         homePageInfos.ForEach(__ => {
             WebUtils.MediaColumnDetail item = new WebUtils.MediaColumnDetail();
             item.creatorId = __.id;
-            item.fileId = -999999;
+            item.fileId = ConstData.CLOUMN_ID;
             item.coverUrl = __.backgroundURL;
             switch (PlayerManager.Instance.configManager.languageType.Value)
             {
@@ -62,7 +62,7 @@ public class ARModeHomePage : MonoBehaviour
     public List<WebUtils.MediaColumnDetail> GetHomePageMedias(int pageIndex)
     {
         List<WebUtils.MediaColumnDetail> medias = new List<WebUtils.MediaColumnDetail>();
-        int startIndex = pageIndex * 6;
+        int startIndex = pageIndex * ARModeSceneManager.PAGE_CONTAINE_NUMBER;
         for (int i = startIndex; i < detailList.Count; i++)
         {
             medias.Add(detailList[i]);

@@ -120,14 +120,14 @@ public class ARModePageContent
         }
         else
         {
-            int count = Math.Min(result.Count, 6);
+            int count = Math.Min(result.Count, ARModeSceneManager.PAGE_CONTAINE_NUMBER);
             for (int i = 0; i < count; i++)
             {
                 medias.Add(result[i]);
             }
             pageMessage = PageMessage.LoadComplete;
 
-            hasNextPage = result.Count > 6;
+            hasNextPage = result.Count > ARModeSceneManager.PAGE_CONTAINE_NUMBER;
         }
         loadComplete(this);
     }

@@ -145,7 +145,7 @@ public class ARModeSecondaryPage : MonoBehaviour
             if (pageContent.medias.Count > index)
             {
                 WebUtils.MediaColumnDetail data = pageContent.medias[index];
-                if (data.fileId == -99999)
+                if (data.fileId == ConstData.LOCAL_FILE_ID)
                 {
                     EntranceInfo info = new EntranceInfo();
                     info.id = data.ossUrl;
@@ -154,7 +154,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                     info.backgroundURL = data.coverUrl;
                     ARModeSceneManager.Instance.showPlanes[completeIndex++].Display(info);
                 }
-                else if (data.fileId == -999999)
+                else if (data.fileId == ConstData.CLOUMN_ID)
                 {
                     EntranceInfo info = new EntranceInfo();
                     info.title = data.name;
@@ -219,7 +219,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                 continue;
             }
             WebUtils.MediaColumnDetail mcd = new WebUtils.MediaColumnDetail();
-            mcd.fileId = -99999;
+            mcd.fileId = ConstData.LOCAL_FILE_ID;
             mcd.coverUrl = "Default";
             mcd.name = Path.GetFileNameWithoutExtension(file);
             mcd.ossUrl = file;
