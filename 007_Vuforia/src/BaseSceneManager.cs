@@ -137,7 +137,7 @@ public abstract class BaseSceneManager : SceneInitialization
         }
         if (bindinPeripheralButton && PlayerManager.Instance.configManager.GetPeripheralUseable() && !string.IsNullOrEmpty(PlayerManager.Instance.selectDeviceRecording.rawMessage))
         {
-            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, "Peripheral Handle Fire", key =>
+            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, ConstData.PERIPHERAL_HANDLE_FIRE, key =>
             {
                 key.Subscribe(state =>
                 {
@@ -147,7 +147,7 @@ public abstract class BaseSceneManager : SceneInitialization
                     }
                 }).AddTo(compositeDisposable);
             });
-            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, "Peripheral Handle Back", key =>
+            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, ConstData.PERIPHERAL_HANDLE_BACK, key =>
             {
                 key.Subscribe(state =>
                 {
@@ -157,7 +157,7 @@ public abstract class BaseSceneManager : SceneInitialization
                     }
                 }).AddTo(compositeDisposable);
             });
-            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, "Peripheral Handle Home Page", key =>
+            PeripheralMain.KeyByHandle(PlayerManager.Instance.selectDeviceRecording.deviceName, ConstData.PERIPHERAL_HANDLE_HOMEPAGE, key =>
             {
                 key.Subscribe(state =>
                 {
