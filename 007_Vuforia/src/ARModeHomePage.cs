@@ -110,29 +110,29 @@ public class ARModeHomePage : MonoBehaviour
 
     private void LoadDefaultEntrace()
     {
-        EntranceInfo infoMoban = new EntranceInfo();
-        infoMoban.id = "9";
-        infoMoban.title = "3D展示";
-        infoMoban.titleE = "3D Display";
-        infoMoban.backgroundURL = "3Dshow";
+        EntranceInfo info3DDisplay = new EntranceInfo();
+        info3DDisplay.id = "9";
+        info3DDisplay.title = "3D展示";
+        info3DDisplay.titleE = "3D Display";
+        info3DDisplay.backgroundURL = "3Dshow";
 
-        EntranceInfo infoChenqing = new EntranceInfo();
-        infoChenqing.id = "7";
-        infoChenqing.title = "美女";
-        infoChenqing.titleE = "Hot Girl";
-        infoChenqing.backgroundURL = "Beauty";
+        EntranceInfo infoBeauty = new EntranceInfo();
+        infoBeauty.id = "7";
+        infoBeauty.title = "美女";
+        infoBeauty.titleE = "Hot Girl";
+        infoBeauty.backgroundURL = "Beauty";
 
-        EntranceInfo infoWenhua = new EntranceInfo();
-        infoWenhua.id = "12";
-        infoWenhua.title = "教育";
-        infoWenhua.titleE = "Education";
-        infoWenhua.backgroundURL = "education";
+        EntranceInfo infoEducation = new EntranceInfo();
+        infoEducation.id = "12";
+        infoEducation.title = "教育";
+        infoEducation.titleE = "Education";
+        infoEducation.backgroundURL = "education";
 
-        EntranceInfo infoDiqu = new EntranceInfo();
-        infoDiqu.id = "8";
-        infoDiqu.title = "创意";
-        infoDiqu.titleE = "Creative";
-        infoDiqu.backgroundURL = "Originality";
+        EntranceInfo infoCreative = new EntranceInfo();
+        infoCreative.id = "8";
+        infoCreative.title = "创意";
+        infoCreative.titleE = "Creative";
+        infoCreative.backgroundURL = "Originality";
 
         EntranceInfo infoOther = new EntranceInfo();
         infoOther.id = "11";
@@ -145,10 +145,10 @@ public class ARModeHomePage : MonoBehaviour
         infoApp.title = "AR应用";
         infoApp.titleE = "AR Application";
         infoApp.backgroundURL = "arapplications";
-        homePageInfos.Add(infoMoban);
-        homePageInfos.Add(infoChenqing);
-        homePageInfos.Add(infoWenhua);
-        homePageInfos.Add(infoDiqu);
+        homePageInfos.Add(info3DDisplay);
+        homePageInfos.Add(infoBeauty);
+        homePageInfos.Add(infoEducation);
+        homePageInfos.Add(infoCreative);
         homePageInfos.Add(infoOther);
         homePageInfos.Add(infoApp);
 
