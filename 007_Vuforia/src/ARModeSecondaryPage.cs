@@ -59,14 +59,14 @@ public class ARModeSecondaryPage : MonoBehaviour
     public List<WebUtils.MediaColumnDetail> GetLocalPageMedias(int pageIndex)
     {
         UpdateLocalFile();
-        List<WebUtils.MediaColumnDetail> temp = new List<WebUtils.MediaColumnDetail>();
+        List<WebUtils.MediaColumnDetail> medias = new List<WebUtils.MediaColumnDetail>();
         List<WebUtils.MediaColumnDetail> localDatas = localMedias.Values.ToList();
         int filterStartIndex = pageIndex * ARModeSceneManager.PAGE_CONTAINE_NUMBER;
         for (int i = filterStartIndex; i < localDatas.Count; i++)
         {
-            temp.Add(localDatas[i]);
+            medias.Add(localDatas[i]);
         }
-        return temp;
+        return medias;
     }
 
 
@@ -135,13 +135,11 @@ public class ARModeSecondaryPage : MonoBehaviour
         ARModeSceneManager.Instance.LoadCoverPictureDisposable();
         detailDisposable.ForEach(__ => __.Dispose());
         detailDisposable.Clear();
-        ARModeSceneManager.Instance.showPlanes.ForEach(___ => ___.Visible(false));
+        ARModeSceneManager.Instance.showPlanes.ForEach(__ => __.Visible(false));
         int index = 0;
         int completeIndex = 0;
-        bool dataCompleteHasCallback = false;
         do
         {
-            dataCompleteHasCallback = false;
             if (pageContent.medias.Count > index)
             {
                 WebUtils.MediaColumnDetail data = pageContent.medias[index];
@@ -177,8 +175,7 @@ public class ARModeSecondaryPage : MonoBehaviour
                     }));
                 }
             }
-            dataCompleteHasCallback = ++index < ARModeSceneManager.PAGE_CONTAINE_NUMBER;
-        } while (dataCompleteHasCallback);
+        } while (++index < ARModeSceneManager.PAGE_CONTAINE_NUMBER);
     }
 
     private void DetailDisposable()
