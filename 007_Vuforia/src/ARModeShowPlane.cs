@@ -235,9 +235,9 @@ public class ARModeShowPlane : MonoBehaviour
 
     private void PlayIconActive(bool active)
     {
-        bool notPC = PlayerManager.Instance.peripheralManager.padInteractable.Value;
-        bool notTracking = PlayerManager.Instance.cursorManager.isTracking.Value;
-        playIcon.SetActive(!notPC && !notTracking && active);
+        bool isPadInteractable = PlayerManager.Instance.peripheralManager.padInteractable.Value;
+        bool isTracking = PlayerManager.Instance.cursorManager.isTracking.Value;
+        playIcon.SetActive(!isPadInteractable && !isTracking && active);
     }
 
     private void SetPlayIconMessage(string key)
