@@ -91,7 +91,7 @@ public class ARModePageManager : MonoBehaviour
         {
             flipButtonRelease.Dispose();
         }
-        flipButtonRelease = Observable.FromMicroCoroutine(IReleaseFileButton).Subscribe();
+        flipButtonRelease = Observable.FromMicroCoroutine(IReleaseFlipButton).Subscribe();
     }
 
     public void OnFocusFlipButton()
@@ -210,7 +210,7 @@ public class ARModePageManager : MonoBehaviour
         InvokeRepeating("CheckProgressValue", DELAY_FLIP_TIME, 2);
     }
 
-    private IEnumerator IReleaseFileButton()
+    private IEnumerator IReleaseFlipButton()
     {
         while (!Mathf.Approximately(virtualFlipButton.localPosition.x, 0))
         {
