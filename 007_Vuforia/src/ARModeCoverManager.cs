@@ -112,8 +112,8 @@ public class ARModeCoverManager : MonoBehaviour
             return;
         }
         string json = File.ReadAllText(coverMapPath);
-        Dictionary<string, string> temp = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
-        foreach (var pair in temp)
+        Dictionary<string, string> savedMap = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
+        foreach (var pair in savedMap)
         {
             coverMap.Add(pair.Key, pair.Value);
         }
