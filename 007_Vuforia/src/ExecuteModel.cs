@@ -224,12 +224,12 @@ public class HandleExecuteModelRotate : ExecuteModelRotateBase
             else if (tempTouch1.phase == TouchPhase.Moved || tempTouch2.phase == TouchPhase.Moved)
             {
                 Vector2 normalizedTouches = (tempTouch1.position - tempTouch2.position).normalized;
-                float rothate_angle = Vector2.Angle(normalizedTouches, vectorUp);
-                if (touchRotateLastAngle != null && rothate_angle != touchRotateLastAngle)
+                float rotateAngle = Vector2.Angle(normalizedTouches, vectorUp);
+                if (touchRotateLastAngle != null && rotateAngle != touchRotateLastAngle)
                 {
-                    m_executeTarget.Rotate(-1 * Mathf.Sign(normalizedTouches.x) * PlayerManager.Instance.FacingDirection(), (rothate_angle - touchRotateLastAngle.Value) * TOUCH_ROTATE_SENSITIVITY * 2, Space.World);
+                    m_executeTarget.Rotate(-1 * Mathf.Sign(normalizedTouches.x) * PlayerManager.Instance.FacingDirection(), (rotateAngle - touchRotateLastAngle.Value) * TOUCH_ROTATE_SENSITIVITY * 2, Space.World);
                 }
-                touchRotateLastAngle = rothate_angle;
+                touchRotateLastAngle = rotateAngle;
             }
         }
     }
@@ -365,16 +365,16 @@ public class HandleExecuteModelSelect : ExecuteModelSelectBase
             {
                 if (Vector2.Distance(tempTouch.position, selectStartTouchPoint) < TOUCH_CLICK_RADIUS && Helper.Raycast(Camera.main.ScreenPointToRay(tempTouch.position), out selectTargetRayInfo))
                 {
-                    GameObject gameObject = selectTargetRayInfo.collider ? selectTargetRayInfo.collider.gameObject : null;
-                    if (!gameObject && !selectTempTarget && currentSelectTarget)
+                    GameObject hitObject = selectTargetRayInfo.collider ? selectTargetRayInfo.collider.gameObject : null;
+                    if (!hitObject && !selectTempTarget && currentSelectTarget)
                     {
                         currentSelectTarget = null;
                         selectTarget.Value = null;
                     }
-                    else if (gameObject && selectTempTarget && gameObject == selectTempTarget)
+                    else if (hitObject && selectTempTarget && hitObject == selectTempTarget)
                     {
-                        currentSelectTarget = gameObject;
-                        selectTarget.Value = gameObject;
+                        currentSelectTarget = hitObject;
+                        selectTarget.Value = hitObject;
                     }
                 }
             }
