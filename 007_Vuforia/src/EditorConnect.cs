@@ -197,7 +197,6 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
     /// <returns>对应文件路径</returns>
     public string internal_GetMediaInfo()
     {
-        string fileName = "a.hrpackage";
         switch (editorLoadInfo.loadMediaType)
         {
             case LoadMediaType.Local:
@@ -272,31 +271,29 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             {
                 downloadDetails[fileId].Dispose();
             }
-            var date = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
+            var detailLoad = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
             {
             if (fileInformations.ContainsKey(fileId))
             {
                 if (fileInformations[fileId].PackageExist())
                 {
                     #region 版本检测
-                    int currentVersion = -1;
-                    currentVersion = detail.versionAndroid;
+                    int currentVersion = detail.versionAndroid;
                     int updateState = VersionUtils.CompareVersion(fileInformations[fileId].fileVersion, currentVersion) ? 1 : 0;
-                    string pp = string.Empty;
+                    string packagePath = string.Empty;
                     if (updateState == 0)
                     {
-                        pp = fileInformations[fileId].packagePath;
+                        packagePath = fileInformations[fileId].packagePath;
                     }
                     else if (updateState == 1)
                     {
-                        int updateAuto = -1;
-                        updateAuto = detail.needUpdateAndroid;
+                        int updateAuto = detail.needUpdateAndroid;
                         if (updateAuto == 1)
                         {
                             updateState = 2;
                         }
                     }
-                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, updateState, pp);
+                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, updateState, packagePath);
                     #endregion
                 }
                 else
@@ -308,8 +305,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             {
                 PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 2, string.Empty);
                 #region 添加文件
-                int currentVersion = -1;
-                currentVersion = detail.versionAndroid;
+                int currentVersion = detail.versionAndroid;
                 fileInformations.Add(fileId, new EditorFileInformation
                 {
                     fileId = fileId,
@@ -321,11 +317,11 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         });
             if (!downloadDetails.ContainsKey(fileId))
             {
-                downloadDetails.Add(fileId, date);
+                downloadDetails.Add(fileId, detailLoad);
             }
             else
             {
-                downloadDetails[fileId] = date;
+                downloadDetails[fileId] = detailLoad;
             }
         }
     }
@@ -353,20 +349,19 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             {
                 downloadDetails[fileId].Dispose();
             }
-            var date = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
+            var detailLoad = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
             {
                 EditorFileDownload file = new EditorFileDownload();
                 file.fileId = fileId;
                 file.fileName = detail.name;
                 file.fileVersion = detail.versionAndroid;
-                string URL = string.Empty;
-                URL = detail.ossUrl;
+                string URL = detail.ossUrl;
                 string URLFileName = URL.Substring(URL.LastIndexOf('/') + 1);
                 file.filePath = PathData.downloadModelRootPath + URLFileName;
                 Observable.FromMicroCoroutine(() => { return IDownloadFile(URL, file); }).Subscribe();
                 fileDownloading.Add(fileId, file);
             });
-            downloadDetails[fileId] = date;
+            downloadDetails[fileId] = detailLoad;
         }
     }
     /// <summary>
