@@ -420,7 +420,7 @@ public class ConnectManager : MonoBehaviour {
             WebUtils.MediaDetail mediaDetail = null;
             bool answered = false;
 
-            var post = PlayerManager.Instance.webDataManager.LoadMediaDetail(mediaInfo.fildID, (WebUtils.MediaDetail data) =>
+            PlayerManager.Instance.webDataManager.LoadMediaDetail(mediaInfo.fildID, (WebUtils.MediaDetail data) =>
             {
                 mediaDetail = data;
                 answered = true;
