@@ -19,25 +19,25 @@ public class ARModePageController {
 
     public void LoadPage(int pageIndex, Action<ARModePageContent> loadComplete)
     {
-        string name = GetPageContentKey(pageIndex);
+        string key = GetPageContentKey(pageIndex);
         if(ContainPage(pageIndex))
         {
-            switch (pageContents[name].pageMessage)
+            switch (pageContents[key].pageMessage)
             {
                 case ARModePageContent.PageMessage.ReachFirst:
                 case ARModePageContent.PageMessage.LoadComplete:
-                    loadComplete(pageContents[name]);
+                    loadComplete(pageContents[key]);
                     break;
                 case ARModePageContent.PageMessage.NONE:
                 case ARModePageContent.PageMessage.ReachEnd:
-                    pageContents[name].LoadPage(loadComplete);
+                    pageContents[key].LoadPage(loadComplete);
                     break;
             }
         }
         else
         {
             ARModePageContent pageContent = new ARModePageContent(pageEntrance, pageIndex);
-            pageContents.Add(name, pageContent);
+            pageContents.Add(key, pageContent);
             pageContent.LoadPage(loadComplete);
         }
     }
