@@ -197,7 +197,6 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
     /// <returns>对应文件路径</returns>
     public string internal_GetMediaInfo()
     {
-        string fileName = "a.hrpackage";
         switch (editorLoadInfo.loadMediaType)
         {
             case LoadMediaType.Local:
@@ -264,7 +263,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
     {
         if (fileDownloading.ContainsKey(fileId) && fileDownloading[fileId].progress < 1)
         {
-            PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 3, string.Empty);
+            PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 3, string.Empty);
         }
         else
         {
@@ -272,44 +271,41 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             {
                 downloadDetails[fileId].Dispose();
             }
-            var date = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
+            var detailLoad = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
             {
             if (fileInformations.ContainsKey(fileId))
             {
                 if (fileInformations[fileId].PackageExist())
                 {
                     #region 版本检测
-                    int currentVersion = -1;
-                    currentVersion = detail.versionAndroid;
+                    int currentVersion = detail.versionAndroid;
                     int updateState = VersionUtils.CompareVersion(fileInformations[fileId].fileVersion, currentVersion) ? 1 : 0;
-                    string pp = string.Empty;
+                    string packagePath = string.Empty;
                     if (updateState == 0)
                     {
-                        pp = fileInformations[fileId].packagePath;
+                        packagePath = fileInformations[fileId].packagePath;
                     }
                     else if (updateState == 1)
                     {
-                        int updateAuto = -1;
-                        updateAuto = detail.needUpdateAndroid;
+                        int updateAuto = detail.needUpdateAndroid;
                         if (updateAuto == 1)
                         {
                             updateState = 2;
                         }
                     }
-                    PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, updateState, pp);
+                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, updateState, packagePath);
                     #endregion
                 }
                 else
                 {
-                    PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 4, string.Empty);
+                    PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 4, string.Empty);
                 }
             }
             else
             {
-                PlayerManager.Instance.connectManager.InvokeInternal("File State Command", fileId, 2, string.Empty);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_STATE_COMMAND, fileId, 2, string.Empty);
                 #region 添加文件
-                int currentVersion = -1;
-                currentVersion = detail.versionAndroid;
+                int currentVersion = detail.versionAndroid;
                 fileInformations.Add(fileId, new EditorFileInformation
                 {
                     fileId = fileId,
@@ -321,11 +317,11 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         });
             if (!downloadDetails.ContainsKey(fileId))
             {
-                downloadDetails.Add(fileId, date);
+                downloadDetails.Add(fileId, detailLoad);
             }
             else
             {
-                downloadDetails[fileId] = date;
+                downloadDetails[fileId] = detailLoad;
             }
         }
     }
@@ -339,12 +335,12 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             if (fileDownloading[fileId].progress < 1)
             {
                 Debug.LogFormat("\"{0}\"正在更新...{1}", fileDownloading[fileId].fileName, fileDownloading[fileId].progress);
-                PlayerManager.Instance.connectManager.InvokeInternal("File Progress Command", fileId, fileDownloading[fileId].progress);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_PROGRESS_COMMAND, fileId, fileDownloading[fileId].progress);
             }
             else
             {
                 Debug.LogFormat("\"{0}\"更新完成", fileDownloading[fileId].fileName);
-                PlayerManager.Instance.connectManager.InvokeInternal("File Complete Command", fileId, fileDownloading[fileId].filePath);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_COMPLETE_COMMAND, fileId, fileDownloading[fileId].filePath);
             }
         }
         else
@@ -353,20 +349,19 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             {
                 downloadDetails[fileId].Dispose();
             }
-            var date = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
+            var detailLoad = PlayerManager.Instance.webDataManager.LoadMediaDetail(fileId, (detail) =>
             {
                 EditorFileDownload file = new EditorFileDownload();
                 file.fileId = fileId;
                 file.fileName = detail.name;
                 file.fileVersion = detail.versionAndroid;
-                string URL = string.Empty;
-                URL = detail.ossUrl;
+                string URL = detail.ossUrl;
                 string URLFileName = URL.Substring(URL.LastIndexOf('/') + 1);
                 file.filePath = PathData.downloadModelRootPath + URLFileName;
                 Observable.FromMicroCoroutine(() => { return IDownloadFile(URL, file); }).Subscribe();
                 fileDownloading.Add(fileId, file);
             });
-            downloadDetails[fileId] = date;
+            downloadDetails[fileId] = detailLoad;
         }
     }
     /// <summary>
@@ -631,7 +626,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
             set
             {
                 m_progress = value;
-                PlayerManager.Instance.connectManager.InvokeInternal("File Progress Command", fileId, value);
+                PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_PROGRESS_COMMAND, fileId, value);
             }
         }
         /// <summary>
@@ -646,7 +641,7 @@ public class EditorConnect : MonoBehaviour, ISceneController, ILoadInformation, 
         public void Complete()
         {
             progress = 1;
-            PlayerManager.Instance.connectManager.InvokeInternal("File Complete Command", fileId, filePath);
+            PlayerManager.Instance.connectManager.InvokeInternal(ConnectManager.FILE_COMPLETE_COMMAND, fileId, filePath);
         }
         /// <summary>
         /// 错误
