@@ -36,13 +36,13 @@ public class HRPackageInformation
         // "OBJ"; the extension is the text after the last dot, so "chair.v2.obj" is an OBJ too. A
         // name without a dot, or an extension that is not in ModelSourceExtension, makes Enum.Parse
         // throw.
-        string temp = URL.Substring (URL.LastIndexOf ('/') + 1);
-        string[] strs = temp.Split ('.');
-        Name = strs[0];
-        extension = (ModelSourceExtension) Enum.Parse (typeof (ModelSourceExtension), strs[strs.Length - 1].ToUpper ());
+        string fileName = URL.Substring (URL.LastIndexOf ('/') + 1);
+        string[] nameParts = fileName.Split ('.');
+        Name = nameParts[0];
+        extension = (ModelSourceExtension) Enum.Parse (typeof (ModelSourceExtension), nameParts[nameParts.Length - 1].ToUpper ());
         // Local media use the URL as it is. Other media get a file under the download Models
         // folder, and reading that path creates the folder if it is missing.
-        FullName = loadMediaType == LoadMediaType.Local?URL:PathData.downloadModelRootPath + temp;
+        FullName = loadMediaType == LoadMediaType.Local?URL:PathData.downloadModelRootPath + fileName;
     }
     #endregion
 }
