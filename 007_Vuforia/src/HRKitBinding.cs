@@ -32,8 +32,8 @@ public class HRKitBinding {
         // current controller's camera.
         ExtensionUI().ForEach(__ =>
         {
-            var c = __.GetComponent<WorldspaceCanvasAdaptation>();
-            c.Init(PlayerManager.Instance.GetCurrentController().uiCamera[0]);
+            var canvasAdaptation = __.GetComponent<WorldspaceCanvasAdaptation>();
+            canvasAdaptation.Init(PlayerManager.Instance.GetCurrentController().uiCamera[0]);
         });
     }
 
@@ -65,10 +65,10 @@ public class HRKitBinding {
             return;
         }
         // HRGraphicRaycast is added at most once per target.
-        var m_graphicRaycast = target.GetComponent<HRGraphicRaycast>();
-        if (!m_graphicRaycast)
+        var graphicRaycast = target.GetComponent<HRGraphicRaycast>();
+        if (!graphicRaycast)
         {
-            m_graphicRaycast = target.AddComponent<HRGraphicRaycast>();
+            graphicRaycast = target.AddComponent<HRGraphicRaycast>();
         }
 
         if (adaptation)
