@@ -32,34 +32,34 @@ public class HeadExecuteModelSelect : ExecuteModelSelectBase
                 select && 
                 select.layer != 5)
             {
-                var _Button = select.GetComponent(typeof(SupperButton)) as SupperButton;
+                var button = select.GetComponent(typeof(SupperButton)) as SupperButton;
                 if (VRImportModelSceneManager.Instance.selectTarget == select.transform.parent)
                 {
-                    if (_Button)
+                    if (button)
                     {
-                        _Button.enabled = false;
+                        button.enabled = false;
                     }
                     return;
                 }
-                if (!_Button)
+                if (!button)
                 {
-                    _Button = select.AddComponent<SupperButton>();
+                    button = select.AddComponent<SupperButton>();
                 }
 
-                if (!_Button.enabled)
+                if (!button.enabled)
                 {
-                    _Button.enabled = true;
+                    button.enabled = true;
                 }
 
                 if (!fillCallbackObject.Contains(select))
                 {
-                    if (_Button.fillTime == 0)
+                    if (button.fillTime == 0)
                     {
-                        _Button.fillTime = 1.5f;
+                        button.fillTime = 1.5f;
                     }
-                    _Button.onComplete += () =>
+                    button.onComplete += () =>
                     {
-                        _Button.enabled = false;
+                        button.enabled = false;
                         selectTarget.Value = select.transform.gameObject;
 
                     };
