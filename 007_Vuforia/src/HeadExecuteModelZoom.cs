@@ -69,9 +69,9 @@ public class HeadExecuteModelZoom : ExecuteModelZoomBase
     public override void Init()
     {
         base.Init();
-        zoomEnabledDisposable = m_zoomEnabled.Subscribe(enalbed =>
+        zoomEnabledDisposable = m_zoomEnabled.Subscribe(enabled =>
         {
-            if (enalbed)
+            if (enabled)
             {
                 return;
             }
