@@ -34,8 +34,7 @@ public class IOSConfig : MonoBehaviour, IPlayerConfig
     public bool internal_GetARUseable ()
     {
         // GetARUseable here is the native import, not the interface method.
-        bool result = GetARUseable () == 0 ? false : true;
-        return result;
+        return GetARUseable () == 0 ? false : true;
     }
 
     /// <summary> 设置AR识别开启状态 </summary>
@@ -49,8 +48,7 @@ public class IOSConfig : MonoBehaviour, IPlayerConfig
     /// <returns>The internal get language.</returns>
     public int internal_GetLanguageType ()
     {
-        int result = GetLanguage ();
-        return result;
+        return GetLanguage ();
     }
 
     /// <summary> 设置配件可用 </summary>
@@ -64,8 +62,7 @@ public class IOSConfig : MonoBehaviour, IPlayerConfig
     /// <returns><c>true</c>, if internal get peripheral useable was gotten, <c>false</c> otherwise.</returns>
     public bool internal_GetPeripheralUseable ()
     {
-        bool result = GetPeripheralUseable () == 0 ? false : true;
-        return result;
+        return GetPeripheralUseable () == 0 ? false : true;
     }
     #endregion
 }
