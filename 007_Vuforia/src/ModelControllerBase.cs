@@ -7,7 +7,7 @@ public abstract class ModelControllerBase : IModelController
     protected IExecuteModelTranslate m_modelTranslate;
     protected IExecuteModelZoom m_modelZoom;
     protected Transform m_target;
-    protected bool m_hasInitail = false;
+    protected bool m_hasInitial = false;
 
     public IExecuteModelRotate modelRotate
     {
@@ -53,13 +53,13 @@ public abstract class ModelControllerBase : IModelController
     {
         get
         {
-            return m_hasInitail;
+            return m_hasInitial;
         }
     }
 
     public virtual void Init()
     {
-        m_hasInitail = true;
+        m_hasInitial = true;
 
         m_modelRotate.Init();
         m_modelSelect.Init();
@@ -69,7 +69,7 @@ public abstract class ModelControllerBase : IModelController
 
     public virtual void Deinit()
     {
-        m_hasInitail = false;
+        m_hasInitial = false;
 
         m_modelRotate.Deinit();
         m_modelSelect.Deinit();
