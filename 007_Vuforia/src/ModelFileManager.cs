@@ -247,8 +247,8 @@ public class ModelFileManager : MonoBehaviour
     }
     void ReadAssetbundlePackageInfo()
     {
-        string str = File.ReadAllText(modelRootPath + "SourceAssetbundleInfo.json", Encoding.UTF8);
-        assetBundlePackageInfo = JsonUtility.FromJson<HRAssetbundlePackageInfo>(str);
+        string json = File.ReadAllText(modelRootPath + "SourceAssetbundleInfo.json", Encoding.UTF8);
+        assetBundlePackageInfo = JsonUtility.FromJson<HRAssetbundlePackageInfo>(json);
     }
     private void DecompressionComplete()
     {
