@@ -98,9 +98,9 @@ public class MultipleHeadPlayerController : PlayerController
         // A usable pad selects NoInteractable, otherwise Spot is used. Each value is also
         // published under the HR_Controller_Type key.
         padInteractableDisposable = PlayerManager.Instance.peripheralManager.padInteractable.Subscribe (
-            (useabled) =>
+            (interactable) =>
             {
-                actualControllerType.Value = useabled ? PlayerControllerType.NoInteractable : PlayerControllerType.Spot;
+                actualControllerType.Value = interactable ? PlayerControllerType.NoInteractable : PlayerControllerType.Spot;
                     PlayerInvoke.Invoke ("HR_Controller_Type", actualControllerType.Value);
             });
     }
