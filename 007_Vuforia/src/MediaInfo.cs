@@ -58,8 +58,7 @@ public class MediaInfo
 
     public override string ToString ()
     {
-        string report = string.Empty;
-        report = "方式 : " + loadMediaType.ToString () + "\n" +
+        string report = "方式 : " + loadMediaType.ToString () + "\n" +
             "文件 : " + fildID + "\n" +
             "位置 : " + url + "\n" +
             "类型 : " + mediaType + "\n";
