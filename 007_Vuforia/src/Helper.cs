@@ -582,11 +582,11 @@ public class Helper
     {
         // Every piece must parse, so an empty piece such as in "1,,2", or any non-numeric text,
         // makes int.Parse throw a FormatException.
-        string[] array = input.Split(separator);
-        int[] intArray = new int[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        string[] parts = input.Split(separator);
+        int[] intArray = new int[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
         {
-            intArray[i] = int.Parse(array[i]);
+            intArray[i] = int.Parse(parts[i]);
         }
         return intArray;
     }
@@ -598,11 +598,11 @@ public class Helper
     {
         // float.Parse uses the current culture, so the expected decimal separator depends on the
         // device locale.
-        string[] array = input.Split(separator);
-        float[] floatArray = new float[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        string[] parts = input.Split(separator);
+        float[] floatArray = new float[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
         {
-            floatArray[i] = float.Parse(array[i]);
+            floatArray[i] = float.Parse(parts[i]);
         }
         return floatArray;
     }
@@ -777,9 +777,9 @@ public class Helper
         Vector2 originPoint = Vector2.zero;
         // The int overload of Random.Range is chosen here, so the angle is a whole degree from 0
         // to 359 and only 360 directions are possible.
-        float o = UnityEngine.Random.Range(0, 360);
-        originPoint.x = Mathf.Cos(o * Mathf.PI / 180);
-        originPoint.y = Mathf.Sin(o * Mathf.PI / 180);
+        float angle = UnityEngine.Random.Range(0, 360);
+        originPoint.x = Mathf.Cos(angle * Mathf.PI / 180);
+        originPoint.y = Mathf.Sin(angle * Mathf.PI / 180);
         return originPoint;
     }
 
@@ -828,8 +828,8 @@ public class Helper
         // Cross(from, axis) marks one side of from around the axis, and to is tested for being
         // nearer that side or its opposite.
         Vector3 direction = Vector3.Cross(from, axis);
-        Vector3 direction2 = -direction;
-        bool goodDirection = Vector3.Angle(direction, to) < Vector3.Angle(direction2, to);
+        Vector3 oppositeDirection = -direction;
+        bool goodDirection = Vector3.Angle(direction, to) < Vector3.Angle(oppositeDirection, to);
         var result = Vector3.Angle(from, to);
         // Maps the unsigned 0 to 180 angle onto 0 to 360. Example: from (1,0,0) and axis (0,1,0)
         // give a side of (0,0,1), so to (0,0,1) returns 90 and to (0,0,-1) returns 270.
@@ -844,11 +844,11 @@ public class Helper
     public static bool VectorSide(Vector3 from, Vector3 to, Vector3 axis)
     {
         Vector3 direction = Vector3.Cross(from, axis);
-        Vector3 direction2 = -direction;
+        Vector3 oppositeDirection = -direction;
 
         // Same side test as Angle: true when to lies closer to Cross(from, axis) than to its
         // opposite.
-        return Vector3.Angle(direction, to) < Vector3.Angle(direction2, to);
+        return Vector3.Angle(direction, to) < Vector3.Angle(oppositeDirection, to);
     }
 
     /// <summary>
@@ -863,10 +863,10 @@ public class Helper
 
         // fieldOfView is the vertical angle, so half of it in radians gives the half-height
         // through the tangent below.
-        float fortyfiveDegree = Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad;
+        float halfFieldOfView = Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad;
         float aspectRatio = Camera.main.aspect;
 
-        float halfHeight = distance * Mathf.Tan(fortyfiveDegree);
+        float halfHeight = distance * Mathf.Tan(halfFieldOfView);
         // Example: a 90 degree field of view, distance 1 and aspect 2 give halfHeight 1 and
         // halfWidth 2.
         float halfWidth = halfHeight * aspectRatio;
@@ -926,16 +926,16 @@ public class Helper
     public static float CalculateOrthographicSize(Camera camera, Canvas canvas)
     {
         float orthographicSize = 0f;
-        float _height = Screen.height / 2f;
-        float _pixelToUnit = 100f;
+        float halfScreenHeight = Screen.height / 2f;
+        float pixelsPerUnit = 100f;
         // Assumes 100 pixels per unit. Example: at 1920×1080 with aspect ≈ 1.778, 540 / 100 ×
         // 1.778 ≈ 9.6.
-        orthographicSize = (_height / _pixelToUnit) * camera.aspect;
+        orthographicSize = (halfScreenHeight / pixelsPerUnit) * camera.aspect;
         RectTransform rt = canvas.GetComponent<RectTransform>();
         // Besides computing the size, the method resizes the canvas to screen pixels and scales it
         // by aspect/100, so it changes both the canvas and the camera.
         rt.sizeDelta = new Vector2(Screen.width, Screen.height);
-        rt.localScale = new Vector3(camera.aspect / _pixelToUnit, camera.aspect / _pixelToUnit, 1);
+        rt.localScale = new Vector3(camera.aspect / pixelsPerUnit, camera.aspect / pixelsPerUnit, 1);
         // Moves the canvas one unit forward along its parent's z so it sits in front of the camera
         // origin.
         rt.anchoredPosition3D = Vector3.forward * 1;
