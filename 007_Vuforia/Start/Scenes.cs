@@ -19,8 +19,8 @@ namespace HRPlayer.Start
         {
             SceneManager.RegisterSceneBuilder(PlayerManager.MEDIA_JUMPER, MediaJumper);
             SceneManager.RegisterSceneBuilder(PlayerManager.CALIBRATION_SCENE, CalibrationScene);
-            SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDE0, VRVideo);
-            SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDE0_360, VRVideo360);
+            SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDEO, VRVideo);
+            SceneManager.RegisterSceneBuilder(PlayerManager.VR_VIDEO_360, VRVideo360);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_BASE, VRModelBase);
             SceneManager.RegisterSceneBuilder(PlayerManager.VR_MODEL_HRPACKAGE_MODEL, VRModelHRPackageModel);
             SceneManager.RegisterSceneBuilder(PlayerManager.AR_SETTING, ARSetting);

@@ -19,8 +19,8 @@ public class PlayerManager : MonoBehaviour
     public const string START_SCENE = "Start Scene";
     public const string VR_MODEL_BASE = "VR Model Base";
     public const string VR_MODEL_HRPACKAGE_MODEL = "VR Model HRPackage Model";
-    public const string VR_VIDE0 = "VR Video";
-    public const string VR_VIDE0_360 = "VR Video 360";
+    public const string VR_VIDEO = "VR Video";
+    public const string VR_VIDEO_360 = "VR Video 360";
 
     public PlayerInfo playerInfo;
     /// <summary>
@@ -272,8 +272,8 @@ public class PlayerManager : MonoBehaviour
         switchSceneManager.RegisterScene(START_SCENE);
         switchSceneManager.RegisterScene(VR_MODEL_BASE);
         switchSceneManager.RegisterScene(VR_MODEL_HRPACKAGE_MODEL);
-        switchSceneManager.RegisterScene(VR_VIDE0);
-        switchSceneManager.RegisterScene(VR_VIDE0_360);
+        switchSceneManager.RegisterScene(VR_VIDEO);
+        switchSceneManager.RegisterScene(VR_VIDEO_360);
         //AR事件监听 光标追踪
         cursorManager.isTracking.Where(__ => entranceScene.Value && CanUsingAR()).Subscribe(__ =>
         {
