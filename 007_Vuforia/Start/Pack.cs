@@ -6,7 +6,7 @@ namespace HRPlayer.Start
     public static partial class Program
     {
         // Makes an .hrpackage from a package source folder: the folder zipped, the archive comment its
-        // PackageComment.json encoded as HRPackageUtils decodes it (design.md "HR packages").
+        // PackageComment.json encoded as HRPackageUtils decodes it.
         public static void Pack(string folder, string file)
         {
             var comment = HRPackageUtils.EncodePackageComment(File.ReadAllText(Path.Combine(folder, "PackageComment.json")));
