@@ -164,16 +164,16 @@ public class PeripheralManager : MonoBehaviour
         buttons.Add(key8);
         buttons.Add(key9);
         buttons.Add(key10);
-        key1.Subscribe((Action<int>)((int state) => { if (state == 1) if (key1Event != null) key1Event(); }));
-        key2.Subscribe((Action<int>)((int state) => { if (state == 1) if (key2Event != null) key2Event(); }));
-        key3.Subscribe((Action<int>)((int state) => { if (state == 1) if (key3Event != null) key3Event(); }));
-        key4.Subscribe((Action<int>)((int state) => { if (state == 1) if (key4Event != null) key4Event(); }));
-        key5.Subscribe((Action<int>)((int state) => { if (state == 1) if (key5Event != null) key5Event(); }));
-        key6.Subscribe((Action<int>)((int state) => { if (state == 1) if (key6Event != null) key6Event(); }));
-        key7.Subscribe((Action<int>)((int state) => { if (state == 1) if (key7Event != null) key7Event(); }));
-        key8.Subscribe((Action<int>)((int state) => { if (state == 1) if (key8Event != null) key8Event(); }));
-        key9.Subscribe((Action<int>)((int state) => { if (state == 1) if (key9Event != null) key9Event(); }));
-        key10.Subscribe((Action<int>)((int state) => { if (state == 1) if (key10Event != null) key10Event(); }));
+        key1.Subscribe((int state) => { if (state == 1) if (key1Event != null) key1Event(); });
+        key2.Subscribe((int state) => { if (state == 1) if (key2Event != null) key2Event(); });
+        key3.Subscribe((int state) => { if (state == 1) if (key3Event != null) key3Event(); });
+        key4.Subscribe((int state) => { if (state == 1) if (key4Event != null) key4Event(); });
+        key5.Subscribe((int state) => { if (state == 1) if (key5Event != null) key5Event(); });
+        key6.Subscribe((int state) => { if (state == 1) if (key6Event != null) key6Event(); });
+        key7.Subscribe((int state) => { if (state == 1) if (key7Event != null) key7Event(); });
+        key8.Subscribe((int state) => { if (state == 1) if (key8Event != null) key8Event(); });
+        key9.Subscribe((int state) => { if (state == 1) if (key9Event != null) key9Event(); });
+        key10.Subscribe((int state) => { if (state == 1) if (key10Event != null) key10Event(); });
 
         directionValue.Subscribe(InputDirectinStateChange);
 
