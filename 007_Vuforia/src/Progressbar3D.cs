@@ -27,54 +27,54 @@ public class Progressbar3D : MonoBehaviour
     public void OnHover(PointerEventData eventData)
     {
         UpdatePosition();
-        var temp = Vector3.Project(eventData.pointerCurrentRaycast.worldPosition-endPoint1Position,
+        var projection = Vector3.Project(eventData.pointerCurrentRaycast.worldPosition-endPoint1Position,
             point1To2Direction);
-        float angle = 0f;
-        if (Vector3.Angle(temp, point1To2Direction)>90)
+        float ratio = 0f;
+        if (Vector3.Angle(projection, point1To2Direction)>90)
         {
-            angle = 0;
+            ratio = 0;
         }
         else
         {
-            angle = Clamp01(temp.magnitude / point1To2Distance);
+            ratio = Clamp01(projection.magnitude / point1To2Distance);
         }
-        value.Value = angle;
-        SetDotPosition(angle);
+        value.Value = ratio;
+        SetDotPosition(ratio);
     }
 
     public void OnHover(Vector3 position)
     {
         UpdatePosition();
-        var temp = Vector3.Project(position - endPoint1Position,
+        var projection = Vector3.Project(position - endPoint1Position,
             point1To2Direction);
-        float angle = 0f;
-        if (Vector3.Angle(temp, point1To2Direction) > 90)
+        float ratio = 0f;
+        if (Vector3.Angle(projection, point1To2Direction) > 90)
         {
-            angle = 0;
+            ratio = 0;
         }
         else
         {
-            angle = Clamp01(temp.magnitude / point1To2Distance);
+            ratio = Clamp01(projection.magnitude / point1To2Distance);
         }
-        value.Value = angle;
-        SetDotPosition(angle);
+        value.Value = ratio;
+        SetDotPosition(ratio);
     }
 
     public float CalculateProgress(Vector3 position)
     {
         UpdatePosition();
-        var temp = Vector3.Project(position - endPoint1Position,
+        var projection = Vector3.Project(position - endPoint1Position,
             point1To2Direction);
-        float angle = 0f;
-        if (Vector3.Angle(temp, point1To2Direction) > 90)
+        float ratio = 0f;
+        if (Vector3.Angle(projection, point1To2Direction) > 90)
         {
-            angle = 0;
+            ratio = 0;
         }
         else
         {
-            angle = Clamp01(temp.magnitude / point1To2Distance);
+            ratio = Clamp01(projection.magnitude / point1To2Distance);
         }
-        return angle;
+        return ratio;
     }
 
     public void SetProgress(float progress)
