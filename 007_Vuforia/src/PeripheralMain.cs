@@ -303,16 +303,16 @@ public static class PeripheralMain
                         if (!actions.ContainsKey(device.deviceName))
                         {
                             Debug.LogFormat("key: \"{0}\" 命令: \"{1}\" State: \"{2}\"", buttonIndex, cmd.commandMessage, state == 0 ? "Down" : "Up");
-                            var pdt = new PeripheralButtonTarget(buttonState, state) { handle = key.handle };
-                            var sdic = new Dictionary<string, IPeripheralTarget>();
-                            sdic.Add(cmd.commandMessage, pdt);
-                            actions.Add(device.deviceName, sdic);
+                            var buttonTarget = new PeripheralButtonTarget(buttonState, state) { handle = key.handle };
+                            var deviceActions = new Dictionary<string, IPeripheralTarget>();
+                            deviceActions.Add(cmd.commandMessage, buttonTarget);
+                            actions.Add(device.deviceName, deviceActions);
                         }
                         else if (!actions[device.deviceName].ContainsKey(cmd.commandMessage))
                         {
                             Debug.LogFormat("key: \"{0}\" 命令: \"{1}\" State: \"{2}\"", buttonIndex, cmd.commandMessage, state == 0 ? "Down" : "Up");
-                            var pdt = new PeripheralButtonTarget(buttonState, state) { handle = key.handle };
-                            actions[device.deviceName].Add(cmd.commandMessage, pdt);
+                            var buttonTarget = new PeripheralButtonTarget(buttonState, state) { handle = key.handle };
+                            actions[device.deviceName].Add(cmd.commandMessage, buttonTarget);
                         }
                         else
                         {
@@ -330,10 +330,10 @@ public static class PeripheralMain
                             padMiniValue = System.Convert.ToInt32(range[0], 16);
                             padMaxiValue = System.Convert.ToInt32(range[1], 16);
                             Debug.LogFormat("Range: \"{0}=>{1}\" 命令: \"{2}\"", padMiniValue, padMaxiValue, cmd.commandMessage);
-                            var ppt = new PeripheralPadTarget(cmd.commandValue, cmd.commandMessage) { handle = key.handle };
-                            var sdic = new Dictionary<string, IPeripheralTarget>();
-                            sdic.Add(kPadKeyName, ppt);
-                            actions.Add(device.deviceName, sdic);
+                            var padTarget = new PeripheralPadTarget(cmd.commandValue, cmd.commandMessage) { handle = key.handle };
+                            var deviceActions = new Dictionary<string, IPeripheralTarget>();
+                            deviceActions.Add(kPadKeyName, padTarget);
+                            actions.Add(device.deviceName, deviceActions);
                         }
                         else if (!actions[device.deviceName].ContainsKey(kPadKeyName))
                         {
@@ -341,8 +341,8 @@ public static class PeripheralMain
                             padMiniValue = System.Convert.ToInt32(range[0], 16);
                             padMaxiValue = System.Convert.ToInt32(range[1], 16);
                             Debug.LogFormat("Range: \"{0}=>{1}\" 命令: \"{2}\"", range[0], range[1], cmd.commandMessage);
-                            var ppt = new PeripheralPadTarget(cmd.commandValue, cmd.commandMessage) { handle = key.handle };
-                            actions[device.deviceName].Add(kPadKeyName, ppt);
+                            var padTarget = new PeripheralPadTarget(cmd.commandValue, cmd.commandMessage) { handle = key.handle };
+                            actions[device.deviceName].Add(kPadKeyName, padTarget);
                         }
                         else
                         {

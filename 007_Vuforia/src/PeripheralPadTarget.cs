@@ -88,12 +88,12 @@ public class PeripheralPadTarget : IPeripheralTarget
         }
         public float AnalysisCommand(string command)
         {
-            string cmdInt = string.Empty;
+            string cmdHex = string.Empty;
             foreach (int cmdIndex in dataFormat)
             {
-                cmdInt += command[cmdIndex];
+                cmdHex += command[cmdIndex];
             }
-            int currentInt = Clamp(FormatOx(cmdInt));
+            int currentInt = Clamp(FormatOx(cmdHex));
             float value = (float)(currentInt - miniInt) / (maxiInt - miniInt);
             float result = (value - 0.5f) / 0.5f * (reverse ? -1 : 1);
             return result;
