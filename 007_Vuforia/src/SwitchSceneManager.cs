@@ -61,9 +61,9 @@ public class SwitchSceneManager : MonoBehaviour
 
     public SwitchScene GetSwitchScene(string sceneName)
     {
-        SwitchScene sceneComple = null;
-        sceneComposite.TryGetValue(sceneName, out sceneComple);
-        if (sceneComple == null)
+        SwitchScene switchScene = null;
+        sceneComposite.TryGetValue(sceneName, out switchScene);
+        if (switchScene == null)
         {
             Debug.LogErrorFormat("场景{0}未注册", sceneName);
             return null;
@@ -77,7 +77,7 @@ public class SwitchSceneManager : MonoBehaviour
             return null;
         }
 
-        return sceneComple;
+        return switchScene;
     }
 
     public bool ContaineScene(string sceneName)

@@ -50,7 +50,7 @@ public class TestDownloadIMG : MonoBehaviour
         }
     }
 
-    private IEnumerator ILoad(string path , Action<Texture2D> texture)
+    private IEnumerator ILoad(string path , Action<Texture2D> complete)
     {
         Debug.Log("ILoad");
         WWW www = new WWW(path);
@@ -59,8 +59,8 @@ public class TestDownloadIMG : MonoBehaviour
         if (string.IsNullOrEmpty(www.error))
         {
             Debug.Log("Load Complete");
-            if (texture != null)
-                texture(www.texture);
+            if (complete != null)
+                complete(www.texture);
         }
         else
         {
