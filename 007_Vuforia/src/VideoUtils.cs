@@ -74,10 +74,10 @@ public class VideoUtils : MonoBehaviour
         switch (mediaInfo.mediaType)
         {
             case MediaType.Video:
-                SetAppleMeterial(sourceType);
+                SetApplyToMaterial(sourceType);
                 break;
             case MediaType._360Video:
-                SetAppleMesh(sourceType);
+                SetApplyToMesh(sourceType);
                 break;
         }
         ((Behaviour) mediaPlayer).enabled = true;
@@ -120,33 +120,33 @@ public class VideoUtils : MonoBehaviour
     /// 设置材质
     /// </summary>
     /// <param name="sourceType"></param>
-    void SetAppleMeterial(VideoSourceType sourceType)
+    void SetApplyToMaterial(VideoSourceType sourceType)
     {
         // First throws InvalidOperationException when no entry has this source type.
         var information = sourceList.First(__ => __.videoSourceType == sourceType);
         var mesh = videoTarget.GetComponent<MeshRenderer>();
         mesh.material = information.material;
-        var ApplyToMaterial = videoTarget.GetComponent<ApplyToMaterial>();
-        ApplyToMaterial._material = information.material;
-        ApplyToMaterial._texturePropertyName = information.texturePropertyName;
-        ApplyToMaterial._media = mediaPlayer;
-        ApplyToMaterial.enabled = true;
+        var applyToMaterial = videoTarget.GetComponent<ApplyToMaterial>();
+        applyToMaterial._material = information.material;
+        applyToMaterial._texturePropertyName = information.texturePropertyName;
+        applyToMaterial._media = mediaPlayer;
+        applyToMaterial.enabled = true;
     }
 
-    void SetAppleMesh(VideoSourceType sourceType)
+    void SetApplyToMesh(VideoSourceType sourceType)
     {
         var information = sourceList.First(__ => __.videoSourceType == sourceType);
         var mesh = videoTarget.GetComponent<MeshRenderer>();
         mesh.material = information.material;
         // The 360 path hands the renderer to both UpdateStereoMaterial and ApplyToMesh, then
         // enables the renderer explicitly.
-        var UpdateStereoMaterial = videoTarget.GetComponent<UpdateStereoMaterial>();
-        UpdateStereoMaterial._renderer = mesh;
-        UpdateStereoMaterial.enabled = true;
-        var ApplyToMesh = videoTarget.GetComponent<ApplyToMesh>();
-        ApplyToMesh._mesh = mesh;
-        ApplyToMesh._media = mediaPlayer;
-        ApplyToMesh.enabled = true;
+        var updateStereoMaterial = videoTarget.GetComponent<UpdateStereoMaterial>();
+        updateStereoMaterial._renderer = mesh;
+        updateStereoMaterial.enabled = true;
+        var applyToMesh = videoTarget.GetComponent<ApplyToMesh>();
+        applyToMesh._mesh = mesh;
+        applyToMesh._media = mediaPlayer;
+        applyToMesh.enabled = true;
         mesh.enabled = true;
     }
 
@@ -271,14 +271,14 @@ public class VideoUtils : MonoBehaviour
         // remaining 126 s, then 6, producing "1:02:06". Under an hour the hour part is left out, as in
         // "02:06".
         time = Mathf.Round(time);
-        var sencods = 0f;
+        var countedSeconds = 0f;
         var hours = Mathf.FloorToInt(time / 3600);
-        sencods += hours * 60 * 60;
-        var minutes = Mathf.FloorToInt((time - sencods) / 60);
-        sencods += minutes * 60;
-        var seedonds = Mathf.RoundToInt(time - sencods);
+        countedSeconds += hours * 60 * 60;
+        var minutes = Mathf.FloorToInt((time - countedSeconds) / 60);
+        countedSeconds += minutes * 60;
+        var seconds = Mathf.RoundToInt(time - countedSeconds);
 
-        var returnStr = minutes.ToString("00") + ":" + seedonds.ToString("00");
+        var returnStr = minutes.ToString("00") + ":" + seconds.ToString("00");
         if (hours > 0)
             returnStr = hours + ":" + returnStr;
         return returnStr;
