@@ -80,7 +80,7 @@ public class VideoUtils : MonoBehaviour
                 SetApplyToMesh(sourceType);
                 break;
         }
-        ((Behaviour) mediaPlayer).enabled = true;
+        mediaPlayer.enabled = true;
         mediaPlayer.m_Loop = loop;
         mediaPlayer
             .OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, mediaInfo.url, autoPlay);
