@@ -279,7 +279,7 @@ public class VRImportModelSceneManager : VRImportSceneManager
 
 	IEnumerator ILerpToCenter(Action lerpComplete)
 	{
-		if(!(bool)selectTarget)
+		if(!selectTarget)
 		{
 			yield break;
 		}
@@ -298,7 +298,7 @@ public class VRImportModelSceneManager : VRImportSceneManager
 
 	void ModelSizePercentChange(float sizePercent)
 	{
-		if(!(bool)selectTarget)
+		if(!selectTarget)
 		{
 			return;
 		}
@@ -308,7 +308,7 @@ public class VRImportModelSceneManager : VRImportSceneManager
 
 	void AdaptationUI()
 	{
-		if (!(bool)selectTarget)
+		if (!selectTarget)
 		{
 			return;
 		}
