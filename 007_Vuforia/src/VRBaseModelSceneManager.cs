@@ -92,8 +92,8 @@ public class VRBaseModelSceneManager : VRModelSceneManager
 
         bool complete = false;
 
-        var thread = HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (a) => {
-            complete = a;
+        var thread = HRPackageUtils.Decompression(hrPackageInformation.FullName, modelRootPath, (result) => {
+            complete = result;
         });
 
         yield return new WaitUntil(() => {
