@@ -112,7 +112,7 @@ public class VirtualExecuteModelRotate : ExecuteModelRotateBase
 
                 virutualLastQua = null;
 
-                timerDisposable = Observable.Timer(System.TimeSpan.FromSeconds(3)).Subscribe(v => {
+                timerDisposable = Observable.Timer(System.TimeSpan.FromSeconds(VRImportModelSceneManager.VIRTUAL_STATABLE_TIME)).Subscribe(v => {
                     m_rotateEnabled.Value = false;
                 });
 

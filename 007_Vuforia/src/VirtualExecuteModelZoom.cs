@@ -25,9 +25,9 @@ public class VirtualExecuteModelZoom : ExecuteModelZoomBase
         if(virtualStartPoint != null)
         {
             Vector2 currentScrennPos = PlayerManager.Instance.cursorManager.screenPosition;
-            Vector2 v = (Vector2)virtualStartPoint;
+            Vector2 startPoint = (Vector2)virtualStartPoint;
 
-            scaleTarget += Sign(currentScrennPos.x) * Vector2.Distance(currentScrennPos, v) * VIRTUAL_SCALE_SENSITIVITY;
+            scaleTarget += Sign(currentScrennPos.x) * Vector2.Distance(currentScrennPos, startPoint) * VIRTUAL_SCALE_SENSITIVITY;
             m_zoomPercent.Value = Clamp01((scaleTarget - 1) / 2);
             virtualStartPoint = currentScrennPos;
         }else
@@ -120,7 +120,7 @@ public class VirtualExecuteModelZoom : ExecuteModelZoomBase
 
                 virtualStartPoint = null;
 
-                timerDisposable = Observable.Timer(TimeSpan.FromSeconds(3)).Subscribe(v => {
+                timerDisposable = Observable.Timer(TimeSpan.FromSeconds(VRImportModelSceneManager.VIRTUAL_STATABLE_TIME)).Subscribe(v => {
 
                     m_zoomEnabled.Value = false;
                 });
