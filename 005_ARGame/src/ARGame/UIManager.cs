@@ -69,7 +69,7 @@ namespace ARGame
 
             InitEachGameProperty();
 
-            PlayerUtils.playerStart += Start2;         
+            PlayerUtils.playerStart += OnPlayerStart;         
 
         }
 
@@ -88,7 +88,7 @@ namespace ARGame
             return null;
         }
 
-        void Start2()
+        void OnPlayerStart()
         {
             PlayerUtils.SetEyesAim(new HRKit.Player.Internal.EyesAimData(_zx, Color.red, new Vector2(50f, 50f)));
             //发射子弹
