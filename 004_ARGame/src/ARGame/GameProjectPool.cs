@@ -30,7 +30,6 @@ namespace ARGame
 		/// Cached by GetInstance, so the scene lookup runs only while this is null.
 		/// </summary>
 		private static GameProjectPool singleInstance;
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static GameProjectPool GetInstance()
 		{
 			// Tries three sources in order: the existing component on GameControll/ModelManager,
@@ -56,7 +55,6 @@ namespace ARGame
 		/// </summary>
 		/// <param name="name">Name.</param>
 		/// <param name="tf">Tf.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public GameObject CreateGameObject(string name,GameObject go,Transform tf)
 		{
 			GameObject tempGo = getGameObjectFromPool (name);
@@ -79,7 +77,6 @@ namespace ARGame
 			return tempGo;
 		}
 
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		/// <summary>
 		/// 对于鱼来说(主角,怪),需要进行节点绑定,
 		/// 对于非精灵类义如特效则不需要进行节点绑定,故同样的代码参数有差别
@@ -116,7 +113,6 @@ namespace ARGame
 		/// </summary>
 		/// <param name="name">Name.</param>
 		/// <param name="tf">Tf.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public GameObject CreateGameObjectFish(string name,GameObject go,Transform tf)
 		{
 			GameObject tempGo = getGameObjectFromPool (name);
@@ -148,7 +144,6 @@ namespace ARGame
 		/// <param name="name">Name.</param>
 		/// <param name="go">Go.</param>
 		/// <param name="tf">Tf.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public GameObject CreateGameObjectFX(string name,GameObject go,Transform tf,float disppearTime = 1.0f)
 		{
 			GameObject tempGo = getGameObjectFromPool (name);
@@ -179,7 +174,6 @@ namespace ARGame
 		/// </summary>
 		/// <returns>The game object from pool.</returns>
 		/// <param name="name">Pool key.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private GameObject getGameObjectFromPool(string name)
 		{
 			if (ObjectsDic.ContainsKey (name)) 
@@ -203,7 +197,6 @@ namespace ARGame
 		/// </summary>
 		/// <param name="name">Pool key.</param>
 		/// <param name="go">Object to cache.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void PutGameObjectInPool(string name,GameObject go)
 		{
 			// The list for a key is created the first time that key is stored.
@@ -218,7 +211,6 @@ namespace ARGame
 		/// Sets the false.
 		/// </summary>
 		/// <param name="setGo">Set go.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetFalse(GameObject setGo)
 		{
 			// Deactivating is the whole return step; the object stays in its list and
@@ -230,7 +222,6 @@ namespace ARGame
 		/// </summary>
 		/// <param name="setGo">Set go.</param>
 		/// <param name="delay">Delay.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void SetFalse(GameObject setGo, float delay)
 		{
 			// The coroutine runs on this pool component, not on setGo.
@@ -242,7 +233,6 @@ namespace ARGame
 		/// </summary>
 		/// <param name="go">Object to recycle.</param>
 		/// <param name="delay">Delay.</param>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private IEnumerator _SetFalse(GameObject go,float delay)
 		{
 			// WaitForSeconds uses scaled game time, so the delay stretches when Time.timeScale is

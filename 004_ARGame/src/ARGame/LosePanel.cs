@@ -14,7 +14,6 @@ namespace ARGame
 	/// </summary>
 	public class LosePanel : BaseUIForm 
 	{
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		void Awake()
 		{
 			// Both handlers ignore the clicked GameObject argument.
