@@ -273,7 +273,7 @@ public class HandleExecuteModelRotate : ExecuteModelRotateBase
         {
             inputDisposable.Dispose();
         }
-        inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(1.3f)).Subscribe(__ =>
+        inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(VRImportModelSceneManager.TOUCH_STATABLE_TIME)).Subscribe(__ =>
         {
             if (__.Count <= 0)
             {
@@ -567,7 +567,7 @@ public class HandleExecuteModelZoom : ExecuteModelZoomBase
         {
             inputDisposable.Dispose();
         }
-        inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(1.3f)).Subscribe(__ =>
+        inputDisposable = inputNum.Buffer(TimeSpan.FromSeconds(VRImportModelSceneManager.TOUCH_STATABLE_TIME)).Subscribe(__ =>
         {
             if (__.Count <= 0)
             {
